@@ -36,16 +36,16 @@ namespace elnoro.Kommunikation
             this.rotToolStripMenuItem.BackColor = this.rotToolStripMenuItem1.BackColor = Color.Red;
             this.blauToolStripMenuItem.BackColor = this.blauToolStripMenuItem1.BackColor = Color.Blue;
             this.weißToolStripMenuItem.BackColor = this.weißToolStripMenuItem1.BackColor = Color.White;
-            Image image = Image.FromFile(Application.StartupPath + @"\System\Images\" + "move left.png");
+            Image image = Image.FromFile(Path.Combine(Application.StartupPath, "System", "Images", "move left.png"));
             image = resizeImage(image, 35);
             this.button1.Image = image;
-            image = Image.FromFile(Application.StartupPath + @"\System\Images\" + "move right.png");
+            image = Image.FromFile(Path.Combine(Application.StartupPath, "System", "Images", "move right.png"));
             image = resizeImage(image, 35);
             this.button2.Image = image;
-            image = Image.FromFile(Application.StartupPath + @"\System\Images\" + "move up.png");
+            image = Image.FromFile(Path.Combine(Application.StartupPath, "System", "Images", "move up.png"));
             image = resizeImage(image, 35);
             this.button4.Image = image;
-            image = Image.FromFile(Application.StartupPath + @"\System\Images\" + "move down.png");
+            image = Image.FromFile(Path.Combine(Application.StartupPath, "System", "Images", "move down.png"));
             image = resizeImage(image, 35);
             this.button5.Image = image;
             // The grid is 30 px per cell: 16 × 30 = 480 high and 28 × 30 = 840 wide, matching the

@@ -44,7 +44,7 @@ namespace elnoro.Kommunikation
                 text1.Height = 100;
                 text1.Top = 28;
                 text1.Text = translator.Translation("Parametersatz", selectedLanguage) + " " + (i+1).ToString();
-                text1.Font = new Font("Verdana", 10);
+                text1.Font = new System.Drawing.Font("Verdana", 10);
                 p0.Controls.Add(text1);
                 tableLayoutPanel1.Controls.Add(p0, 0, i);
 

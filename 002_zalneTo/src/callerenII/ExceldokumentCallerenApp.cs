@@ -399,7 +399,7 @@ namespace zalneTo.callerenII
                     // logo.
                     if (lPackageWorksheets.ElementAt(i).Name.Contains("(D)"))
                     {
-                        ExcelDrawingPicture excelPicture = (ExcelDrawingPicture)newSheet.Drawings.AddPicture("logoD", image);
+                        ExcelPicture excelPicture = (ExcelPicture)newSheet.Drawings.AddPicture("logoD", image);
                         // SetPosition takes top and left in pixels. Subtracting the scaled width
                         // puts the logo's right edge at 1248 px, so a 125 px wide logo starts at
                         // 1123 px.
@@ -407,7 +407,7 @@ namespace zalneTo.callerenII
                     }
                     else if (lPackageWorksheets.ElementAt(i).Name.Contains("(T)"))
                     {
-                        ExcelDrawingPicture excelPicture = (ExcelDrawingPicture)newSheet.Drawings.AddPicture("logoT", image);
+                        ExcelPicture excelPicture = (ExcelPicture)newSheet.Drawings.AddPicture("logoT", image);
                         excelPicture.SetPosition(10, 1008 - image.Width);
                     }
                     else if (lPackageWorksheets.ElementAt(i).Name == "taUe")
@@ -417,7 +417,7 @@ namespace zalneTo.callerenII
                         image = StringToImage(logo);
                         image = resizeImage(image, 100);
 
-                        ExcelDrawingPicture excelPicture = (ExcelDrawingPicture)newSheet.Drawings.AddPicture("logotaUe", image);
+                        ExcelPicture excelPicture = (ExcelPicture)newSheet.Drawings.AddPicture("logotaUe", image);
                         excelPicture.SetPosition(10, 2933 - image.Width);
 
                     }

@@ -115,7 +115,7 @@ namespace zalneTo.callerenII
             lineChart.YAxis.Title.Text = translator.Translation("%",selectedLanguage);
             serieCumu.Header = translator.Translation("Kumuliert", selectedLanguage);
             serieSingle.Header = translator.Translation("Einzeln", selectedLanguage);
-            lineChart.Border.Fill.Style = OfficeOpenXml.Drawing.eFillStyle.NoFill;     
+            lineChart.Border.Fill.Style = eFillStyle.NoFill;     
             
             return chartsheet;
         }

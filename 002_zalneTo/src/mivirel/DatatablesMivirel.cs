@@ -100,8 +100,8 @@ namespace zalneTo.mivirel
             decimal messzyklus = übergabeVariabeln.messzyklus;
 
             // Zeit-Kategorien nicht berücksichtigt
-            string wochentage = übergabeVariabeln.wochentage;
-            string tageszeit = übergabeVariabeln.tageszeit;
+            bool wochentage = übergabeVariabeln.wochentage;
+            bool tageszeit = übergabeVariabeln.tageszeit;
 
 
             // für Messort-Tabelle im Bericht
@@ -128,8 +128,8 @@ namespace zalneTo.mivirel
             { kmh_mph_factor = 2.237; }
 
 
-            int selectedOEM = übergabeVariabeln.selectedOEM; // für logoanzeige in
-            int täglicheAuswertung = übergabeVariabeln.täglicheAuswertung;
+            string selectedOEM = übergabeVariabeln.selectedOEM; // für logoanzeige in
+            bool täglicheAuswertung = übergabeVariabeln.täglicheAuswertung;
 
             //neue sGeschwindigkeitsklassen für das Balkendiagramm
             string sGeschwindigkeitsklassen = übergabeVariabeln.sGeschwindigkeitsklassen;
@@ -139,7 +139,7 @@ namespace zalneTo.mivirel
             // Logo Anordnung: <--Firmenlogo--gui--OEM-->
             string viasislogo = übergabeVariabeln.viasislogo;
             string firmenlogo = übergabeVariabeln.firmenlogo;
-            string gui = übergabeVariabeln.gui;
+            int gui = übergabeVariabeln.gui;
 
 
 

@@ -102,7 +102,7 @@ namespace zalneTo.mivirel
             chartVelocity.Title.Text = translator.Translation("Verteilung Geschwindigkeit", selectedLanguage);
             chartVelocity.YAxis.Title.Text = translator.Translation("Geschwindigkeitswerte", selectedLanguage);
             chartVelocity.Legend.Remove();
-            chartVelocity.Border.Fill.Style = OfficeOpenXml.Drawing.eFillStyle.NoFill;
+            chartVelocity.Border.Fill.Style = eFillStyle.NoFill;
 
             return chartsheet;
         }
