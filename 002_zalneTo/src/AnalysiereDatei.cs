@@ -520,7 +520,7 @@ namespace zalneTo
             var dwdKlasse = new StringBuilder("");
             for (int i = 4; i < (anzahlBytesUmPhysDaten + 4); i++) 
             {
-                string wert = hexRohdatenString.Substring(i * 4, 4);
+                string wert = hexRohdatenString.Substring((i - 2) * 4, 4);
                 int intwert = Convert.ToInt32(wert, 16);
                 if (intwert >= 0x8000) { intwert -= 0x10000; }
                 
@@ -1035,7 +1035,7 @@ namespace zalneTo
             // the speeds from pos up to that age minus one are written with that line's date and
             // pos then moves to the age. Example: ages 5 and 9 give slots 0 to 4 the first date
             // and slots 5 to 8 the second.
-            for (int i5 = 0; i5 <= spdList.Count - 2; i5++)
+            for (int i5 = 0; i5 <= spdList.Count - 1; i5++)
             {
                 try
                 {
