@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.IO;
@@ -110,7 +111,10 @@ namespace elnoroKommunikation.Tests
             Directory.CreateDirectory(ziel);
             foreach (string bild in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "System", "Images")))
             {
-                File.Copy(bild, Path.Combine(ziel, Path.GetFileName(bild)), true);
+                if (!File.Exists(Path.Combine(ziel, Path.GetFileName(bild))))
+                {
+                    File.Copy(bild, Path.Combine(ziel, Path.GetFileName(bild)));
+                }
             }
         }
 
@@ -126,22 +130,20 @@ namespace elnoroKommunikation.Tests
         }
 
         /// <summary>
-        /// Runs aktion while a timer answers the first modal window that it opens: antwort gets
-        /// that window and closes it.
+        /// Runs aktion while a timer answers the modal windows that it opens: the first window gets
+        /// the first answer, the next the second, and each answer closes its window.
         /// </summary>
-        internal static void MitAntwort(Action aktion, Action<Form> antwort)
+        internal static void MitAntwort(Action aktion, params Action<Form>[] antworten)
         {
+            List<Form> beantwortet = new List<Form>();
             Timer timer = new Timer { Interval = 100 };
             timer.Tick += (s, e) =>
             {
-                foreach (Form fenster in Application.OpenForms)
+                Form fenster = Application.OpenForms.Cast<Form>().FirstOrDefault(offen => offen.Modal && !beantwortet.Contains(offen));
+                if (fenster != null && beantwortet.Count < antworten.Length)
                 {
-                    if (fenster.Modal)
-                    {
-                        timer.Stop();
-                        antwort(fenster);
-                        return;
-                    }
+                    beantwortet.Add(fenster);
+                    antworten[beantwortet.Count - 1](fenster);
                 }
             };
             timer.Start();
@@ -151,7 +153,7 @@ namespace elnoroKommunikation.Tests
             }
             finally
             {
-                timer.Stop();
+                timer.Dispose();
             }
         }
     }
