@@ -35,7 +35,7 @@ namespace elnoroKommunikation.Tests
         internal static byte[] Vtf(string gerät, int größe)
         {
             byte[] datei = new byte[größe];
-            Encoding.ASCII.GetBytes("VIA_TRAFFIC_FILE\r\n" + gerät + "\r\n").CopyTo(datei, 0);
+            Schreibe(datei, 0, "VIA_TRAFFIC_FILE\r\n" + gerät + "\r\n");
             return datei;
         }
 
