@@ -99,6 +99,27 @@ namespace elnoroKommunikation.Tests
         }
 
         [Fact]
+        public void SingleFileThatIsNoMeasurementIsNamedAndGivesNoReport()
+        {
+            byte[] ohneKopf = Hilfen.Vtf("SISVARIO", 64);
+            Hilfen.Schreibe(ohneKopf, 0, "VIA_OTHER_FILE__");
+            string datei = Path.Combine(Hilfen.NeuerOrdner(), "falsch.vtf");
+            File.WriteAllBytes(datei, ohneKopf);
+            TextWriter konsole = Console.Out;
+            StringWriter ausgabe = new StringWriter();
+            Console.SetOut(ausgabe);
+            try
+            {
+                Assert.Null(Auswertung(datei));
+            }
+            finally
+            {
+                Console.SetOut(konsole);
+            }
+            Assert.Equal("Fehler Datenformat: 0", ausgabe.ToString().Trim());
+        }
+
+        [Fact]
         public void MivirelReportCountsTheSpeedValues()
         {
             using (ExcelPackage mappe = Auswertung(MivirelDatei()))

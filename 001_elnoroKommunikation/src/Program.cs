@@ -65,8 +65,12 @@ namespace elnoro.Kommunikation
         /// </summary>
         static void auswertung(string einstellungen, string ausgabe, string[] messdateien)
         {
-            CreateJsonFileanalysis analyse = JsonConvert.DeserializeObject<CreateJsonFileanalysis>(new AnalysiereDatei().doWorkMulti(messdateien, Application.StartupPath, 1));
-            Console.WriteLine(analyse.geräteTyp + ": " + (analyse.dt == null ? 0 : analyse.dt.Rows.Count));
+            // One file is analysed alone, so that the start can say what the analysis found.
+            string ergebnis = messdateien.Length == 1
+                ? new AnalysiereDatei().doWork(File.ReadAllBytes(messdateien[0]), messdateien[0], Application.StartupPath, 1)
+                : new AnalysiereDatei().doWorkMulti(messdateien, Application.StartupPath, 1);
+            CreateJsonFileanalysis analyse = JsonConvert.DeserializeObject<CreateJsonFileanalysis>(ergebnis);
+            Console.WriteLine(string.Join(" ", new[] { analyse.analyseErgebnis, analyse.geräteTyp }.Where(teil => !string.IsNullOrEmpty(teil))) + ": " + (analyse.dt == null ? 0 : analyse.dt.Rows.Count));
             string json = File.ReadAllText(einstellungen);
             if (analyse.geräteTyp == "calleren II" || analyse.geräteTyp == "calleren II vtf")
             {
