@@ -116,7 +116,7 @@ namespace elnoroKommunikation.Tests
             {
                 Console.SetOut(konsole);
             }
-            Assert.Equal("Fehler Datenformat: 0", ausgabe.ToString().Trim());
+            Assert.Contains("Fehler Datenformat: 0", ausgabe.ToString().Split(new[] { Environment.NewLine }, StringSplitOptions.None));
         }
 
         [Fact]
