@@ -77,7 +77,10 @@ namespace elnoroKommunikation.Tests
                 Assert.Equal("Clear", Element<Button>(fenster, "button3").Text);
                 Assert.NotNull(fenster.Icon);
 
+                // Each redraw releases the image that it replaces.
+                Image vorher = Element<PictureBox>(fenster, "pictureBox1").Image;
                 Klick(fenster, "pictureBox1_MouseClick", 40, 40);
+                Assert.Throws<ArgumentException>(() => vorher.Width);
                 // 33 px lies less than 5 px into the cell, left of the colour-1 dot.
                 Klick(fenster, "pictureBox1_MouseClick", 33, 70);
                 Element<RadioButton>(fenster, "radioButton2").Checked = true;
@@ -172,11 +175,13 @@ namespace elnoroKommunikation.Tests
                 // Left half, left in its cell: colour 1, bit 0 of row 1; right in the cell: colour 2.
                 Klick(fenster, "pictureBox1_MouseClick", 10, 30);
                 Klick(fenster, "pictureBox1_MouseClick", 30, 30);
-                // Right half: bit 8 + 1 of row 1.
+                // Right half: bit 8 + 1 of row 1; the half starts at 368, with bit 8.
                 Klick(fenster, "pictureBox1_MouseClick", 418, 30);
+                Klick(fenster, "pictureBox1_MouseClick", 368, 75);
 
                 Assert.Equal("0201", Liste(fenster, "bitmapHexFarbe1")[1]);
                 Assert.Equal("0001", Liste(fenster, "bitmapHexFarbe2")[1]);
+                Assert.Equal("0100", Liste(fenster, "bitmapHexFarbe1")[3]);
                 Assert.StartsWith("0000 0201 0000", Element<TextBox>(fenster, "textBox2").Text);
                 Assert.StartsWith("0000 0001 0000", Element<TextBox>(fenster, "textBox1").Text);
 

@@ -37,17 +37,17 @@ namespace elnoro.Kommunikation
             this.blauToolStripMenuItem.BackColor = this.blauToolStripMenuItem1.BackColor = Color.Blue;
             this.weißToolStripMenuItem.BackColor = this.weißToolStripMenuItem1.BackColor = Color.White;
             Image image = Image.FromFile(Path.Combine(Application.StartupPath, "System", "Images", "move left.png"));
-            image = resizeImage(image, 35);
-            this.button1.Image = image;
+            this.button1.Image = resizeImage(image, 35);
+            image.Dispose();
             image = Image.FromFile(Path.Combine(Application.StartupPath, "System", "Images", "move right.png"));
-            image = resizeImage(image, 35);
-            this.button2.Image = image;
+            this.button2.Image = resizeImage(image, 35);
+            image.Dispose();
             image = Image.FromFile(Path.Combine(Application.StartupPath, "System", "Images", "move up.png"));
-            image = resizeImage(image, 35);
-            this.button4.Image = image;
+            this.button4.Image = resizeImage(image, 35);
+            image.Dispose();
             image = Image.FromFile(Path.Combine(Application.StartupPath, "System", "Images", "move down.png"));
-            image = resizeImage(image, 35);
-            this.button5.Image = image;
+            this.button5.Image = resizeImage(image, 35);
+            image.Dispose();
             // The grid is 30 px per cell: 16 × 30 = 480 high and 28 × 30 = 840 wide, matching the
             // designer size.
             this.pictureBox1.Height = this.höhePixel * this.abstand;
@@ -123,7 +123,10 @@ namespace elnoro.Kommunikation
             SolidBrush black = new SolidBrush(Color.Yellow);
             Pen grau = new Pen(Color.DarkGray);
 
+            // The image shown so far and the blank canvas are released once they are replaced.
+            Image alt = pictureBox1.Image;
             pictureBox1.Image = new Bitmap(pictureBox1.Width, pictureBox1.Height);
+            alt?.Dispose();
             Bitmap bitmap = new Bitmap(pictureBox1.Image);
 
             Graphics g = Graphics.FromImage(bitmap);
@@ -181,9 +184,12 @@ namespace elnoro.Kommunikation
                     }
                 }
             }
+            Image leer = this.pictureBox1.Image;
             this.pictureBox1.Image = bitmap;
-
-
+            leer.Dispose();
+            g.Dispose();
+            black.Dispose();
+            grau.Dispose();
         }
 
         #endregion
@@ -496,15 +502,18 @@ namespace elnoro.Kommunikation
 
                 try
                 {
-                    Image bitmap = Image.FromFile(fileDialog.FileName);
-                    // The pattern is taken from the first property item, so the file must have the
-                    // pattern tag as its first item.
-                    PropertyItem property = bitmap.PropertyItems.ElementAt(0);
-                    // The pattern text is ASCII, so dropping NUL characters also reads it back
-                    // when the tag stores two bytes per character.
-                    String myComment = System.Text.Encoding.UTF8.GetString(property.Value).Replace("\0", "");
-                    // Disposing releases the lock Image.FromFile keeps on the file.
-                    bitmap.Dispose();
+                    String myComment;
+                    // Disposing releases the lock Image.FromFile keeps on the file, also when the
+                    // file has no property item.
+                    using (Image bitmap = Image.FromFile(fileDialog.FileName))
+                    {
+                        // The pattern is taken from the first property item, so the file must have
+                        // the pattern tag as its first item.
+                        PropertyItem property = bitmap.PropertyItems.ElementAt(0);
+                        // The pattern text is ASCII, so dropping NUL characters also reads it back
+                        // when the tag stores two bytes per character.
+                        myComment = System.Text.Encoding.UTF8.GetString(property.Value).Replace("\0", "");
+                    }
                     // Only the first two '_' parts are used and the saved size is ignored. The
                     // lists replace the fields as loaded, so their length sets how many columns
                     // are drawn and editable. A missing part throws and shows the message.
@@ -533,10 +542,12 @@ namespace elnoro.Kommunikation
                 
                 try
                 {
-                    Image bitmap = Image.FromFile(fileDialog.FileName);
-                    PropertyItem property = bitmap.PropertyItems.ElementAt(0);
-                    String myComment = System.Text.Encoding.UTF8.GetString(property.Value).Replace("\0", "");
-                    bitmap.Dispose();
+                    String myComment;
+                    using (Image bitmap = Image.FromFile(fileDialog.FileName))
+                    {
+                        PropertyItem property = bitmap.PropertyItems.ElementAt(0);
+                        myComment = System.Text.Encoding.UTF8.GetString(property.Value).Replace("\0", "");
+                    }
                     List<string> neu1 = myComment.Split('_').ElementAt(0).Split(';').ToList<string>();
                     List<string> neu2 = myComment.Split('_').ElementAt(1).Split(';').ToList<string>();
 

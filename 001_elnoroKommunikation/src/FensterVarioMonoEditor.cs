@@ -122,17 +122,17 @@ public class FensterVarioMonoEditor : Form
         blauToolStripMenuItem.BackColor = Color.Blue;
         weißToolStripMenuItem.BackColor = Color.White;
         Image image = Image.FromFile(Path.Combine(Application.StartupPath, "System", "Images", "move up.png"));
-        image = resizeImage(image, 35);
-        button1.Image = image;
+        button1.Image = resizeImage(image, 35);
+        image.Dispose();
         image = Image.FromFile(Path.Combine(Application.StartupPath, "System", "Images", "move down.png"));
-        image = resizeImage(image, 35);
-        button2.Image = image;
+        button2.Image = resizeImage(image, 35);
+        image.Dispose();
         image = Image.FromFile(Path.Combine(Application.StartupPath, "System", "Images", "move left.png"));
-        image = resizeImage(image, 35);
-        button4.Image = image;
+        button4.Image = resizeImage(image, 35);
+        image.Dispose();
         image = Image.FromFile(Path.Combine(Application.StartupPath, "System", "Images", "move right.png"));
-        image = resizeImage(image, 35);
-        button5.Image = image;
+        button5.Image = resizeImage(image, 35);
+        image.Dispose();
         pictureBox1.Height = höhePixel * abstandY;
         // Sixteen 46-pixel cells hold 32 LEDs, giving a width of 736. Twenty-eight rows of 23
         // pixels give a height of 644.
@@ -177,8 +177,10 @@ public class FensterVarioMonoEditor : Form
         var brush = new SolidBrush(Color.Yellow);
         var pen = new Pen(Color.DarkGray);
         // A blank canvas of the current box size, so pixels from the previous drawing do not
-        // remain.
+        // remain. The image shown so far and the blank canvas are released once replaced.
+        var alt = pictureBox1.Image;
         pictureBox1.Image = new Bitmap(pictureBox1.Width, pictureBox1.Height);
+        alt?.Dispose();
         var bitmap = new Bitmap(pictureBox1.Image);
         var graphics = Graphics.FromImage(bitmap);
         for (var i = 0; i <= bitmapHex1.Count - 1; i++)
@@ -227,7 +229,12 @@ public class FensterVarioMonoEditor : Form
             }
         }
 
+        var leer = pictureBox1.Image;
         pictureBox1.Image = bitmap;
+        leer.Dispose();
+        graphics.Dispose();
+        brush.Dispose();
+        pen.Dispose();
     }
 
     private void pictureBox1_MouseClick(object sender, MouseEventArgs e)
@@ -358,7 +365,7 @@ public class FensterVarioMonoEditor : Form
         // Bits 8..15 of a row are drawn in the right half of the picture. num11 becomes the X
         // inside that half, so num11 / abstandX is the bit within the byte (0..7). num records
         // which half was hit.
-        if (e.X > pictureBox1.Width / 2)
+        if (e.X >= pictureBox1.Width / 2)
         {
             num11 = e.X - pictureBox1.Width / 2;
             num = 1;
@@ -681,15 +688,18 @@ public class FensterVarioMonoEditor : Form
 
         try
         {
-            var image = Image.FromFile(openFileDialog.FileName);
-            // The pattern is read from the first property item, not looked up by tag id. The file
-            // therefore has to carry the text as its first property.
-            var propertyItem = image.PropertyItems.ElementAt(0);
-            // Removing NUL characters leaves the ASCII hex text whether it was stored with one or
-            // two bytes per character.
-            var text = Encoding.UTF8.GetString(propertyItem.Value).Replace("\0", "");
-            // Image.FromFile keeps the file open until the image is disposed.
-            image.Dispose();
+            string text;
+            // Image.FromFile keeps the file open until the image is disposed, also when the file
+            // has no property item.
+            using (var image = Image.FromFile(openFileDialog.FileName))
+            {
+                // The pattern is read from the first property item, not looked up by tag id. The
+                // file therefore has to carry the text as its first property.
+                var propertyItem = image.PropertyItems.ElementAt(0);
+                // Removing NUL characters leaves the ASCII hex text whether it was stored with one
+                // or two bytes per character.
+                text = Encoding.UTF8.GetString(propertyItem.Value).Replace("\0", "");
+            }
             bitmapHexFarbe1 =
                 text.Split('_').ElementAt(0).Split(';').ToList();
             bitmapHexFarbe2 =
@@ -719,10 +729,12 @@ public class FensterVarioMonoEditor : Form
 
         try
         {
-            var image = Image.FromFile(openFileDialog.FileName);
-            var propertyItem = image.PropertyItems.ElementAt(0);
-            var text = Encoding.UTF8.GetString(propertyItem.Value).Replace("\0", "");
-            image.Dispose();
+            string text;
+            using (var image = Image.FromFile(openFileDialog.FileName))
+            {
+                var propertyItem = image.PropertyItems.ElementAt(0);
+                text = Encoding.UTF8.GetString(propertyItem.Value).Replace("\0", "");
+            }
             bitmapHexFarbe1 =
                 text.Split('_').ElementAt(0).Split(';').ToList();
             bitmapHexFarbe2 =

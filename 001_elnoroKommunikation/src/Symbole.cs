@@ -69,6 +69,7 @@ namespace elnoro.Kommunikation
                     }
                 }
             }
+            customSymbolBrush.Dispose();
         }
     }
 }

@@ -55,6 +55,8 @@ namespace elnoro.Kommunikation
                     }
                 }
             }
+            gr.Dispose();
+            br1.Dispose();
             return jpgF;
         }
 public Bitmap zeicheJpgVARIO(List<string> bitmapHexFarbe1, List<string> bitmapHexFarbe2, int breite, int höhe, Color farbe1, Color farbe2)
@@ -106,6 +108,8 @@ public Bitmap zeicheJpgVARIO(List<string> bitmapHexFarbe1, List<string> bitmapHe
                     }
                 }
             }
+            gr.Dispose();
+            br1.Dispose();
             return jpgF;
         }
 
@@ -184,6 +188,7 @@ public Bitmap zeicheJpgVARIO(List<string> bitmapHexFarbe1, List<string> bitmapHe
                     }
                 }
             }
+            myBrush.Dispose();
         }
 
         public void zeicheSymbolVARIOMONO(int fontnummer, PaintEventArgs e, PictureBox px, int höheZeilen,
@@ -246,6 +251,7 @@ public Bitmap zeicheJpgVARIO(List<string> bitmapHexFarbe1, List<string> bitmapHe
                     }
                 }
             }
+            myBrush.Dispose();
         }
     }
 }
