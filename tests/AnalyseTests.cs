@@ -46,11 +46,12 @@ namespace elnoroKommunikation.Tests
         {
             string datei = Path.Combine(Hilfen.NeuerOrdner(), "messung.vcx");
 
-            CreateJsonFileanalysis analyse = Hilfen.Analysiere(datei, "<?xml version=\"1.0\"?>\n<messung>\n<spd t=\"2024-03-04T08:00:00\" v=\"30\"/>\n<spd t=\"2024-03-04T08:00:05\" v=\"52.4\"/>\n<spd t=\"2024-03-04T08:00:09\" v=\"-47.6\"/>\n</messung>\n");
+            CreateJsonFileanalysis analyse = Hilfen.Analysiere(datei, "<?xml version=\"1.0\"?>\n<messung>\n<spd v=\"30\" t=\"2024-03-04T08:00:00\"/>\n<spd v=\"52.4\" t=\"2024-03-04T08:00:05\"/>\n<spd v=\"-47.6\" t=\"2024-03-04T08:00:09\"/>\n</messung>\n");
 
             Assert.Equal("mivirel3003", analyse.geräteTyp);
             Assert.Equal(new[] { 52L, 48L }, Hilfen.Spalte(analyse.dt, "Geschwindigkeit"));
             Assert.Equal(1L, analyse.dt.Rows[1]["Richtung"]);
+            Assert.Equal(new DateTime(2024, 3, 4, 8, 0, 9), analyse.dt.Rows[1]["Datum"]);
         }
 
         [Fact]
@@ -75,6 +76,7 @@ namespace elnoroKommunikation.Tests
             Assert.Equal(258.0, Convert.ToDouble(analyse.dt.Rows[0]["Abstand"]));
             Assert.Equal(Zeit, analyse.dt.Rows[0]["Datum"]);
             Assert.Equal(datei.Skip(1024).Take(2048), File.ReadAllBytes(Path.Combine(ordner, "Personal", "Para3003", "SN3003.par")));
+            Assert.Equal(datei.Skip(1024).Take(2048), analyse.parameterblock);
         }
 
         [Fact]
@@ -101,13 +103,20 @@ namespace elnoroKommunikation.Tests
             string ordner = Hilfen.NeuerOrdner();
             byte[] datei = Hilfen.Vtf("SISMAZ", 12298);
             Hilfen.Schreibe(datei, 1039, "MAZ-1");
+            datei[4000] = 7;
             Hilfen.Satz3003(datei, 12288, -377, 30, Zeit);
+            byte[] nurBlock = Hilfen.Vtf("SISMAZ", 6144);
+            Hilfen.Schreibe(nurBlock, 1039, "MAZ-2");
 
             CreateJsonFileanalysis analyse = Hilfen.Analysiere(datei, "messung.vtf", ordner);
 
             Assert.Equal("mivirel3003 vtf", analyse.geräteTyp);
             Assert.Equal(37L, analyse.dt.Rows[0]["Geschwindigkeit"]);
-            Assert.Equal(3072, File.ReadAllBytes(Path.Combine(ordner, "Personal", "Para3003", "MAZ-1.par")).Length);
+            Assert.Equal(datei.Skip(1024).Take(3072), File.ReadAllBytes(Path.Combine(ordner, "Personal", "Para3003", "MAZ-1.par")));
+            Assert.Equal(datei.Skip(1024).Take(3072), analyse.parameterblock);
+            // A file that only holds the block saves it in the same layout.
+            Assert.Equal("Parameterblock", Hilfen.Analysiere(nurBlock, "block.vtf", ordner).analyseErgebnis);
+            Assert.Equal(nurBlock.Skip(1024).Take(3072), File.ReadAllBytes(Path.Combine(ordner, "Personal", "Para3003", "MAZ-2.par")));
         }
 
         [Fact]
@@ -201,8 +210,8 @@ namespace elnoroKommunikation.Tests
             Hilfen.Schreibe(mivirel, 1039, "../block");
             Hilfen.Satz3003(mivirel, 5120, 612, 30, Zeit);
 
-            Assert.Throws<InvalidDataException>(() => Hilfen.Analysiere(vario, "messung.vtf", ordner));
-            // For MIVIREL_3003 the measurements still come back, only the block is not saved.
+            // The measurements still come back, only the block is not saved.
+            Assert.Equal(1, Hilfen.Analysiere(vario, "messung.vtf", ordner).dt.Rows.Count);
             Assert.Equal(1, Hilfen.Analysiere(mivirel, "messung.vtf", ordner).dt.Rows.Count);
             Assert.Empty(Directory.GetFiles(ordner, "*.par", SearchOption.AllDirectories));
         }
@@ -212,11 +221,15 @@ namespace elnoroKommunikation.Tests
         {
             string ordner = Hilfen.NeuerOrdner();
             string später = Path.Combine(ordner, "a.txt"), früher = Path.Combine(ordner, "b.txt"), andere = Path.Combine(ordner, "c.txt");
+            string einzeilig = Path.Combine(ordner, "kopf.vtf"), block = Path.Combine(ordner, "block.vtf");
             File.WriteAllText(später, "52;450;1.5;2024-03-05T08:00:00\n50;450;1.5;2024-03-05T09:00:00\n");
             File.WriteAllText(früher, "41;450;1.5;2024-03-04T08:00:00\n");
             File.WriteAllText(andere, "52;3.5;2024-03-03T08:00:05\n");
+            // A file whose analysis throws, and one with only a parameter block, are skipped.
+            File.WriteAllText(einzeilig, "VIA_TRAFFIC_FILE");
+            File.WriteAllBytes(block, Hilfen.Vtf("SISVARIO", 10240));
 
-            CreateJsonFileanalysis analyse = JsonConvert.DeserializeObject<CreateJsonFileanalysis>(new AnalysiereDatei().doWorkMulti(new[] { später, früher, andere }, "", 1));
+            CreateJsonFileanalysis analyse = JsonConvert.DeserializeObject<CreateJsonFileanalysis>(new AnalysiereDatei().doWorkMulti(new[] { einzeilig, block, später, früher, andere }, "", 1));
 
             Assert.Equal("calleren II", analyse.geräteTyp);
             Assert.Equal(new[] { 41L, 52L, 50L }, Hilfen.Spalte(analyse.dt, "Geschwindigkeit"));

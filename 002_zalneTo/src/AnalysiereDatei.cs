@@ -16,7 +16,7 @@ namespace zalneTo
 
         /// <summary>
         /// Files whose device type differs from the first one read are silently left out of the
-        /// merge. A file that fails to deserialize is skipped through the catch.
+        /// merge. A file that cannot be read or analysed is skipped through the catch.
         /// </summary>
         public string doWorkMulti(string[] sDateinamen, string pathParameterblock, int grafikoberfläche)
         {
@@ -25,18 +25,17 @@ namespace zalneTo
             List<string> dateigesamt = new List<string>();
             for (int i = 0; i<sDateinamen.Length; i++)
             {
-                byte[] byteReadDateien = File.ReadAllBytes(sDateinamen.ElementAt(i));
-                CreateJsonFileanalysis cjfile = JsonConvert.DeserializeObject<CreateJsonFileanalysis>(doWork(byteReadDateien, sDateinamen.ElementAt(i), pathParameterblock, grafikoberfläche));
-                
-
                 try
                 {
+                    byte[] byteReadDateien = File.ReadAllBytes(sDateinamen.ElementAt(i));
+                    CreateJsonFileanalysis cjfile = JsonConvert.DeserializeObject<CreateJsonFileanalysis>(doWork(byteReadDateien, sDateinamen.ElementAt(i), pathParameterblock, grafikoberfläche));
+
                     string geräteTypeinzeln = cjfile.geräteTyp;
                     DataTable eineDatei = cjfile.dt;
                     string dateiname = cjfile.dateiname;
                     // The first successful file fixes the device type, and only files of that same
-                    // type are added.
-                    if (geräteTypMerge.Length == 0)
+                    // type are added. A file without a device type fixes nothing.
+                    if (string.IsNullOrEmpty(geräteTypMerge))
                     {
                         geräteTypMerge = geräteTypeinzeln;
                     }
@@ -101,25 +100,27 @@ namespace zalneTo
             else if (Path.GetExtension(sDateiname).ToLower() == ".vcx")
             {
                 List<string> vcxrohdaten = new List<string>();
-                XmlReader input = XmlReader.Create(sDateiname);
-
-                // Every node after the first spd element is read; its first attribute is taken as
-                // the speed and its second as the time. Nodes without attributes give empty values
-                // and are skipped.
-                input.ReadToFollowing("spd");
-                while (input.Read())
+                // The reader is closed when the block ends, also when the XML is malformed.
+                using (XmlReader input = XmlReader.Create(sDateiname))
                 {
-                    input.MoveToFirstAttribute();
-                    var spd = input.Value.Trim().Replace("\n", "");
-                    input.MoveToNextAttribute();
-                    var dzeit = input.Value.Trim().Replace("\n", "");
-                    if (spd != "" && dzeit != "")
+                    // Every node after the first spd element is read; its first attribute is taken
+                    // as the speed and its second as the time. Nodes without attributes give empty
+                    // values and are skipped.
+                    input.ReadToFollowing("spd");
+                    while (input.Read())
                     {
-                        // Produces "seconds;0;speed", which does not fit the speed;gap;date order
-                        // that createDataTableMivirel3003 expects, so converting the third field to
-                        // a date is what decides whether rows result.
-                        string tmp = Convert.ToInt32(Convert.ToDouble(dzeit, CultureInfo.InvariantCulture)).ToString() + ";0;" + spd;
-                        vcxrohdaten.Add(tmp);
+                        input.MoveToFirstAttribute();
+                        var spd = input.Value.Trim().Replace("\n", "");
+                        input.MoveToNextAttribute();
+                        var dzeit = input.Value.Trim().Replace("\n", "");
+                        if (spd != "" && dzeit != "")
+                        {
+                            // Produces "speed;0;time", the speed;gap;date order that
+                            // createDataTableMivirel3003 expects, with the speed rounded to whole
+                            // km/h.
+                            string tmp = Convert.ToInt32(Convert.ToDouble(spd, CultureInfo.InvariantCulture)).ToString() + ";0;" + dzeit;
+                            vcxrohdaten.Add(tmp);
+                        }
                     }
                 }
 
@@ -158,11 +159,19 @@ namespace zalneTo
                         
                     if (dt.Rows.Count > 0)
                     {
-                        speicherParameterblockSISMAZ(rawData, pathParameterblock);
-                        // The block returned here is 2024 bytes long starting at offset 1024,
-                        // while the file written for SISMAZ takes bytes 1024 to 4095; the two have
-                        // different lengths.
-                        byte[] parameterblock = rawData.ToList().GetRange(1024, 2024).ToArray();
+                        // As for MIVIREL_3003, a block that cannot be saved does not stop the
+                        // measurements from being returned.
+                        try
+                        {
+                            speicherParameterblockSISMAZ(rawData, pathParameterblock);
+                        }
+                        catch (Exception ex)
+                        {
+                            analyseError = ex.ToString();
+                        }
+                        // The block returned here is the one written for SISMAZ, bytes 1024 to
+                        // 4095.
+                        byte[] parameterblock = rawData.ToList().GetRange(1024, 3072).ToArray();
 
                         cjfile.analyseErgebnis = "Erfolgreich";
                         cjfile.geräteTyp = "mivirel3003 vtf";
@@ -175,10 +184,10 @@ namespace zalneTo
                     else
                     {
                         // A SISMAZ file with no measurements is treated as a file that only holds
-                        // a parameter block, and that block is saved with the VARIO layout.
+                        // a parameter block, and that block is saved with the SISMAZ layout.
                         try
                         {
-                            speicherParameterblockVARIO(rawData, pathParameterblock);
+                            speicherParameterblockSISMAZ(rawData, pathParameterblock);
                             cjfile.analyseErgebnis = "Parameterblock";
                             return JsonConvert.SerializeObject(cjfile);
                         }
@@ -197,7 +206,14 @@ namespace zalneTo
                     dt = konvertiereMivirel3003datei(rawData, 20480);
                     if (dt.Rows.Count > 0)
                     {
-                        speicherParameterblockVARIO(rawData, pathParameterblock);
+                        try
+                        {
+                            speicherParameterblockVARIO(rawData, pathParameterblock);
+                        }
+                        catch (Exception ex)
+                        {
+                            analyseError = ex.ToString();
+                        }
                         byte[] parameterblock = rawData.ToList().GetRange(1024, 3072).ToArray();
 
                         cjfile.analyseErgebnis = "Erfolgreich";
@@ -243,7 +259,7 @@ namespace zalneTo
                             {
                                 analyseError = ex.ToString();
                             }
-                            byte[] parameterblock = rawData.ToList().GetRange(1024, 2024).ToArray();
+                            byte[] parameterblock = rawData.ToList().GetRange(1024, 2048).ToArray();
 
                             cjfile.analyseErgebnis = "Erfolgreich";
                             cjfile.geräteTyp = "mivirel3003 vtf";
