@@ -2,8 +2,10 @@ using System;
 using System.IO;
 using System.Linq;
 using elnoro.Kommunikation;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using OfficeOpenXml;
+using OfficeOpenXml.Drawing.Chart;
 using Xunit;
 using zalneTo;
 
@@ -33,10 +35,14 @@ namespace elnoroKommunikation.Tests
             return File.Exists(mappe) ? new ExcelPackage(new FileInfo(mappe)) : null;
         }
 
-        static ExcelPackage App(string export)
+        static ExcelPackage App(string export, Action<JObject> ändere = null)
         {
-            string mappe = Path.Combine(Hilfen.NeuerOrdner(), "app.xlsx");
-            Program.Main(new[] { "app", Hilfen.Daten(export), mappe });
+            string ordner = Hilfen.NeuerOrdner();
+            JObject inhalt = JObject.Parse(File.ReadAllText(Hilfen.Daten(export)));
+            ändere?.Invoke(inhalt);
+            string datei = Path.Combine(ordner, export), mappe = Path.Combine(ordner, "app.xlsx");
+            File.WriteAllText(datei, inhalt.ToString());
+            Program.Main(new[] { "app", datei, mappe });
             return new ExcelPackage(new FileInfo(mappe));
         }
 
@@ -55,9 +61,34 @@ namespace elnoroKommunikation.Tests
 
         static string MivirelDatei()
         {
-            string datei = Path.Combine(Hilfen.NeuerOrdner(), "mivirel.txt");
-            File.WriteAllLines(datei, new[] { "52;3.5;2024-03-04T08:00:05", "-61;1.2;2024-03-04T08:20:09", "47;2.0;2024-03-04T09:10:00", "38;2.0;2024-03-05T07:10:00", "44;1.0;2024-03-05T07:40:00" });
+            return Messdatei("mivirel.txt", "52;3.5;2024-03-04T08:00:05", "-61;1.2;2024-03-04T08:20:09", "47;2.0;2024-03-04T09:10:00", "38;2.0;2024-03-05T07:10:00", "44;1.0;2024-03-05T07:40:00");
+        }
+
+        static string Messdatei(string name, params string[] zeilen)
+        {
+            string datei = Path.Combine(Hilfen.NeuerOrdner(), name);
+            File.WriteAllLines(datei, zeilen);
             return datei;
+        }
+
+        static object[] Zellen(ExcelWorksheet blatt, int zeile, int von, int bis)
+        {
+            return Enumerable.Range(von, bis - von + 1).Select(spalte => blatt.Cells[zeile, spalte].Value).ToArray();
+        }
+
+        /// <summary>
+        /// The speed line chart takes its rows from row 3 to the last speed in column B.
+        /// </summary>
+        static void LinieEndetBeiDerLetztenGeschwindigkeit(ExcelPackage mappe)
+        {
+            ExcelWorksheet tabelle = mappe.Workbook.Worksheets["geLi(T)"];
+            int letzte = 3;
+            while (tabelle.Cells[letzte + 1, 2].Value != null)
+            {
+                letzte++;
+            }
+            ExcelChart linie = (ExcelChart)mappe.Workbook.Worksheets["geLi(D)"].Drawings[0];
+            Assert.All(linie.Series.Cast<ExcelChartSerie>(), serie => Assert.EndsWith("3:C" + letzte, serie.Series.Replace("D3:D", "C3:C")));
         }
 
         [Fact]
@@ -77,6 +108,9 @@ namespace elnoroKommunikation.Tests
                 Assert.Equal(24.0, Summe(mappe.Workbook.Worksheets["anz(T)"], 9));
                 // The navigation bar in column A links the sheets with their translated names.
                 Assert.Equal("Mean speed", mappe.Workbook.Worksheets["anz(T)"].Cells[2, 1].Value);
+                LinieEndetBeiDerLetztenGeschwindigkeit(mappe);
+                // V85, V50, V30 and V10 of 09:00; an index of 0 is the lowest of the six speeds.
+                Assert.Equal(new object[] { 52.0, 35.0, 35.0, 33.0 }, Zellen(mappe.Workbook.Worksheets["perT(T)"], 12, 3, 6));
             }
         }
 
@@ -128,6 +162,24 @@ namespace elnoroKommunikation.Tests
                     .Concat(new[] { "taUe", "geBa(D)", "geBa(T)", "geKr(D)", "geKr(T)", "geLi(D)", "geLi(T)", "geTa", "raw(T)" }).ToArray();
                 Assert.Equal(erwartet, Blätter(mappe));
                 Assert.Equal(5.0, Summe(mappe.Workbook.Worksheets["anzGe(T)"], 3));
+                LinieEndetBeiDerLetztenGeschwindigkeit(mappe);
+                // A group of one reading has it as every percentile, and the lower of two is the
+                // percentile whose index rounds to 0.
+                Assert.Equal(new object[] { 47.0, 47.0, 47.0, 47.0 }, Zellen(mappe.Workbook.Worksheets["perT(T)"], 12, 3, 6));
+                Assert.Equal(new object[] { 44.0, 38.0, 38.0, 38.0 }, Zellen(mappe.Workbook.Worksheets["perW(T)"], 4, 3, 6));
+            }
+        }
+
+        [Fact]
+        public void TimeOfDaySheetsReachTheLastSlotOfTheDay()
+        {
+            Action<JObject> viertelstunden = einstellungen => einstellungen["intervallAuswertung"] = 15;
+
+            using (ExcelPackage calleren = Auswertung(Messdatei("calleren.txt", "50;450;1.5;2024-03-04T08:00:00", "50;450;1.5;2024-03-04T23:40:00"), viertelstunden))
+            using (ExcelPackage mivirel = Auswertung(Messdatei("mivirel.txt", "52;3.5;2024-03-04T08:00:05", "44;1.0;2024-03-04T23:40:00"), viertelstunden))
+            {
+                Assert.Equal(2.0, Summe(calleren.Workbook.Worksheets["anzT(T)"], 9));
+                Assert.Equal(2.0, Summe(mivirel.Workbook.Worksheets["anzGeT(T)"], 3));
             }
         }
 
@@ -152,6 +204,63 @@ namespace elnoroKommunikation.Tests
                 Assert.Equal(51.0, Summe(calleren.Workbook.Worksheets["anz(T)"], 9));
                 Assert.Equal(new[] { "anzGe(D)", "anzGe(T)", "midmax(D)", "midmax(T)", "per(D)", "per(T)", "anzFa(D)", "anzFa(T)", "taUe", "geBa(D)", "geBa(T)", "geKr(D)", "geKr(T)", "geLi(D)", "geLi(T)", "geTa" }, Blätter(mivirel));
                 Assert.Equal(28.0 + 29 + 30 + 31, Summe(mivirel.Workbook.Worksheets["anzGe(T)"], 3));
+            }
+        }
+
+        [Fact]
+        public void AppSequenceSecondsBeforeTheEndFillTheLastSlot()
+        {
+            using (ExcelPackage calleren = App("app_calleren.json", export => export["lSequenceCallerenII"][2]["date"] = "2024-03-04T23:59:40"))
+            using (ExcelPackage mivirel = App("app_mivirel.json", export => export["lSequenceMivirel3003"][3]["date"] = "2024-03-04T23:59:40"))
+            {
+                Assert.Equal(51.0, Summe(calleren.Workbook.Worksheets["anz(T)"], 9));
+                Assert.Equal(17.0, calleren.Workbook.Worksheets["anz(T)"].Cells[26, 9].Value);
+                Assert.Equal(28.0 + 29 + 30 + 31, Summe(mivirel.Workbook.Worksheets["anzGe(T)"], 3));
+            }
+        }
+
+        /// <summary>
+        /// Every text of a workbook, sheet by sheet.
+        /// </summary>
+        static string Texte(MemoryStream mappe)
+        {
+            using (ExcelPackage paket = new ExcelPackage(new MemoryStream(mappe.ToArray())))
+            {
+                return string.Join("\n", paket.Workbook.Worksheets.SelectMany(blatt => blatt.Cells.Select(zelle => blatt.Name + zelle.Address + "=" + zelle.Value)));
+            }
+        }
+
+        [Fact]
+        public void AppExportsRunningTogetherKeepTheirLanguages()
+        {
+            string calleren = File.ReadAllText(Hilfen.Daten("app_calleren.json")), mivirel = File.ReadAllText(Hilfen.Daten("app_mivirel.json"));
+            Func<string, string>[] berichte =
+            {
+                sprache =>
+                {
+                    zalneTo.callerenII.AppJSON export = JsonConvert.DeserializeObject<zalneTo.callerenII.AppJSON>(calleren);
+                    export.language = sprache;
+                    return Texte(zalneTo.callerenII.ExceldokumentCallerenApp.erstelleAuswertungenServer(export));
+                },
+                sprache =>
+                {
+                    zalneTo.mivirel.AppJSON export = JsonConvert.DeserializeObject<zalneTo.mivirel.AppJSON>(mivirel);
+                    export.language = sprache;
+                    return Texte(zalneTo.mivirel.ExceldokumentMivirelApp.erstelleAuswertungenServer(export));
+                },
+            };
+            foreach (Func<string, string> bericht in berichte)
+            {
+                string englisch = bericht("English"), deutsch = bericht("Deutsch");
+                Assert.NotEqual(englisch, deutsch);
+
+                string[] sprachen = Enumerable.Range(0, 8).Select(i => i % 2 == 0 ? "English" : "Deutsch").ToArray();
+                string[] gleichzeitig = new string[sprachen.Length];
+                System.Threading.Thread[] threads = Enumerable.Range(0, sprachen.Length).Select(i => new System.Threading.Thread(() => gleichzeitig[i] = bericht(sprachen[i]))).ToArray();
+                Array.ForEach(threads, thread => thread.Start());
+                Array.ForEach(threads, thread => thread.Join());
+
+                Assert.Equal(sprachen.Select(sprache => sprache == "English" ? englisch : deutsch), gleichzeitig);
             }
         }
 

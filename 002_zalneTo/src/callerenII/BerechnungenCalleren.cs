@@ -812,26 +812,25 @@ namespace zalneTo.callerenII
                             newDr["Max"] = lGeschwindigkeiten.Max();
 
                             int index = Convert.ToInt32(((lGeschwindigkeiten.Count - 1) * (percentil / 100)));
-                            // Unlike createSequenceVehicleDT, an index of 0 leaves the column
-                            // DBNull. For n = 1 every percentile is empty. For n = 2, only V85 is
-                            // set (0.85 rounds to 1); 0.5 rounds to 0 by ties-to-even, and 0.3
-                            // rounds to 0.
-                            if (index != 0)
+                            // As in createSequenceVehicleDT, an index of 0 takes the lowest
+                            // value, so a group of one reading has that reading as every
+                            // percentile. 0.5 rounds to 0 by ties-to-even for n = 2.
+                            if (index >= 0)
                             {
                                 newDr["V10"] = lGeschwindigkeiten.ElementAt(index);
                             }
                             index = Convert.ToInt32(((lGeschwindigkeiten.Count - 1) * 0.3));
-                            if (index != 0)
+                            if (index >= 0)
                             {
                                 newDr["V30"] = lGeschwindigkeiten.ElementAt(index);
                             }
                             index = Convert.ToInt32(((lGeschwindigkeiten.Count - 1) * 0.5));
-                            if (index != 0)
+                            if (index >= 0)
                             {
                                 newDr["V50"] = lGeschwindigkeiten.ElementAt(index);
                             }
                             index = Convert.ToInt32(((lGeschwindigkeiten.Count - 1) * 0.85));
-                            if (index != 0)
+                            if (index >= 0)
                             {
                                 newDr["V85"] = lGeschwindigkeiten.ElementAt(index);
                             }
@@ -860,22 +859,22 @@ namespace zalneTo.callerenII
                     newDr["Max"] = lGeschwindigkeiten.Max();
 
                     int index = Convert.ToInt32(((lGeschwindigkeiten.Count - 1) * (percentil / 100)));
-                    if (index != 0)
+                    if (index >= 0)
                     {
                         newDr["V10"] = lGeschwindigkeiten.ElementAt(index);
                     }
                     index = Convert.ToInt32(((lGeschwindigkeiten.Count - 1) * 0.3));
-                    if (index != 0)
+                    if (index >= 0)
                     {
                         newDr["V30"] = lGeschwindigkeiten.ElementAt(index);
                     }
                     index = Convert.ToInt32(((lGeschwindigkeiten.Count - 1) * 0.5));
-                    if (index != 0)
+                    if (index >= 0)
                     {
                         newDr["V50"] = lGeschwindigkeiten.ElementAt(index);
                     }
                     index = Convert.ToInt32(((lGeschwindigkeiten.Count - 1) * 0.85));
-                    if (index != 0)
+                    if (index >= 0)
                     {
                         newDr["V85"] = lGeschwindigkeiten.ElementAt(index);
                     }
@@ -888,8 +887,8 @@ namespace zalneTo.callerenII
         }
 
         /// <summary>
-        /// The time-of-day grid runs from 00:00 to 23:00 inclusive in steps of intervallAuswertung
-        /// minutes. With 15-minute steps the last slot is 23:00, and 23:15 to 23:45 get no row.
+        /// The time-of-day grid runs from 00:00 up to 23:59:59 in steps of intervallAuswertung
+        /// minutes. With 15-minute steps the last slot is 23:45.
         /// </summary>
         public static DataTable createTimeFinalDT(DataTable dtFahrzeugklasse1, DataTable dtFahrzeugklasse2, DataTable dtFahrzeugklasse3, DataTable dtFahrzeugklasse4, DataTable dtFahrzeugklasse5, DataTable dtFahrzeugklasse6, DataTable dtGesamt, int intervallAuswertung)
         {
@@ -898,7 +897,7 @@ namespace zalneTo.callerenII
             // The start and end are parsed on the current date, the same way createSequenceTimeDT
             // parses Uhrzeit. This keeps the string lookups below comparable.
             DateTime startuhrzeitsave = DateTime.Parse(startuhrzeitdt1.ToLongTimeString());
-            DateTime enduhrzeitdt1 = new DateTime(2010, 1, 1, 23, 0, 0);
+            DateTime enduhrzeitdt1 = new DateTime(2010, 1, 1, 23, 59, 59);
             DateTime enduhrzeitsave = DateTime.Parse(enduhrzeitdt1.ToLongTimeString());
 
             dtFinal.Columns.Add("Uhrzeit", typeof(DateTime));
@@ -1045,24 +1044,23 @@ namespace zalneTo.callerenII
                             newDr["Max"] = lGeschwindigkeiten.Max();
 
                             int index = Convert.ToInt32(((lGeschwindigkeiten.Count - 1) * (percentil / 100)));
-                            // As in createSequenceTimeDT, an index of 0 leaves the percentile
-                            // column DBNull.
-                            if (index != 0)
+                            // As in createSequenceTimeDT, an index of 0 takes the lowest value.
+                            if (index >= 0)
                             {
                                 newDr["V10"] = lGeschwindigkeiten.ElementAt(index);
                             }
                             index = Convert.ToInt32(((lGeschwindigkeiten.Count - 1) * 0.3));
-                            if (index != 0)
+                            if (index >= 0)
                             {
                                 newDr["V30"] = lGeschwindigkeiten.ElementAt(index);
                             }
                             index = Convert.ToInt32(((lGeschwindigkeiten.Count - 1) * 0.5));
-                            if (index != 0)
+                            if (index >= 0)
                             {
                                 newDr["V50"] = lGeschwindigkeiten.ElementAt(index);
                             }
                             index = Convert.ToInt32(((lGeschwindigkeiten.Count - 1) * 0.85));
-                            if (index != 0)
+                            if (index >= 0)
                             {
                                 newDr["V85"] = lGeschwindigkeiten.ElementAt(index);
                             }
@@ -1088,22 +1086,22 @@ namespace zalneTo.callerenII
                     newDr["Max"] = lGeschwindigkeiten.Max();
 
                     int index = Convert.ToInt32(((lGeschwindigkeiten.Count - 1) * (percentil / 100)));
-                    if (index != 0)
+                    if (index >= 0)
                     {
                         newDr["V10"] = lGeschwindigkeiten.ElementAt(index);
                     }
                     index = Convert.ToInt32(((lGeschwindigkeiten.Count - 1) * 0.3));
-                    if (index != 0)
+                    if (index >= 0)
                     {
                         newDr["V30"] = lGeschwindigkeiten.ElementAt(index);
                     }
                     index = Convert.ToInt32(((lGeschwindigkeiten.Count - 1) * 0.5));
-                    if (index != 0)
+                    if (index >= 0)
                     {
                         newDr["V50"] = lGeschwindigkeiten.ElementAt(index);
                     }
                     index = Convert.ToInt32(((lGeschwindigkeiten.Count - 1) * 0.85));
-                    if (index != 0)
+                    if (index >= 0)
                     {
                         newDr["V85"] = lGeschwindigkeiten.ElementAt(index);
                     }

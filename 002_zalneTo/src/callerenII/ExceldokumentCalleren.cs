@@ -306,7 +306,7 @@ namespace zalneTo.callerenII
                                 {
                                     // The loop variables dtSequence, dtInfobox and liInfoboxLower
                                     // are reassigned here. After a daily case they keep the values
-                                    // of the last day, and any later case reads those values.
+                                    // of the last day; case 4 builds its own whole-period values.
                                     dtSequence = dtTägig.ElementAt(j);
                                     dtInfobox = dtTägigInfobox.ElementAt(j);
                                     liInfoboxLower = liTägigInfoboxLower.ElementAt(j);
@@ -411,7 +411,9 @@ namespace zalneTo.callerenII
 
                             // dtDatasheet is non-null here because case 4 is reached only when
                             // lDiagramme[4] is true, the same flag that triggered its creation.
-                            p = e2.erstellePackage(dtDatasheet, "taUe", datumAuswahlStart, datumAuswahlEnde, liInfoboxLower, selectedLanguage, scFahrzeugklassenName, percentil);
+                            // The daily cases before it replace liInfoboxLower, so the values of
+                            // the whole period are built again here.
+                            p = e2.erstellePackage(dtDatasheet, "taUe", datumAuswahlStart, datumAuswahlEnde, createInfoboxList(dtSummarized, datumAuswahlStart, datumAuswahlEnde, tempolimit, kolonne, direction), selectedLanguage, scFahrzeugklassenName, percentil);
                                 for (int k = 0; k < p.Workbook.Worksheets.Count; k++)
                                 {
                                     lWorksheet.Add(p.Workbook.Worksheets.ElementAt(k));
@@ -600,6 +602,7 @@ namespace zalneTo.callerenII
                         // Centres the logo in a 280 px wide area. For example a 120 px wide logo
                         // gets left offset (280 - 120) / 2 = 80.
                         picLogoZählung.SetPosition(0, (280 - callerenlogo2.Width) / 2); //Top, Left
+                        callerenlogo2.Dispose();
                     }
                     catch { }
                 }
@@ -635,6 +638,7 @@ namespace zalneTo.callerenII
                         // The logo is decoded again from the Base64 string so that the 100 px
                         // version is scaled from the source image, not enlarged from the 50 px
                         // copy.
+                        firmenlogo2.Dispose();
                         firmenlogo2 = StringToImage(firmenlogo);
                         firmenlogo2 = resizeImage(firmenlogo2, 100);
                         ExcelPicture picLogoZählungtaUe = newWorkSheet.Drawings.AddPicture("logotaUe", firmenlogo2);
@@ -642,6 +646,7 @@ namespace zalneTo.callerenII
                         // layout. For example a 200 px wide logo starts at 2733.
                         picLogoZählungtaUe.SetPosition(10, 2933 - firmenlogo2.Width);
                     }
+                    firmenlogo2.Dispose();
                 }
                 catch { }
             }
@@ -1245,7 +1250,7 @@ namespace zalneTo.callerenII
         /// <summary>
         /// Scales an image proportionally to the given height in pixels. The width is truncated.
         /// For example 200 x 100 scaled to height 50 gives 100 x 50. An image with height 0 cannot
-        /// be scaled this way.
+        /// be scaled this way. The source image, a decoded logo, is released.
         /// </summary>
         private static Image resizeImage(Image imgToResize, int height)
         {
@@ -1265,6 +1270,7 @@ namespace zalneTo.callerenII
 
             g.DrawImage(imgToResize, 0, 0, destWidth, destHeight);
             g.Dispose();
+            imgToResize.Dispose();
 
             return (Image)b;
         }

@@ -40,8 +40,8 @@ namespace zalneTo.callerenII
 
             callerenII_JSON callerenIIJSON = new callerenII_JSON();
             callerenIIJSON.gui = 2;
-            // This is a static field, so all calls share the language, including calls running at
-            // the same time.
+            // This field is static per thread, so calls running at the same time each keep their
+            // own language.
             selectedLanguage = appPackage.language;
 
             DateTime datumAuswahlStart = appPackage.start;
@@ -414,6 +414,7 @@ namespace zalneTo.callerenII
                     {
                         // The logo is decoded again from the string and scaled to 100 px from the
                         // original, so the 50 px copy is not enlarged.
+                        image.Dispose();
                         image = StringToImage(logo);
                         image = resizeImage(image, 100);
 
@@ -421,6 +422,7 @@ namespace zalneTo.callerenII
                         excelPicture.SetPosition(10, 2933 - image.Width);
 
                     }
+                    image.Dispose();
                 }
                 catch { 
                 }
@@ -724,7 +726,7 @@ namespace zalneTo.callerenII
                 // The slot is the number of whole intervals since the start. With an interval of
                 // 15 minutes, 08:40 after a start of 08:00 gives 40 / 15 = 2, which is the 08:30
                 // row. The interval must not be zero, and the date must fall inside the range.
-                var spalte = Convert.ToInt32((callerenVelocity.date - datumAuswahlStart).TotalMinutes) / intervallAuswertung;
+                var spalte = (int)(callerenVelocity.date - datumAuswahlStart).TotalMinutes / intervallAuswertung;
                 var row = velocityTable.NewRow();
 
                 row["Datum"] = callerenVelocity.date;
@@ -813,7 +815,8 @@ namespace zalneTo.callerenII
         }
 
         /// <summary>
-        /// Scales the image to the given height in pixels and keeps the aspect ratio.
+        /// Scales the image to the given height in pixels and keeps the aspect ratio. The source
+        /// image, a decoded logo, is released.
         /// </summary>
         private static Image resizeImage(Image imgToResize, int height)
         {
@@ -835,9 +838,11 @@ namespace zalneTo.callerenII
 
             g.DrawImage(imgToResize, 0, 0, destWidth, destHeight);
             g.Dispose();
+            imgToResize.Dispose();
 
             return (Image)b;
         }
+        [ThreadStatic]
         private static string selectedLanguage = "Deutsch";
     }
 }

@@ -107,9 +107,9 @@ namespace zalneTo.callerenII
             lineChart.SetPosition(20, 64);
             // The sheet name is wrapped in single quotes because names such as "geLi(T)" contain
             // parentheses, which a range reference accepts only when quoted. Values come from
-            // column C, categories from the speeds in column B.
-            OfficeOpenXml.Drawing.Chart.ExcelChartSerie serieCumu = lineChart.Series.Add("'" + dtVelocityName + "'!C3:C" + (dtVelocity.Rows.Count + 1).ToString(), "'" + dtVelocityName + "'!B3:B" + (dtVelocity.Rows.Count + 1).ToString());
-            OfficeOpenXml.Drawing.Chart.ExcelChartSerie serieSingle = lineChart.Series.Add("'" + dtVelocityName + "'!D3:D" + (dtVelocity.Rows.Count + 1).ToString(), "'" + dtVelocityName + "'!B3:B" + (dtVelocity.Rows.Count + 1).ToString());
+            // column C, categories from the speeds in column B, rows 3 to n + 2.
+            OfficeOpenXml.Drawing.Chart.ExcelChartSerie serieCumu = lineChart.Series.Add("'" + dtVelocityName + "'!C3:C" + (dtVelocity.Rows.Count + 2).ToString(), "'" + dtVelocityName + "'!B3:B" + (dtVelocity.Rows.Count + 2).ToString());
+            OfficeOpenXml.Drawing.Chart.ExcelChartSerie serieSingle = lineChart.Series.Add("'" + dtVelocityName + "'!D3:D" + (dtVelocity.Rows.Count + 2).ToString(), "'" + dtVelocityName + "'!B3:B" + (dtVelocity.Rows.Count + 2).ToString());
            
             lineChart.Title.Text = translator.Translation("Verteilung Geschwindigkeit",selectedLanguage);
             lineChart.YAxis.Title.Text = translator.Translation("%",selectedLanguage);

@@ -389,30 +389,28 @@ namespace zalneTo.mivirel
 
                             // Hier wird nur die neue Zeile gefüllt
                             int vPerformance1 = Convert.ToInt32(((decimal)speeded.Count() - 1) * (percentil / 100));
-                            // In this method a percentile index of 0 leaves that column DBNull
-                            // instead of taking the lowest value. A group with a single reading
-                            // therefore has no V10, V30, V50 or V85. Example: 2 readings at 30 %
-                            // gives (2 - 1) * 0.3 = 0.3, which becomes index 0, so V30 stays
-                            // empty.
-                            if (vPerformance1 != 0)
+                            // As in createSequenceDT, a percentile index of 0 takes the lowest
+                            // value. Example: 2 readings at 30 % gives (2 - 1) * 0.3 = 0.3, which
+                            // becomes index 0, so V30 is the lower reading.
+                            if (vPerformance1 >= 0)
                             {
                                 seqrow["V10"] = speeded.ElementAt(vPerformance1); // Wählbares Percentil
                             }
 
                             vPerformance1 = Convert.ToInt32((double)(speeded.Count() - 1) * 0.3);
-                            if (vPerformance1 != 0)
+                            if (vPerformance1 >= 0)
                             {
                                 seqrow["V30"] = speeded.ElementAt(vPerformance1);
                             }
 
                             vPerformance1 = Convert.ToInt32((double)(speeded.Count() - 1) * 0.50);
-                            if (vPerformance1 != 0)
+                            if (vPerformance1 >= 0)
                             {
                                 seqrow["V50"] = speeded.ElementAt(vPerformance1);
                             }
 
                             vPerformance1 = Convert.ToInt32((double)(speeded.Count() - 1) * 0.85);
-                            if (vPerformance1 != 0)
+                            if (vPerformance1 >= 0)
                             {
                                 seqrow["V85"] = speeded.ElementAt(vPerformance1);
                             }
@@ -467,25 +465,25 @@ namespace zalneTo.mivirel
                     // Hier wird nur die neue Zeile gefüllt
                     int vPerformance1 = Convert.ToInt32(((decimal)speeded.Count() - 1) * (percentil / 100));
                     // Same index-0 rule as for the groups flushed inside the loop.
-                    if (vPerformance1 != 0)
+                    if (vPerformance1 >= 0)
                     {
                         seqrow["V10"] = speeded.ElementAt(vPerformance1); // Wählbares Percentil
                     }
 
                     vPerformance1 = Convert.ToInt32((double)(speeded.Count() - 1) * 0.3);
-                    if (vPerformance1 != 0)
+                    if (vPerformance1 >= 0)
                     {
                         seqrow["V30"] = speeded.ElementAt(vPerformance1);
                     }
 
                     vPerformance1 = Convert.ToInt32((double)(speeded.Count() - 1) * 0.50);
-                    if (vPerformance1 != 0)
+                    if (vPerformance1 >= 0)
                     {
                         seqrow["V50"] = speeded.ElementAt(vPerformance1);
                     }
 
                     vPerformance1 = Convert.ToInt32((double)(speeded.Count() - 1) * 0.85);
-                    if (vPerformance1 != 0)
+                    if (vPerformance1 >= 0)
                     {
                         seqrow["V85"] = speeded.ElementAt(vPerformance1);
                     }
@@ -506,12 +504,12 @@ namespace zalneTo.mivirel
         {
             // Erstellen der DatenTable
             DataTable sequenceDT = new DataTable();
-            // The fixed date only supplies the clock times 00:00 and 23:00. Parsing the long time
-            // string moves them to the current date, which matches the Uhrzeit values created by
-            // uhrzeitRunden and createSequenceTimeDT when they run on the same day.
+            // The fixed date only supplies the clock times 00:00 and 23:59:59. Parsing the long
+            // time string moves them to the current date, which matches the Uhrzeit values created
+            // by uhrzeitRunden and createSequenceTimeDT when they run on the same day.
             DateTime datedurchlaufstart = new DateTime(2010,1,1,0,0,0);
             datedurchlaufstart = DateTime.Parse(datedurchlaufstart.ToLongTimeString());
-            DateTime datedurchlaufende = new DateTime(2010, 1, 1, 23, 0, 0);
+            DateTime datedurchlaufende = new DateTime(2010, 1, 1, 23, 59, 59);
             datedurchlaufende = DateTime.Parse(datedurchlaufende.ToLongTimeString());
 
 
@@ -525,9 +523,8 @@ namespace zalneTo.mivirel
             sequenceDT.Columns.Add("V50", typeof(int));
             sequenceDT.Columns.Add("V85", typeof(int));
 
-            // The end is inclusive and set to 23:00, so the last slot is 23:00. Example: with 5
-            // minutes this gives 00:00 to 23:00, which is 277 rows, and later times of day get no
-            // slot.
+            // The end is 23:59:59, so every slot of the day gets a row. Example: with 5 minutes
+            // this gives 00:00 to 23:55, which is 288 rows.
             for (DateTime d = datedurchlaufstart; d <= datedurchlaufende; d = d.AddMinutes(intervallAuswertung))
             {
                 DataRow seqRow = sequenceDT.NewRow();
@@ -627,27 +624,27 @@ namespace zalneTo.mivirel
 
                             // Hier wird nur die neue Zeile gefüllt
                             int vPerformance1 = Convert.ToInt32(((decimal)speeded.Count() - 1) * (percentil / 100));
-                            // As in createSequenceTimeDT, a percentile index of 0 leaves the
-                            // column DBNull.
-                            if (vPerformance1 != 0)
+                            // As in createSequenceTimeDT, a percentile index of 0 takes the
+                            // lowest value.
+                            if (vPerformance1 >= 0)
                             {
                                 seqrow["V10"] = speeded.ElementAt(vPerformance1); // Wählbares Percentil
                             }
 
                             vPerformance1 = Convert.ToInt32((double)(speeded.Count() - 1) * 0.3);
-                            if (vPerformance1 != 0)
+                            if (vPerformance1 >= 0)
                             {
                                 seqrow["V30"] = speeded.ElementAt(vPerformance1);
                             }
 
                             vPerformance1 = Convert.ToInt32((double)(speeded.Count() - 1) * 0.50);
-                            if (vPerformance1 != 0)
+                            if (vPerformance1 >= 0)
                             {
                                 seqrow["V50"] = speeded.ElementAt(vPerformance1);
                             }
 
                             vPerformance1 = Convert.ToInt32((double)(speeded.Count() - 1) * 0.85);
-                            if (vPerformance1 != 0)
+                            if (vPerformance1 >= 0)
                             {
                                 seqrow["V85"] = speeded.ElementAt(vPerformance1);
                             }
@@ -702,25 +699,25 @@ namespace zalneTo.mivirel
                     // Hier wird nur die neue Zeile gefüllt
                     int vPerformance1 = Convert.ToInt32(((decimal)speeded.Count() - 1) * (percentil / 100));
                     // Same index-0 rule for the last weekday group.
-                    if (vPerformance1 != 0)
+                    if (vPerformance1 >= 0)
                     {
                         seqrow["V10"] = speeded.ElementAt(vPerformance1); // Wählbares Percentil
                     }
 
                     vPerformance1 = Convert.ToInt32((double)(speeded.Count() - 1) * 0.3);
-                    if (vPerformance1 != 0)
+                    if (vPerformance1 >= 0)
                     {
                         seqrow["V30"] = speeded.ElementAt(vPerformance1);
                     }
 
                     vPerformance1 = Convert.ToInt32((double)(speeded.Count() - 1) * 0.50);
-                    if (vPerformance1 != 0)
+                    if (vPerformance1 >= 0)
                     {
                         seqrow["V50"] = speeded.ElementAt(vPerformance1);
                     }
 
                     vPerformance1 = Convert.ToInt32((double)(speeded.Count() - 1) * 0.85);
-                    if (vPerformance1 != 0)
+                    if (vPerformance1 >= 0)
                     {
                         seqrow["V85"] = speeded.ElementAt(vPerformance1);
                     }
@@ -985,7 +982,7 @@ namespace zalneTo.mivirel
             List<int> speedsOut = new List<int>();
 
             // Each gap adds one line to each file: Eintritt.txt receives the speed and time of the
-            // row before the gap, and Austritt.txt those of the row after it. The last line of
+            // row after the gap, and Austritt.txt those of the row before it. The last line of
             // each file is the average of speedsIn or speedsOut.
             StreamWriter swIN = new StreamWriter("Eintritt.txt");
             StreamWriter swOUT = new StreamWriter("Austritt.txt");
@@ -1029,8 +1026,8 @@ namespace zalneTo.mivirel
                         speedsOut.Add(speedlast);
                         speedsIn.Add(speednew);
 
-                        swIN.WriteLine(speedlast.ToString() + ";" + dtLast.ToString());
-                        swOUT.WriteLine(speednew.ToString() + ";" + dtNew.ToString());
+                        swIN.WriteLine(speednew.ToString() + ";" + dtNew.ToString());
+                        swOUT.WriteLine(speedlast.ToString() + ";" + dtLast.ToString());
                     }
                 }
                 
@@ -1132,7 +1129,7 @@ namespace zalneTo.mivirel
             }
 
             // Berechnung der Überschreitung (in %).
-            chartinfoList.Add(zuschnell / speedlist.Count * 100);
+            chartinfoList.Add(speedlist.Count > 0 ? zuschnell / speedlist.Count * 100 : 0);
 
             // Berechnung der Anzahl der Fahrzeuge
             TimeSpan tsd = stopdatum - startdatum;

@@ -370,10 +370,10 @@ namespace zalneTo.mivirel
                             }
                             break;
                         case 8:
-                            // This sheet is built once, from the datasheet table for the whole
-                            // selected range. Inside this case listInfobox still holds whatever an
-                            // earlier daily case last assigned to it.
-                            neu = ex8.erstellePackage(dtDataSheet, "geTa", datumAuswahlStart, datumAuswahlEnde, listInfobox, selectedlanguage, percentil);
+                            // This sheet is built once, from the datasheet table and the infobox
+                            // values for the whole selected range, which the daily cases do not
+                            // change.
+                            neu = ex8.erstellePackage(dtDataSheet, "geTa", datumAuswahlStart, datumAuswahlEnde, datTab.listInfobox, selectedlanguage, percentil);
                             for (int x = 0; x < neu.Workbook.Worksheets.Count; x++)
                             {
                                 excelsheets.Add(neu.Workbook.Worksheets.ElementAt(x));
@@ -432,6 +432,7 @@ namespace zalneTo.mivirel
                         // The logo is scaled to a height of 80 and centred on a width of 280. For
                         // a logo 120 wide the offset is (280 - 120) / 2 = 80.
                         WS2.Drawings.AddPicture("logo", imgmeldavia).SetPosition(0, (280 - imgmeldavia.Width) / 2);
+                        imgmeldavia.Dispose();
                     }
                     catch
                     { }
@@ -453,6 +454,7 @@ namespace zalneTo.mivirel
                         WS2.Drawings.AddPicture("logotaUe", imgfirmenlogo).SetPosition(10, 1652 - imgfirmenlogo.Width);
                     else if (excelsheets.ElementAt(i).Name.Contains("geTa"))
                         WS2.Drawings.AddPicture("logotaUe", imgfirmenlogo).SetPosition(10, 3064 - imgfirmenlogo.Width);
+                    imgfirmenlogo.Dispose();
                 }
                 catch
                 { }
@@ -491,8 +493,10 @@ namespace zalneTo.mivirel
             g.InterpolationMode = InterpolationMode.HighQualityBilinear;
 
             g.DrawImage(imgToResize, 0, 0, destWidth, destHeight);
-            // The returned Bitmap is owned by the caller. The source image is not disposed here.
+            // The returned Bitmap is owned by the caller. The source image, a decoded logo, is
+            // released.
             g.Dispose();
+            imgToResize.Dispose();
 
             return (Image)b;
         }

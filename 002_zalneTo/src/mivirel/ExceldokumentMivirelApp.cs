@@ -16,6 +16,7 @@ namespace zalneTo.mivirel
 {
     public static class ExceldokumentMivirelApp
     {
+        [ThreadStatic]
         private static string selectedLanguage = "English";
 
         //Tabellen-erstellung für Betriebsdatenerfassung
@@ -85,7 +86,7 @@ namespace zalneTo.mivirel
                 // is 47 / 15 = 3, so the value lands in the 08:45 row. A sequence before the start
                 // or at or after the end gives an index outside the table, and the row access
                 // throws.
-                int zeilennummer = Convert.ToInt32((sequenz.date - datumAuswahlStart).TotalMinutes) / intervallAuswertung;
+                int zeilennummer = (int)(sequenz.date - datumAuswahlStart).TotalMinutes / intervallAuswertung;
                 DataRow row = tabelleDaten.NewRow();
                 row["Datum"] = sequenz.date;
                 row["Anzahl der Geschwindigkeitswerte"] = sequenz.speedvalues;
@@ -261,8 +262,8 @@ namespace zalneTo.mivirel
             mivirel3003_JSON gui_json = new mivirel3003_JSON();
             gui_json.gui = 2;
 
-            // Written on every call. The field is static, so all callers of this class share the
-            // last value set.
+            // Written on every call. The field is static per thread, so a call running beside
+            // another one keeps its own language.
             selectedLanguage = appPackage.language;
             string appKmhMph = appPackage.kmhMph;
             int appIntervall = appPackage.intervall;

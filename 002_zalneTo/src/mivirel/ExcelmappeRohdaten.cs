@@ -64,7 +64,7 @@ namespace zalneTo.mivirel
                     {
                         datasheet.Cells[i + 3, 4].Value = abf;
                     }
-                    datasheet.Cells[i + 3, 3].Value = dtSequence.Rows[i]["Geschwindigkeit"];
+                    if (dtSequence.Rows[i]["Geschwindigkeit"].ToString() != "") datasheet.Cells[i + 3, 3].Value = dtSequence.Rows[i]["Geschwindigkeit"];
                 }
             }
             return datasheet;

@@ -95,10 +95,10 @@ namespace zalneTo.mivirel
             ExcelLineChart chartVelocity = chartsheet.Drawings.AddChart("LineChart", OfficeOpenXml.Drawing.Chart.eChartType.Line) as ExcelLineChart;
             chartVelocity.SetSize(832, 440);
             chartVelocity.SetPosition(20, 64);
-            // The data starts at row 3, so n rows end at row n + 2, but the range ends at row n +
-            // 1. With 10 rows the series covers C3:C11. Sheet names are quoted so that names with
+            // The data starts at row 3, so n rows end at row n + 2, and so does the range. With 10
+            // rows the series covers C3:C12. Sheet names are quoted so that names with
             // parentheses or dates stay valid in the reference.
-            chartVelocity.Series.Add("'" + dtVelocityText + "'!C3:C" + (dtVelocity.Rows.Count + 1).ToString(), "'" + dtVelocityText + "'!B3:B" + (dtVelocity.Rows.Count + 1).ToString());
+            chartVelocity.Series.Add("'" + dtVelocityText + "'!C3:C" + (dtVelocity.Rows.Count + 2).ToString(), "'" + dtVelocityText + "'!B3:B" + (dtVelocity.Rows.Count + 2).ToString());
             chartVelocity.Title.Text = translator.Translation("Verteilung Geschwindigkeit", selectedLanguage);
             chartVelocity.YAxis.Title.Text = translator.Translation("Geschwindigkeitswerte", selectedLanguage);
             chartVelocity.Legend.Remove();
