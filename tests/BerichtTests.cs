@@ -88,7 +88,7 @@ namespace elnoroKommunikation.Tests
                 letzte++;
             }
             ExcelChart linie = (ExcelChart)mappe.Workbook.Worksheets["geLi(D)"].Drawings[0];
-            Assert.All(linie.Series.Cast<ExcelChartSerie>(), serie => Assert.EndsWith("3:C" + letzte, serie.Series.Replace("D3:D", "C3:C")));
+            Assert.All(linie.Series.Cast<ExcelChartSerie>(), serie => Assert.Matches("!(C3:C|D3:D)" + letzte + "$", serie.Series));
         }
 
         [Fact]

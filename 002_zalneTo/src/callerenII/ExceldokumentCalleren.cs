@@ -174,6 +174,8 @@ namespace zalneTo.callerenII
             // replaced per day inside the switch below.
             DataTable dtInfobox = createInfoboxDT(dtSummarized, datumAuswahlStart, datumAuswahlEnde, direction, percentil);
             List<double> liInfoboxLower = createInfoboxList(dtSummarized, datumAuswahlStart, datumAuswahlEnde, tempolimit, kolonne, direction);
+            // The summary table (case 4) keeps the whole period's list.
+            List<double> liInfoboxLowerGesamt = liInfoboxLower;
 
             DataTable dtMessort = createMessortDT(bearbeiter, kommentar, messort, ankommend, abfahrend);
 
@@ -306,7 +308,7 @@ namespace zalneTo.callerenII
                                 {
                                     // The loop variables dtSequence, dtInfobox and liInfoboxLower
                                     // are reassigned here. After a daily case they keep the values
-                                    // of the last day; case 4 builds its own whole-period values.
+                                    // of the last day; case 4 uses liInfoboxLowerGesamt.
                                     dtSequence = dtTägig.ElementAt(j);
                                     dtInfobox = dtTägigInfobox.ElementAt(j);
                                     liInfoboxLower = liTägigInfoboxLower.ElementAt(j);
@@ -411,9 +413,9 @@ namespace zalneTo.callerenII
 
                             // dtDatasheet is non-null here because case 4 is reached only when
                             // lDiagramme[4] is true, the same flag that triggered its creation.
-                            // The daily cases before it replace liInfoboxLower, so the values of
-                            // the whole period are built again here.
-                            p = e2.erstellePackage(dtDatasheet, "taUe", datumAuswahlStart, datumAuswahlEnde, createInfoboxList(dtSummarized, datumAuswahlStart, datumAuswahlEnde, tempolimit, kolonne, direction), selectedLanguage, scFahrzeugklassenName, percentil);
+                            // The daily cases before it replace liInfoboxLower, so the whole
+                            // period's list is taken from liInfoboxLowerGesamt.
+                            p = e2.erstellePackage(dtDatasheet, "taUe", datumAuswahlStart, datumAuswahlEnde, liInfoboxLowerGesamt, selectedLanguage, scFahrzeugklassenName, percentil);
                                 for (int k = 0; k < p.Workbook.Worksheets.Count; k++)
                                 {
                                     lWorksheet.Add(p.Workbook.Worksheets.ElementAt(k));
