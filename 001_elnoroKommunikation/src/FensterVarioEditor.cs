@@ -102,25 +102,23 @@ namespace elnoro.Kommunikation
             int sourceWidth = imgToResize.Width;
             int sourceHeight = imgToResize.Height;
 
-            float nPercent = 0;
-
-            nPercent = ((float)height / (float)sourceHeight);
+            float nPercent = (float)height / sourceHeight;
 
             int destWidth = (int)(sourceWidth * nPercent);
             int destHeight = (int)(sourceHeight * nPercent);
 
             Bitmap b = new Bitmap(destWidth, destHeight);
-            Graphics g = Graphics.FromImage((Image)b);
+            Graphics g = Graphics.FromImage(b);
 
             g.InterpolationMode = InterpolationMode.HighQualityBilinear;
             g.DrawImage(imgToResize, 0, 0, destWidth, destHeight);
             g.Dispose();
 
-            return (Image)b;
+            return b;
         }
         void createPaintstring(List<string> bitmapHex1, List<string> bitmapHex2)
         {
-            SolidBrush black = new SolidBrush(Color.Yellow);
+            SolidBrush brush = new SolidBrush(Color.Yellow);
             Pen grau = new Pen(Color.DarkGray);
 
             // The image shown so far and the blank canvas are released once they are replaced.
@@ -145,23 +143,23 @@ namespace elnoro.Kommunikation
                     // padded to höhePixel and reversed, so character j is bit j, which is row j
                     // counted from the top. For example, "0009" becomes "1001000000000000", so
                     // rows 0 and 3 are lit.
-                    string dasder8System = Convert.ToString(Convert.ToInt32(bitmapHex1.ElementAt(k), 16), 2).PadLeft(this.höhePixel, '0');
-                    char[] charsrr = dasder8System.ToCharArray();
-                    Array.Reverse(charsrr);
-                    dasder8System = new string(charsrr);
-                    Console.WriteLine(dasder8System);
+                    string bitsFarbe1 = Convert.ToString(Convert.ToInt32(bitmapHex1.ElementAt(k), 16), 2).PadLeft(this.höhePixel, '0');
+                    char[] zeichenFarbe1 = bitsFarbe1.ToCharArray();
+                    Array.Reverse(zeichenFarbe1);
+                    bitsFarbe1 = new string(zeichenFarbe1);
+                    Console.WriteLine(bitsFarbe1);
 
 
-                    string dasder9System = Convert.ToString(Convert.ToInt32(bitmapHex2.ElementAt(k), 16), 2).PadLeft(this.höhePixel, '0');
-                    char[] charsrd = dasder9System.ToCharArray();
-                    Array.Reverse(charsrd);
-                    dasder9System = new string(charsrd);
+                    string bitsFarbe2 = Convert.ToString(Convert.ToInt32(bitmapHex2.ElementAt(k), 16), 2).PadLeft(this.höhePixel, '0');
+                    char[] zeichenFarbe2 = bitsFarbe2.ToCharArray();
+                    Array.Reverse(zeichenFarbe2);
+                    bitsFarbe2 = new string(zeichenFarbe2);
 
 
                     // The row count follows the length of the colour‑1 bit string. A word above
                     // 0xffff gives more than 16 characters, and the extra rows fall below the 480
                     // px picture.
-                    for (int j = 0; j <= dasder8System.Length - 1; j++)
+                    for (int j = 0; j <= bitsFarbe1.Length - 1; j++)
                     {
                         if (this.umrahmung)
                         {
@@ -169,17 +167,17 @@ namespace elnoro.Kommunikation
                             g.DrawEllipse(grau, k * this.abstand + this.xOffsetFarbe1, j * this.abstand + this.yOffsetFarbe1, this.durchmesser, this.durchmesser);
                             g.DrawEllipse(grau, k * this.abstand + this.xOffsetFarbe2, j * this.abstand + this.yOffsetFarbe2, this.durchmesser, this.durchmesser);
                         }
-                        if (dasder8System.ElementAt(j) == '1')
+                        if (bitsFarbe1.ElementAt(j) == '1')
                         {
-                            black.Color = farbe1;
-                            g.FillEllipse(black, k * this.abstand + this.xOffsetFarbe1, j * this.abstand + this.yOffsetFarbe1, this.durchmesser, this.durchmesser);
+                            brush.Color = farbe1;
+                            g.FillEllipse(brush, k * this.abstand + this.xOffsetFarbe1, j * this.abstand + this.yOffsetFarbe1, this.durchmesser, this.durchmesser);
                         }
-                        if (dasder9System.ElementAt(j) == '1')
+                        if (bitsFarbe2.ElementAt(j) == '1')
                         {
-                            black.Color = farbe2;
+                            brush.Color = farbe2;
                             // Colour 2 is filled after colour 1. Where the two 12 px dots overlap
                             // (offsets (5,0) and (0,5) in a 30 px cell), colour 2 is on top.
-                            g.FillEllipse(black, k * this.abstand + this.xOffsetFarbe2, j * this.abstand + this.yOffsetFarbe2, this.durchmesser, this.durchmesser);
+                            g.FillEllipse(brush, k * this.abstand + this.xOffsetFarbe2, j * this.abstand + this.yOffsetFarbe2, this.durchmesser, this.durchmesser);
                         }
                     }
                 }
@@ -188,7 +186,7 @@ namespace elnoro.Kommunikation
             this.pictureBox1.Image = bitmap;
             leer.Dispose();
             g.Dispose();
-            black.Dispose();
+            brush.Dispose();
             grau.Dispose();
         }
 
@@ -227,18 +225,18 @@ namespace elnoro.Kommunikation
         private List<string> Mouseclick(List<string> bitmapHex1, List<string> bitmapHex2, MouseEventArgs e, bool drittefarbe = false, bool löschen = true, bool nurlöschen=false)
         {
             List<string> neu = new List<string>();
-            string x = Convert.ToString(Convert.ToInt32(bitmapHex1.ElementAt(e.X / this.abstand), 16), 2).PadLeft(this.höhePixel, '0');
-            char[] charArray = x.ToCharArray();
+            string bits = Convert.ToString(Convert.ToInt32(bitmapHex1.ElementAt(e.X / this.abstand), 16), 2).PadLeft(this.höhePixel, '0');
+            char[] charArray = bits.ToCharArray();
             Array.Reverse(charArray);
-            x = new string(charArray);
-            StringBuilder zeichenkette = new StringBuilder(x);
+            bits = new string(charArray);
+            StringBuilder zeichenkette = new StringBuilder(bits);
 
-            string y = Convert.ToString(Convert.ToInt32(bitmapHex2.ElementAt(e.X / this.abstand), 16), 2).PadLeft(this.höhePixel, '0');
-            char[] charArray3 = y.ToCharArray();
-            Array.Reverse(charArray3);
-            y = new string(charArray3);
+            string bits2 = Convert.ToString(Convert.ToInt32(bitmapHex2.ElementAt(e.X / this.abstand), 16), 2).PadLeft(this.höhePixel, '0');
+            char[] charArray2 = bits2.ToCharArray();
+            Array.Reverse(charArray2);
+            bits2 = new string(charArray2);
 
-            StringBuilder zeichenkette2 = new StringBuilder(y);
+            StringBuilder zeichenkette2 = new StringBuilder(bits2);
 
             // Hit test per colour: the fractional position inside the cell after subtracting that
             // dot's offset. For x=40, (40−5)/30 − 40/30 = 1.167 − 1 = 0.167 > 0, so the click is
@@ -246,10 +244,10 @@ namespace elnoro.Kommunikation
             // than 5 px into the cell horizontally, and a colour‑2 click more than 5 px down. A
             // point exactly on a cell's left edge (colour 2) or top edge (colour 1), e.g. y=60,
             // gives 0 and is rejected.
-            double aa = Convert.ToDouble(e.X - xOffsetFarbe1) / this.abstand - e.X / this.abstand;
-            double bb = Convert.ToDouble(e.Y - yOffsetFarbe1) / this.abstand - e.Y / this.abstand;
-            double cc = Convert.ToDouble(e.X - xOffsetFarbe2) / this.abstand - e.X / this.abstand;
-            double dd = Convert.ToDouble(e.Y - yOffsetFarbe2) / this.abstand - e.Y / this.abstand;
+            double xAnteilFarbe1 = Convert.ToDouble(e.X - xOffsetFarbe1) / this.abstand - e.X / this.abstand;
+            double yAnteilFarbe1 = Convert.ToDouble(e.Y - yOffsetFarbe1) / this.abstand - e.Y / this.abstand;
+            double xAnteilFarbe2 = Convert.ToDouble(e.X - xOffsetFarbe2) / this.abstand - e.X / this.abstand;
+            double yAnteilFarbe2 = Convert.ToDouble(e.Y - yOffsetFarbe2) / this.abstand - e.Y / this.abstand;
 
 
 
@@ -295,7 +293,7 @@ namespace elnoro.Kommunikation
             }
             if (this.radioButton2.Checked)
             {
-                if (cc > 0 && dd > 0)
+                if (xAnteilFarbe2 > 0 && yAnteilFarbe2 > 0)
                 {
                     Console.WriteLine("X=" + (e.X / (this.durchmesser + this.xOffsetFarbe1)).ToString() + " Y=" + (e.Y / (this.durchmesser + this.yOffsetFarbe1)).ToString() + " X+Y=" + (e.X / (this.durchmesser + this.xOffsetFarbe1) + e.Y / (this.durchmesser + this.yOffsetFarbe1)).ToString());
                     if (nurlöschen == true)
@@ -320,7 +318,7 @@ namespace elnoro.Kommunikation
             }
             if (this.radioButton1.Checked)
             {
-                if (aa > 0 && bb > 0)
+                if (xAnteilFarbe1 > 0 && yAnteilFarbe1 > 0)
                 {
                     Console.WriteLine("X=" + (e.X / (this.durchmesser + this.xOffsetFarbe1)).ToString() + " Y=" + (e.Y / (this.durchmesser + this.yOffsetFarbe1)).ToString() + " X+Y=" + (e.X / (this.durchmesser + this.xOffsetFarbe1) + e.Y / (this.durchmesser + this.yOffsetFarbe1)).ToString());
                     if (nurlöschen == true)
@@ -353,12 +351,12 @@ namespace elnoro.Kommunikation
             // "0000000000001001", which is 9, written "0009".
             charArray = zeichenkette.ToString().ToCharArray();
             Array.Reverse(charArray);
-            x = new string(charArray);
-            neu.Add(Convert.ToInt32(x, 2).ToString("x4"));
+            bits = new string(charArray);
+            neu.Add(Convert.ToInt32(bits, 2).ToString("x4"));
             charArray = zeichenkette2.ToString().ToCharArray();
             Array.Reverse(charArray);
-            x = new string(charArray);
-            neu.Add(Convert.ToInt32(x, 2).ToString("x4"));
+            bits = new string(charArray);
+            neu.Add(Convert.ToInt32(bits, 2).ToString("x4"));
 
             return neu;
         }
@@ -460,8 +458,6 @@ namespace elnoro.Kommunikation
 
 
                     frame = new JpegBitmapDecoder(bitmapStream, BitmapCreateOptions.PreservePixelFormat, BitmapCacheOption.OnLoad).Frames[0];
-                    BitmapMetadata md = (BitmapMetadata)frame.Metadata;
-
                     if (frame != null)
                     {
                         // Metadata from a decoder is frozen, so a clone is edited instead.
@@ -517,8 +513,8 @@ namespace elnoro.Kommunikation
                     // Only the first two '_' parts are used and the saved size is ignored. The
                     // lists replace the fields as loaded, so their length sets how many columns
                     // are drawn and editable. A missing part throws and shows the message.
-                    List<string> neu1 = myComment.Split('_').ElementAt(0).Split(';').ToList<string>();
-                    List<string> neu2 = myComment.Split('_').ElementAt(1).Split(';').ToList<string>();
+                    List<string> neu1 = myComment.Split('_').ElementAt(0).Split(';').ToList();
+                    List<string> neu2 = myComment.Split('_').ElementAt(1).Split(';').ToList();
 
                     this.bitmapHexFarbe1 = neu1;
                     this.bitmapHexFarbe2 = neu2;
@@ -548,8 +544,8 @@ namespace elnoro.Kommunikation
                         PropertyItem property = bitmap.PropertyItems.ElementAt(0);
                         myComment = System.Text.Encoding.UTF8.GetString(property.Value).Replace("\0", "");
                     }
-                    List<string> neu1 = myComment.Split('_').ElementAt(0).Split(';').ToList<string>();
-                    List<string> neu2 = myComment.Split('_').ElementAt(1).Split(';').ToList<string>();
+                    List<string> neu1 = myComment.Split('_').ElementAt(0).Split(';').ToList();
+                    List<string> neu2 = myComment.Split('_').ElementAt(1).Split(';').ToList();
 
                     this.bitmapHexFarbe1 = neu1;
                     this.bitmapHexFarbe2 = neu2;
@@ -574,20 +570,20 @@ namespace elnoro.Kommunikation
         {
             for (int k = 0; k <= this.bitmapHexFarbe1.Count - 1; k++)
             {
-                string dasder8System = Convert.ToString(Convert.ToInt32(this.bitmapHexFarbe1.ElementAt(k), 16), 2).PadLeft(this.höhePixel, '0');
-                char erstesZeichen = dasder8System.ElementAt(dasder8System.Length - 1);
-                dasder8System = dasder8System.Remove(dasder8System.Length - 1, 1);
-                dasder8System = dasder8System.Insert(0, erstesZeichen.ToString());
-                this.bitmapHexFarbe1[k] = Convert.ToInt32(dasder8System, 2).ToString("x4");
+                string bits = Convert.ToString(Convert.ToInt32(this.bitmapHexFarbe1.ElementAt(k), 16), 2).PadLeft(this.höhePixel, '0');
+                char letztesZeichen = bits.ElementAt(bits.Length - 1);
+                bits = bits.Remove(bits.Length - 1, 1);
+                bits = bits.Insert(0, letztesZeichen.ToString());
+                this.bitmapHexFarbe1[k] = Convert.ToInt32(bits, 2).ToString("x4");
 
             }
             for (int k = 0; k <= this.bitmapHexFarbe2.Count - 1; k++)
             {
-                string dasder8System = Convert.ToString(Convert.ToInt32(this.bitmapHexFarbe2.ElementAt(k), 16), 2).PadLeft(this.höhePixel, '0');
-                char erstesZeichen = dasder8System.ElementAt(dasder8System.Length - 1);
-                dasder8System = dasder8System.Remove(dasder8System.Length - 1, 1);
-                dasder8System = dasder8System.Insert(0, erstesZeichen.ToString());
-                this.bitmapHexFarbe2[k] = Convert.ToInt32(dasder8System, 2).ToString("x4");
+                string bits = Convert.ToString(Convert.ToInt32(this.bitmapHexFarbe2.ElementAt(k), 16), 2).PadLeft(this.höhePixel, '0');
+                char letztesZeichen = bits.ElementAt(bits.Length - 1);
+                bits = bits.Remove(bits.Length - 1, 1);
+                bits = bits.Insert(0, letztesZeichen.ToString());
+                this.bitmapHexFarbe2[k] = Convert.ToInt32(bits, 2).ToString("x4");
             }
             this.createPaintstring(this.bitmapHexFarbe1, this.bitmapHexFarbe2);
         }
@@ -600,19 +596,19 @@ namespace elnoro.Kommunikation
         {
             for (int k = 0; k <= this.bitmapHexFarbe1.Count - 1; k++)
             {
-                string dasder8System = Convert.ToString(Convert.ToInt32(this.bitmapHexFarbe1.ElementAt(k), 16), 2).PadLeft(this.höhePixel, '0');
-                char erstesZeichen = dasder8System.ElementAt(0);
-                dasder8System = dasder8System.Remove(0, 1);
-                dasder8System = dasder8System.Insert(dasder8System.Length, erstesZeichen.ToString());
-                this.bitmapHexFarbe1[k] = Convert.ToInt32(dasder8System, 2).ToString("x4");
+                string bits = Convert.ToString(Convert.ToInt32(this.bitmapHexFarbe1.ElementAt(k), 16), 2).PadLeft(this.höhePixel, '0');
+                char erstesZeichen = bits.ElementAt(0);
+                bits = bits.Remove(0, 1);
+                bits = bits.Insert(bits.Length, erstesZeichen.ToString());
+                this.bitmapHexFarbe1[k] = Convert.ToInt32(bits, 2).ToString("x4");
             }
             for (int k = 0; k <= this.bitmapHexFarbe2.Count - 1; k++)
             {
-                string dasder8System = Convert.ToString(Convert.ToInt32(this.bitmapHexFarbe2.ElementAt(k), 16), 2).PadLeft(this.höhePixel, '0');
-                char erstesZeichen = dasder8System.ElementAt(0);
-                dasder8System = dasder8System.Remove(0, 1);
-                dasder8System = dasder8System.Insert(dasder8System.Length, erstesZeichen.ToString());
-                this.bitmapHexFarbe2[k] = Convert.ToInt32(dasder8System, 2).ToString("x4");
+                string bits = Convert.ToString(Convert.ToInt32(this.bitmapHexFarbe2.ElementAt(k), 16), 2).PadLeft(this.höhePixel, '0');
+                char erstesZeichen = bits.ElementAt(0);
+                bits = bits.Remove(0, 1);
+                bits = bits.Insert(bits.Length, erstesZeichen.ToString());
+                this.bitmapHexFarbe2[k] = Convert.ToInt32(bits, 2).ToString("x4");
             }
             this.createPaintstring(this.bitmapHexFarbe1, this.bitmapHexFarbe2);
         }
