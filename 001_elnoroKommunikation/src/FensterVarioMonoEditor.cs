@@ -158,16 +158,15 @@ public class FensterVarioMonoEditor : Form
     /// </summary>
     private static Image resizeImage(Image imgToResize, int height)
     {
-        var width = imgToResize.Width;
-        var num = imgToResize.Height;
-        var num2 = 0f;
-        num2 = (float)height / num;
-        var nWidth = (int)(width * num2);
-        var num3 = (int)(num * num2);
-        var bitmap = new Bitmap(nWidth, num3);
+        var sourceWidth = imgToResize.Width;
+        var sourceHeight = imgToResize.Height;
+        var nPercent = (float)height / sourceHeight;
+        var destWidth = (int)(sourceWidth * nPercent);
+        var destHeight = (int)(sourceHeight * nPercent);
+        var bitmap = new Bitmap(destWidth, destHeight);
         var graphics = Graphics.FromImage(bitmap);
         graphics.InterpolationMode = InterpolationMode.HighQualityBilinear;
-        graphics.DrawImage(imgToResize, 0, 0, nWidth, num3);
+        graphics.DrawImage(imgToResize, 0, 0, destWidth, destHeight);
         graphics.Dispose();
         return bitmap;
     }
@@ -194,16 +193,16 @@ public class FensterVarioMonoEditor : Form
 
             // Pad to 16 digits and reverse so that character j is bit j. Example: "0003" gives
             // "1100000000000000", which lights the colour-1 LEDs in slots 0 and 2.
-            var text = Convert.ToString(Convert.ToInt32(bitmapHex1.ElementAt(i), 16), 2).PadLeft(breitePixel / 2, '0');
-            var array = text.ToCharArray();
-            Array.Reverse(array);
-            text = new string(array);
-            var text2 = Convert.ToString(Convert.ToInt32(bitmapHex2.ElementAt(i), 16), 2)
+            var bitsFarbe1 = Convert.ToString(Convert.ToInt32(bitmapHex1.ElementAt(i), 16), 2).PadLeft(breitePixel / 2, '0');
+            var zeichenFarbe1 = bitsFarbe1.ToCharArray();
+            Array.Reverse(zeichenFarbe1);
+            bitsFarbe1 = new string(zeichenFarbe1);
+            var bitsFarbe2 = Convert.ToString(Convert.ToInt32(bitmapHex2.ElementAt(i), 16), 2)
                 .PadLeft(breitePixel / 2, '0');
-            var array2 = text2.ToCharArray();
-            Array.Reverse(array2);
-            text2 = new string(array2);
-            for (var j = 0; j <= text.Length - 1; j++)
+            var zeichenFarbe2 = bitsFarbe2.ToCharArray();
+            Array.Reverse(zeichenFarbe2);
+            bitsFarbe2 = new string(zeichenFarbe2);
+            for (var j = 0; j <= bitsFarbe1.Length - 1; j++)
             {
                 // The outline is drawn first so a lit LED's fill covers it.
                 if (umrahmung)
@@ -213,7 +212,7 @@ public class FensterVarioMonoEditor : Form
                     graphics.DrawEllipse(pen, j * abstandX + xOffsetFarbe2, i * abstandY + yOffsetFarbe2, durchmesser, durchmesser);
                 }
 
-                if (text.ElementAt(j) == '1')
+                if (bitsFarbe1.ElementAt(j) == '1')
                 {
                     // Both lists are filled with farbe1, so the two LED sets differ on screen only
                     // by position.
@@ -221,7 +220,7 @@ public class FensterVarioMonoEditor : Form
                     graphics.FillEllipse(brush, j * abstandX + xOffsetFarbe1, i * abstandY + yOffsetFarbe1, durchmesser, durchmesser);
                 }
 
-                if (text2.ElementAt(j) == '1')
+                if (bitsFarbe2.ElementAt(j) == '1')
                 {
                     brush.Color = farbe1;
                     graphics.FillEllipse(brush, j * abstandX + xOffsetFarbe2, i * abstandY + yOffsetFarbe2, durchmesser, durchmesser);
@@ -244,11 +243,11 @@ public class FensterVarioMonoEditor : Form
         {
             try
             {
-                var list = Mouseclick_32_28(bitmapHexFarbe1, bitmapHexFarbe2, e);
+                var neu = Mouseclick_32_28(bitmapHexFarbe1, bitmapHexFarbe2, e);
                 // The row index must match the one computed inside Mouseclick_32_28, or the new
                 // value lands in the wrong row.
-                bitmapHexFarbe1[e.Y / abstandY] = list.ElementAt(0);
-                bitmapHexFarbe2[e.Y / abstandY] = list.ElementAt(1);
+                bitmapHexFarbe1[e.Y / abstandY] = neu.ElementAt(0);
+                bitmapHexFarbe2[e.Y / abstandY] = neu.ElementAt(1);
                 textBox1.Clear();
                 textBox2.Clear();
                 // The upper box (textBox2) shows colour 1 and the lower box shows colour 2. The
@@ -270,180 +269,180 @@ public class FensterVarioMonoEditor : Form
     private List<string> Mouseclick(List<string> bitmapHex1, List<string> bitmapHex2, MouseEventArgs e,
         bool drittefarbe = false, bool löschen = true, bool nurlöschen = false)
     {
-        var list = new List<string>();
-        var array = Convert.ToString(Convert.ToInt32(bitmapHex1.ElementAt(e.X / abstandX), 16), 2).PadLeft(höhePixel, '0')
+        var neu = new List<string>();
+        var zeichenFarbe1 = Convert.ToString(Convert.ToInt32(bitmapHex1.ElementAt(e.X / abstandX), 16), 2).PadLeft(höhePixel, '0')
             .ToCharArray();
-        Array.Reverse(array);
-        var text = new string(array);
-        var stringBuilder = new StringBuilder(text);
-        var array2 = Convert.ToString(Convert.ToInt32(bitmapHex2.ElementAt(e.X / abstandX), 16), 2)
+        Array.Reverse(zeichenFarbe1);
+        var bits = new string(zeichenFarbe1);
+        var zeichenkette = new StringBuilder(bits);
+        var zeichenFarbe2 = Convert.ToString(Convert.ToInt32(bitmapHex2.ElementAt(e.X / abstandX), 16), 2)
             .PadLeft(höhePixel, '0').ToCharArray();
-        Array.Reverse(array2);
-        text = new string(array2);
-        var stringBuilder2 = new StringBuilder(text);
+        Array.Reverse(zeichenFarbe2);
+        bits = new string(zeichenFarbe2);
+        var zeichenkette2 = new StringBuilder(bits);
         if (nurlöschen)
         {
-            stringBuilder[e.Y / abstandX] = '0';
-            stringBuilder2[e.Y / abstandX] = '0';
+            zeichenkette[e.Y / abstandX] = '0';
+            zeichenkette2[e.Y / abstandX] = '0';
         }
         else
         {
-            if (stringBuilder2[e.Y / abstandY] == '1')
+            if (zeichenkette2[e.Y / abstandY] == '1')
             {
                 if (löschen)
                 {
-                    stringBuilder2[e.Y / abstandY] = '0';
+                    zeichenkette2[e.Y / abstandY] = '0';
                 }
             }
             else
             {
-                stringBuilder2[e.Y / abstandY] = '1';
+                zeichenkette2[e.Y / abstandY] = '1';
             }
 
-            if (stringBuilder[e.Y / abstandY] == '1')
+            if (zeichenkette[e.Y / abstandY] == '1')
             {
                 if (löschen)
                 {
-                    stringBuilder[e.Y / abstandY] = '0';
+                    zeichenkette[e.Y / abstandY] = '0';
                 }
             }
             else
             {
-                stringBuilder[e.Y / abstandY] = '1';
+                zeichenkette[e.Y / abstandY] = '1';
             }
         }
 
-        var array3 = stringBuilder.ToString().ToCharArray();
-        Array.Reverse(array3);
-        text = new string(array3);
-        list.Add(Convert.ToInt32(text, 2).ToString("x4"));
-        var array4 = stringBuilder2.ToString().ToCharArray();
-        Array.Reverse(array4);
-        text = new string(array4);
-        list.Add(Convert.ToInt32(text, 2).ToString("x4"));
-        return list;
+        var neuFarbe1 = zeichenkette.ToString().ToCharArray();
+        Array.Reverse(neuFarbe1);
+        bits = new string(neuFarbe1);
+        neu.Add(Convert.ToInt32(bits, 2).ToString("x4"));
+        var neuFarbe2 = zeichenkette2.ToString().ToCharArray();
+        Array.Reverse(neuFarbe2);
+        bits = new string(neuFarbe2);
+        neu.Add(Convert.ToInt32(bits, 2).ToString("x4"));
+        return neu;
     }
 
     private List<string> Mouseclick_32_28(List<string> bitmapHex1, List<string> bitmapHex2, MouseEventArgs e,
         bool drittefarbe = false, bool löschen = true, bool nurlöschen = false)
     {
-        var num = 0;
+        var hälfte = 0;
         // Index into the byte lists built below, which hold two entries per row with the low byte
-        // first. Example: Y=30, X=400 gives row 1 in the right half, so num2 = 1*2 + 1 = 3, the
+        // first. Example: Y=30, X=400 gives row 1 in the right half, so byteIndex = 1*2 + 1 = 3, the
         // high byte of row 1.
-        var num2 = e.Y / abstandY * 2 + e.X / (pictureBox1.Width / 2);
-        var list = new List<string>();
-        var list2 = new List<string>();
+        var byteIndex = e.Y / abstandY * 2 + e.X / (pictureBox1.Width / 2);
+        var bytesFarbe1 = new List<string>();
+        var bytesFarbe2 = new List<string>();
         for (var i = 0; i <= bitmapHex1.Count - 1; i++)
         {
             // Substring(2,2) is the low byte and goes first, so list index row*2 is bits 0..7 and
             // row*2+1 is bits 8..15.
-            var item = bitmapHex1.ElementAt(i).Substring(2, 2);
-            list.Add(item);
-            item = bitmapHex1.ElementAt(i).Substring(0, 2);
-            list.Add(item);
+            var hexByte = bitmapHex1.ElementAt(i).Substring(2, 2);
+            bytesFarbe1.Add(hexByte);
+            hexByte = bitmapHex1.ElementAt(i).Substring(0, 2);
+            bytesFarbe1.Add(hexByte);
         }
 
         for (var j = 0; j <= bitmapHex2.Count - 1; j++)
         {
-            var item = bitmapHex2.ElementAt(j).Substring(2, 2);
-            list2.Add(item);
-            item = bitmapHex2.ElementAt(j).Substring(0, 2);
-            list2.Add(item);
+            var hexByte = bitmapHex2.ElementAt(j).Substring(2, 2);
+            bytesFarbe2.Add(hexByte);
+            hexByte = bitmapHex2.ElementAt(j).Substring(0, 2);
+            bytesFarbe2.Add(hexByte);
         }
 
-        var list3 = new List<string>();
-        var array = Convert.ToString(Convert.ToInt32(list.ElementAt(num2), 16), 2).PadLeft(8, '0').ToCharArray();
-        Array.Reverse(array);
-        var value = new string(array);
-        var stringBuilder = new StringBuilder(value);
-        var array2 = Convert.ToString(Convert.ToInt32(list2.ElementAt(num2), 16), 2).PadLeft(8, '0').ToCharArray();
-        Array.Reverse(array2);
-        var value2 = new string(array2);
-        var stringBuilder2 = new StringBuilder(value2);
-        var num11 = e.X;
-        // Bits 8..15 of a row are drawn in the right half of the picture. num11 becomes the X
-        // inside that half, so num11 / abstandX is the bit within the byte (0..7). num records
-        // which half was hit.
+        var neu = new List<string>();
+        var zeichenFarbe1 = Convert.ToString(Convert.ToInt32(bytesFarbe1.ElementAt(byteIndex), 16), 2).PadLeft(8, '0').ToCharArray();
+        Array.Reverse(zeichenFarbe1);
+        var bitsFarbe1 = new string(zeichenFarbe1);
+        var zeichenkette = new StringBuilder(bitsFarbe1);
+        var zeichenFarbe2 = Convert.ToString(Convert.ToInt32(bytesFarbe2.ElementAt(byteIndex), 16), 2).PadLeft(8, '0').ToCharArray();
+        Array.Reverse(zeichenFarbe2);
+        var bitsFarbe2 = new string(zeichenFarbe2);
+        var zeichenkette2 = new StringBuilder(bitsFarbe2);
+        var xInHälfte = e.X;
+        // Bits 8..15 of a row are drawn in the right half of the picture. xInHälfte becomes the X
+        // inside that half, so xInHälfte / abstandX is the bit within the byte (0..7). hälfte
+        // records which half was hit.
         if (e.X >= pictureBox1.Width / 2)
         {
-            num11 = e.X - pictureBox1.Width / 2;
-            num = 1;
+            xInHälfte = e.X - pictureBox1.Width / 2;
+            hälfte = 1;
         }
 
-        var num12 = Convert.ToDouble(num11) / Convert.ToDouble(abstandX);
-        var num13 = num11 % abstandX;
-        Console.WriteLine(num12.ToString() + "+" + num13);
+        var spalte = Convert.ToDouble(xInHälfte) / Convert.ToDouble(abstandX);
+        var rest = xInHälfte % abstandX;
+        Console.WriteLine(spalte.ToString() + "+" + rest);
         if (nurlöschen)
         {
             // Each 46-pixel cell has its colour-1 LED at the left edge and its colour-2 LED 23
-            // pixels further right. A remainder above 23 selects colour 2. Example: num11=32 gives
+            // pixels further right. A remainder above 23 selects colour 2. Example: xInHälfte=32 gives
             // bit 0 with remainder 32, so the colour-2 byte is changed.
-            if (num11 % abstandX > abstandX / 2)
+            if (xInHälfte % abstandX > abstandX / 2)
             {
-                stringBuilder2[num11 / abstandX] = '0';
+                zeichenkette2[xInHälfte / abstandX] = '0';
             }
             else
             {
-                stringBuilder[num11 / abstandX] = '0';
+                zeichenkette[xInHälfte / abstandX] = '0';
             }
         }
-        else if (num11 % abstandX > abstandX / 2)
+        else if (xInHälfte % abstandX > abstandX / 2)
         {
-            if (stringBuilder2[num11 / abstandX] == '1')
+            if (zeichenkette2[xInHälfte / abstandX] == '1')
             {
                 if (löschen)
                 {
-                    stringBuilder2[num11 / abstandX] = '0';
+                    zeichenkette2[xInHälfte / abstandX] = '0';
                 }
             }
             else
             {
-                stringBuilder2[num11 / abstandX] = '1';
+                zeichenkette2[xInHälfte / abstandX] = '1';
             }
         }
-        else if (stringBuilder[num11 / abstandX] == '1')
+        else if (zeichenkette[xInHälfte / abstandX] == '1')
         {
             if (löschen)
             {
-                stringBuilder[num11 / abstandX] = '0';
+                zeichenkette[xInHälfte / abstandX] = '0';
             }
         }
         else
         {
-            stringBuilder[num11 / abstandX] = '1';
+            zeichenkette[xInHälfte / abstandX] = '1';
         }
 
-        var array3 = stringBuilder.ToString().ToCharArray();
-        Array.Reverse(array3);
-        var text = new string(array3);
+        var neuFarbe1 = zeichenkette.ToString().ToCharArray();
+        Array.Reverse(neuFarbe1);
+        var bits = new string(neuFarbe1);
         // Rebuild the 4-digit row value. The edited byte goes into its own half, and the other
         // byte of the same row is copied back unchanged. Both lists are returned, although only
         // one bit in one of them changed.
-        if (num == 0)
+        if (hälfte == 0)
         {
-            list3.Add(list.ElementAt(num2 + 1) + Convert.ToInt32(text, 2).ToString("x2"));
+            neu.Add(bytesFarbe1.ElementAt(byteIndex + 1) + Convert.ToInt32(bits, 2).ToString("x2"));
         }
 
-        if (num == 1)
+        if (hälfte == 1)
         {
-            list3.Add(Convert.ToInt32(text, 2).ToString("x2") + list.ElementAt(num2 - 1));
+            neu.Add(Convert.ToInt32(bits, 2).ToString("x2") + bytesFarbe1.ElementAt(byteIndex - 1));
         }
 
-        var array4 = stringBuilder2.ToString().ToCharArray();
-        Array.Reverse(array4);
-        text = new string(array4);
-        if (num == 0)
+        var neuFarbe2 = zeichenkette2.ToString().ToCharArray();
+        Array.Reverse(neuFarbe2);
+        bits = new string(neuFarbe2);
+        if (hälfte == 0)
         {
-            list3.Add(list2.ElementAt(num2 + 1) + Convert.ToInt32(text, 2).ToString("x2"));
+            neu.Add(bytesFarbe2.ElementAt(byteIndex + 1) + Convert.ToInt32(bits, 2).ToString("x2"));
         }
 
-        if (num == 1)
+        if (hälfte == 1)
         {
-            list3.Add(Convert.ToInt32(text, 2).ToString("x2") + list2.ElementAt(num2 - 1));
+            neu.Add(Convert.ToInt32(bits, 2).ToString("x2") + bytesFarbe2.ElementAt(byteIndex - 1));
         }
 
-        return list3;
+        return neu;
     }
 
     private void pictureBox1_MouseMove(object sender, MouseEventArgs e)
@@ -460,9 +459,9 @@ public class FensterVarioMonoEditor : Form
                                   " X+Y=" + (e.X / durchmesser * 8 + e.Y / durchmesser));
                 // löschen is false, so dragging over a lit LED leaves it lit instead of toggling
                 // it.
-                var list = Mouseclick_32_28(bitmapHexFarbe1, bitmapHexFarbe2, e, löschen: false);
-                bitmapHexFarbe1[e.Y / abstandY] = list.ElementAt(0);
-                bitmapHexFarbe2[e.Y / abstandY] = list.ElementAt(1);
+                var neu = Mouseclick_32_28(bitmapHexFarbe1, bitmapHexFarbe2, e, löschen: false);
+                bitmapHexFarbe1[e.Y / abstandY] = neu.ElementAt(0);
+                bitmapHexFarbe2[e.Y / abstandY] = neu.ElementAt(1);
                 createPaintstring(bitmapHexFarbe1, bitmapHexFarbe2);
             }
             catch
@@ -473,9 +472,9 @@ public class FensterVarioMonoEditor : Form
         {
             try
             {
-                var list = Mouseclick_32_28(bitmapHexFarbe1, bitmapHexFarbe2, e, löschen: false, nurlöschen: true);
-                bitmapHexFarbe1[e.Y / abstandY] = list.ElementAt(0);
-                bitmapHexFarbe2[e.Y / abstandY] = list.ElementAt(1);
+                var neu = Mouseclick_32_28(bitmapHexFarbe1, bitmapHexFarbe2, e, löschen: false, nurlöschen: true);
+                bitmapHexFarbe1[e.Y / abstandY] = neu.ElementAt(0);
+                bitmapHexFarbe2[e.Y / abstandY] = neu.ElementAt(1);
                 createPaintstring(bitmapHexFarbe1, bitmapHexFarbe2);
             }
             catch
@@ -503,44 +502,44 @@ public class FensterVarioMonoEditor : Form
     {
         for (var i = 0; i <= bitmapHexFarbe1.Count - 1; i++)
         {
-            var list = new List<char>();
-            var text = Convert.ToString(Convert.ToInt32(bitmapHexFarbe1.ElementAt(i), 16), 2)
+            var leds = new List<char>();
+            var bitsFarbe1 = Convert.ToString(Convert.ToInt32(bitmapHexFarbe1.ElementAt(i), 16), 2)
                 .PadLeft(breitePixel / 2, '0');
-            var text2 = Convert.ToString(Convert.ToInt32(bitmapHexFarbe2.ElementAt(i), 16), 2)
+            var bitsFarbe2 = Convert.ToString(Convert.ToInt32(bitmapHexFarbe2.ElementAt(i), 16), 2)
                 .PadLeft(breitePixel / 2, '0');
-            for (var j = 0; j <= text.Length - 1; j++)
+            for (var j = 0; j <= bitsFarbe1.Length - 1; j++)
             {
                 // Interleave the two rows in screen order: colour-1 bit j is slot 2j and colour-2
                 // bit j is slot 2j+1. This matches the 23-pixel offset used when drawing.
-                list.Add(text[text.Length - 1 - j]);
-                list.Add(text2[text.Length - 1 - j]);
+                leds.Add(bitsFarbe1[bitsFarbe1.Length - 1 - j]);
+                leds.Add(bitsFarbe2[bitsFarbe1.Length - 1 - j]);
             }
 
             // Rotate the 32 interleaved LEDs of the row by one step to the right. The last LED
             // (colour 2, bit 15) wraps round to the first slot.
-            var item = list.Last();
-            list.RemoveAt(list.Count - 1);
-            list.Insert(0, item);
+            var letzte = leds.Last();
+            leds.RemoveAt(leds.Count - 1);
+            leds.Insert(0, letzte);
             // After the reverse, odd k are colour-2 LEDs and even k are colour-1 LEDs. Each LED
             // therefore moves to the other list. Example: list1 "0001", list2 "0000" (leftmost LED
             // lit) becomes list1 "0000", list2 "0001".
-            list.Reverse();
-            var text3 = "";
-            var text4 = "";
-            for (var k = 0; k <= list.Count - 1; k++)
+            leds.Reverse();
+            var neuFarbe1 = "";
+            var neuFarbe2 = "";
+            for (var k = 0; k <= leds.Count - 1; k++)
             {
                 if (k % 2 != 0)
                 {
-                    text3 += list.ElementAt(k);
+                    neuFarbe1 += leds.ElementAt(k);
                 }
                 else
                 {
-                    text4 += list.ElementAt(k);
+                    neuFarbe2 += leds.ElementAt(k);
                 }
             }
 
-            bitmapHexFarbe1[i] = Convert.ToInt32(text3, 2).ToString("x4");
-            bitmapHexFarbe2[i] = Convert.ToInt32(text4, 2).ToString("x4");
+            bitmapHexFarbe1[i] = Convert.ToInt32(neuFarbe1, 2).ToString("x4");
+            bitmapHexFarbe2[i] = Convert.ToInt32(neuFarbe2, 2).ToString("x4");
         }
 
         createPaintstring(bitmapHexFarbe1, bitmapHexFarbe2);
@@ -550,39 +549,39 @@ public class FensterVarioMonoEditor : Form
     {
         for (var i = 0; i <= bitmapHexFarbe1.Count - 1; i++)
         {
-            var list = new List<char>();
-            var text = Convert.ToString(Convert.ToInt32(bitmapHexFarbe1.ElementAt(i), 16), 2)
+            var leds = new List<char>();
+            var bitsFarbe1 = Convert.ToString(Convert.ToInt32(bitmapHexFarbe1.ElementAt(i), 16), 2)
                 .PadLeft(breitePixel / 2, '0');
-            var text2 = Convert.ToString(Convert.ToInt32(bitmapHexFarbe2.ElementAt(i), 16), 2)
+            var bitsFarbe2 = Convert.ToString(Convert.ToInt32(bitmapHexFarbe2.ElementAt(i), 16), 2)
                 .PadLeft(breitePixel / 2, '0');
-            for (var j = 0; j <= text.Length - 1; j++)
+            for (var j = 0; j <= bitsFarbe1.Length - 1; j++)
             {
-                list.Add(text[text.Length - 1 - j]);
-                list.Add(text2[text.Length - 1 - j]);
+                leds.Add(bitsFarbe1[bitsFarbe1.Length - 1 - j]);
+                leds.Add(bitsFarbe2[bitsFarbe1.Length - 1 - j]);
             }
 
             // Rotate left by one LED: the first LED (colour 1, bit 0) wraps round to the last
             // slot. Example: list1 "0001", list2 "0000" becomes list1 "0000", list2 "8000".
-            var item = list.First();
-            list.RemoveAt(0);
-            list.Add(item);
-            list.Reverse();
-            var text3 = "";
-            var text4 = "";
-            for (var k = 0; k <= list.Count - 1; k++)
+            var erste = leds.First();
+            leds.RemoveAt(0);
+            leds.Add(erste);
+            leds.Reverse();
+            var neuFarbe1 = "";
+            var neuFarbe2 = "";
+            for (var k = 0; k <= leds.Count - 1; k++)
             {
                 if (k % 2 != 0)
                 {
-                    text3 += list.ElementAt(k);
+                    neuFarbe1 += leds.ElementAt(k);
                 }
                 else
                 {
-                    text4 += list.ElementAt(k);
+                    neuFarbe2 += leds.ElementAt(k);
                 }
             }
 
-            bitmapHexFarbe1[i] = Convert.ToInt32(text3, 2).ToString("x4");
-            bitmapHexFarbe2[i] = Convert.ToInt32(text4, 2).ToString("x4");
+            bitmapHexFarbe1[i] = Convert.ToInt32(neuFarbe1, 2).ToString("x4");
+            bitmapHexFarbe2[i] = Convert.ToInt32(neuFarbe2, 2).ToString("x4");
         }
 
         createPaintstring(bitmapHexFarbe1, bitmapHexFarbe2);
@@ -591,12 +590,12 @@ public class FensterVarioMonoEditor : Form
     private void button2_Click(object sender, EventArgs e)
     {
         // Move down: the bottom row wraps round to the top.
-        var value = bitmapHexFarbe1.ElementAt(bitmapHexFarbe1.Count - 1);
+        var letzter = bitmapHexFarbe1.ElementAt(bitmapHexFarbe1.Count - 1);
         bitmapHexFarbe1.RemoveAt(bitmapHexFarbe1.Count - 1);
-        bitmapHexFarbe1.Insert(0, value);
-        var value2 = bitmapHexFarbe2.ElementAt(bitmapHexFarbe2.Count - 1);
+        bitmapHexFarbe1.Insert(0, letzter);
+        var letzter2 = bitmapHexFarbe2.ElementAt(bitmapHexFarbe2.Count - 1);
         bitmapHexFarbe2.RemoveAt(bitmapHexFarbe2.Count - 1);
-        bitmapHexFarbe2.Insert(0, value2);
+        bitmapHexFarbe2.Insert(0, letzter2);
         createPaintstring(bitmapHexFarbe1, bitmapHexFarbe2);
     }
 
@@ -618,23 +617,23 @@ public class FensterVarioMonoEditor : Form
             // before drawing, so the in-memory order stays top first.
             bitmapHexFarbe1.Reverse();
             bitmapHexFarbe2.Reverse();
-            var text = "";
+            var comment = "";
             for (var i = 0; i <= bitmapHexFarbe1.Count - 1; i++)
             {
-                text = text + bitmapHexFarbe1.ElementAt(i) + ";";
+                comment = comment + bitmapHexFarbe1.ElementAt(i) + ";";
             }
 
-            text = text.Remove(text.Length - 1);
-            text += "_";
+            comment = comment.Remove(comment.Length - 1);
+            comment += "_";
             for (var j = 0; j <= bitmapHexFarbe2.Count - 1; j++)
             {
-                text = text + bitmapHexFarbe2.ElementAt(j) + ";";
+                comment = comment + bitmapHexFarbe2.ElementAt(j) + ";";
             }
 
-            text = text.Remove(text.Length - 1);
+            comment = comment.Remove(comment.Length - 1);
             // Height and width are appended after a second '_'. The loaders read only the first
             // two parts, so the row count comes from the stored lists.
-            text = text + "_" + höhePixel + ";" + breitePixel;
+            comment = comment + "_" + höhePixel + ";" + breitePixel;
             bitmapHexFarbe1.Reverse();
             bitmapHexFarbe2.Reverse();
             BitmapFrame bitmapFrame = null;
@@ -652,13 +651,13 @@ public class FensterVarioMonoEditor : Form
             {
                 // Metadata from a decoded frame is frozen, so a clone is needed before SetQuery
                 // can write to it.
-                var bitmapMetadata2 = ((BitmapMetadata)bitmapFrame.Metadata).Clone();
-                if (bitmapMetadata2 != null)
+                var metadata = ((BitmapMetadata)bitmapFrame.Metadata).Clone();
+                if (metadata != null)
                 {
-                    bitmapMetadata2.SetQuery("/app1/ifd/exif:{uint=40092}", text);
+                    metadata.SetQuery("/app1/ifd/exif:{uint=40092}", comment);
                     var jpegBitmapEncoder = new JpegBitmapEncoder();
                     jpegBitmapEncoder.Frames.Add(
-                        BitmapFrame.Create(bitmapFrame, bitmapFrame.Thumbnail, bitmapMetadata2,
+                        BitmapFrame.Create(bitmapFrame, bitmapFrame.Thumbnail, metadata,
                             bitmapFrame.ColorContexts));
                     // FileMode.Create overwrites an existing file of the same name.
                     using (Stream stream = File.Open(saveFileDialog.FileName, FileMode.Create, FileAccess.ReadWrite))
@@ -688,7 +687,7 @@ public class FensterVarioMonoEditor : Form
 
         try
         {
-            string text;
+            string comment;
             // Image.FromFile keeps the file open until the image is disposed, also when the file
             // has no property item.
             using (var image = Image.FromFile(openFileDialog.FileName))
@@ -698,12 +697,12 @@ public class FensterVarioMonoEditor : Form
                 var propertyItem = image.PropertyItems.ElementAt(0);
                 // Removing NUL characters leaves the ASCII hex text whether it was stored with one
                 // or two bytes per character.
-                text = Encoding.UTF8.GetString(propertyItem.Value).Replace("\0", "");
+                comment = Encoding.UTF8.GetString(propertyItem.Value).Replace("\0", "");
             }
             bitmapHexFarbe1 =
-                text.Split('_').ElementAt(0).Split(';').ToList();
+                comment.Split('_').ElementAt(0).Split(';').ToList();
             bitmapHexFarbe2 =
-                text.Split('_').ElementAt(1).Split(';').ToList();
+                comment.Split('_').ElementAt(1).Split(';').ToList();
             // Undo the bottom-first order used on save.
             bitmapHexFarbe1.Reverse();
             bitmapHexFarbe2.Reverse();
@@ -729,16 +728,16 @@ public class FensterVarioMonoEditor : Form
 
         try
         {
-            string text;
+            string comment;
             using (var image = Image.FromFile(openFileDialog.FileName))
             {
                 var propertyItem = image.PropertyItems.ElementAt(0);
-                text = Encoding.UTF8.GetString(propertyItem.Value).Replace("\0", "");
+                comment = Encoding.UTF8.GetString(propertyItem.Value).Replace("\0", "");
             }
             bitmapHexFarbe1 =
-                text.Split('_').ElementAt(0).Split(';').ToList();
+                comment.Split('_').ElementAt(0).Split(';').ToList();
             bitmapHexFarbe2 =
-                text.Split('_').ElementAt(1).Split(';').ToList();
+                comment.Split('_').ElementAt(1).Split(';').ToList();
             bitmapHexFarbe1.Reverse();
             bitmapHexFarbe2.Reverse();
             createPaintstring(bitmapHexFarbe1, bitmapHexFarbe2);
@@ -752,12 +751,12 @@ public class FensterVarioMonoEditor : Form
     private void button1_Click(object sender, EventArgs e)
     {
         // Move up: the top row wraps round to the bottom.
-        var value = bitmapHexFarbe1.ElementAt(0);
+        var erster = bitmapHexFarbe1.ElementAt(0);
         bitmapHexFarbe1.RemoveAt(0);
-        bitmapHexFarbe1.Add(value);
-        var value2 = bitmapHexFarbe2.ElementAt(0);
+        bitmapHexFarbe1.Add(erster);
+        var erster2 = bitmapHexFarbe2.ElementAt(0);
         bitmapHexFarbe2.RemoveAt(0);
-        bitmapHexFarbe2.Add(value2);
+        bitmapHexFarbe2.Add(erster2);
         createPaintstring(bitmapHexFarbe1, bitmapHexFarbe2);
     }
 
@@ -818,33 +817,33 @@ public class FensterVarioMonoEditor : Form
             Console.WriteLine("Datei: " + fileInfo.Name);
             var image = Image.FromFile(fileInfo.FullName);
             var propertyItem = image.PropertyItems.ElementAt(0);
-            var text = Encoding.UTF8.GetString(propertyItem.Value).Replace("\0", "");
+            var comment = Encoding.UTF8.GetString(propertyItem.Value).Replace("\0", "");
             image.Dispose();
-            var list = text.Split('_').ElementAt(0).Split(';').ToList();
-            var list2 = text.Split('_').ElementAt(1).Split(';').ToList();
-            list.Reverse();
-            list2.Reverse();
+            var bitmapHex1 = comment.Split('_').ElementAt(0).Split(';').ToList();
+            var bitmapHex2 = comment.Split('_').ElementAt(1).Split(';').ToList();
+            bitmapHex1.Reverse();
+            bitmapHex2.Reverse();
             try
             {
-                var text2 = "";
-                for (var j = 0; j <= list.Count - 1; j++)
+                var neuerComment = "";
+                for (var j = 0; j <= bitmapHex1.Count - 1; j++)
                 {
-                    text2 = text2 + list.ElementAt(j) + ";";
+                    neuerComment = neuerComment + bitmapHex1.ElementAt(j) + ";";
                 }
 
-                text2 = text2.Remove(text2.Length - 1);
-                text2 += "_";
-                for (var k = 0; k <= list2.Count - 1; k++)
+                neuerComment = neuerComment.Remove(neuerComment.Length - 1);
+                neuerComment += "_";
+                for (var k = 0; k <= bitmapHex2.Count - 1; k++)
                 {
-                    text2 = text2 + list2.ElementAt(k) + ";";
+                    neuerComment = neuerComment + bitmapHex2.ElementAt(k) + ";";
                 }
 
-                text2 = text2.Remove(text2.Length - 1);
-                text2 = text2 + "_" + höhePixel + ";" + breitePixel;
+                neuerComment = neuerComment.Remove(neuerComment.Length - 1);
+                neuerComment = neuerComment + "_" + höhePixel + ";" + breitePixel;
                 BitmapFrame bitmapFrame = null;
                 var memoryStream = new MemoryStream();
                 var symboleVario = new SymboleVario();
-                var bitmap = symboleVario.zeicheJpgVARIOMONO(list, list2, breitePixel, höhePixel, farbe1);
+                var bitmap = symboleVario.zeicheJpgVARIOMONO(bitmapHex1, bitmapHex2, breitePixel, höhePixel, farbe1);
                 bitmap.Save(memoryStream, ImageFormat.Jpeg);
                 memoryStream.Position = 0L;
                 bitmap.Dispose();
@@ -853,13 +852,13 @@ public class FensterVarioMonoEditor : Form
                     .Frames[0];
                 if (bitmapFrame != null)
                 {
-                    var bitmapMetadata2 = ((BitmapMetadata)bitmapFrame.Metadata).Clone();
-                    if (bitmapMetadata2 != null)
+                    var metadata = ((BitmapMetadata)bitmapFrame.Metadata).Clone();
+                    if (metadata != null)
                     {
-                        bitmapMetadata2.SetQuery("/app1/ifd/exif:{uint=40092}", text2);
+                        metadata.SetQuery("/app1/ifd/exif:{uint=40092}", neuerComment);
                         var jpegBitmapEncoder = new JpegBitmapEncoder();
                         jpegBitmapEncoder.Frames.Add(
-                            BitmapFrame.Create(bitmapFrame, bitmapFrame.Thumbnail, bitmapMetadata2,
+                            BitmapFrame.Create(bitmapFrame, bitmapFrame.Thumbnail, metadata,
                                 bitmapFrame.ColorContexts));
                         using (Stream stream = File.Open(
                                    Application.StartupPath + "\\System\\VARIO MONO\\Images\\" + fileInfo.Name,
