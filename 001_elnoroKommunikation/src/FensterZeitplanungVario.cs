@@ -32,7 +32,7 @@ namespace elnoro.Kommunikation
 
             // Byte 655 holds the number of parameter sets and gives one table row per set. A count
             // of 0 builds no rows, so OK then writes nothing.
-            byte anzahl = (byte)bParameterblock.ElementAt(655);
+            byte anzahl = bParameterblock.ElementAt(655);
 
             for(int i=0; i<=anzahl-1 ; i++)
             {
@@ -130,7 +130,7 @@ namespace elnoro.Kommunikation
                     // and reverse below turn the string so that index i matches checkbox i. For
                     // example, 0x41 = "1000001" becomes "0000011", which checks Saturday and
                     // Sunday.
-                    string binaryTage_String = Convert.ToString(Convert.ToInt32(bParameterblock.ElementAt(2966+ParameterSatz)),2);
+                    string binaryTage_String = Convert.ToString(bParameterblock.ElementAt(2966+ParameterSatz),2);
                     // Convert.ToString drops leading zeros, so the string is padded to 7
                     // characters. The rotation needs the bit for Monday to be second from the
                     // right.
@@ -161,7 +161,7 @@ namespace elnoro.Kommunikation
                 if(panel.Name.Contains("PanelUhrzeit") == true)
                 {
                     Panel panelTime = (Panel)panel;
-                    int ParameterSatz1 = Convert.ToInt32(panelTime.Name.Split('_').ElementAt(0));
+                    int ParameterSatz = Convert.ToInt32(panelTime.Name.Split('_').ElementAt(0));
                     foreach(Control dateTime in panelTime.Controls)
                     {
                         if(dateTime.Name.Contains("Startzeit") == true)
@@ -171,8 +171,8 @@ namespace elnoro.Kommunikation
                             // Start times are minutes since midnight, stored little-endian in two
                             // bytes from 2974 + 2 * set. Sets 0..7 use 2974..2989, directly below
                             // the stop times at 2990.
-                            int LowByteStartzeit = Convert.ToInt32(bParameterblock.ElementAt(2974 + ParameterSatz1 * 2));
-                            int HighByteStartzeit = Convert.ToInt32(bParameterblock.ElementAt(2975 + ParameterSatz1 * 2));
+                            int LowByteStartzeit = bParameterblock.ElementAt(2974 + ParameterSatz * 2);
+                            int HighByteStartzeit = bParameterblock.ElementAt(2975 + ParameterSatz * 2);
                             int StartzeitKumuliert = LowByteStartzeit + HighByteStartzeit * 256;
                             DateTime StartTime = new DateTime(2000, 1, 1, 0, 0, 0);
                             // Only hour and minute are shown and written back, so the fixed date
@@ -184,8 +184,8 @@ namespace elnoro.Kommunikation
                         {
                             DateTimePicker dtp = (DateTimePicker)dateTime;
 
-                            int LowByteStopzeit = Convert.ToInt32(bParameterblock.ElementAt(2990 + ParameterSatz1 * 2));
-                            int HighByteStopzeit = Convert.ToInt32(bParameterblock.ElementAt(2991 + ParameterSatz1 * 2));
+                            int LowByteStopzeit = bParameterblock.ElementAt(2990 + ParameterSatz * 2);
+                            int HighByteStopzeit = bParameterblock.ElementAt(2991 + ParameterSatz * 2);
                             int StopzeitKumuliert = LowByteStopzeit + HighByteStopzeit * 256;
                             DateTime StopTime = new DateTime(2000, 1, 1, 0, 0, 0);
                             StopTime = StopTime.AddMinutes(StopzeitKumuliert);
@@ -243,7 +243,7 @@ namespace elnoro.Kommunikation
                 if (panel.Name.Contains("PanelUhrzeit") == true)
                 {
                     Panel panelTime = (Panel)panel;
-                    int ParameterSatz1 = Convert.ToInt32(panelTime.Name.Split('_').ElementAt(0));
+                    int ParameterSatz = Convert.ToInt32(panelTime.Name.Split('_').ElementAt(0));
                     foreach (Control dateTime in panelTime.Controls)
                     {
                         if (dateTime.Name.Contains("Startzeit") == true)
@@ -255,8 +255,8 @@ namespace elnoro.Kommunikation
                             int StartzeitKumuliert = dtp.Value.Hour * 60 + dtp.Value.Minute;
                             int LowByteStartzeit = StartzeitKumuliert % 256;
                             int HighByteStartzeit = StartzeitKumuliert / 256;                            
-                            bParameterblock[2974 + ParameterSatz1 * 2] = (byte)LowByteStartzeit;
-                            bParameterblock[2975 + ParameterSatz1 * 2] = (byte)HighByteStartzeit;
+                            bParameterblock[2974 + ParameterSatz * 2] = (byte)LowByteStartzeit;
+                            bParameterblock[2975 + ParameterSatz * 2] = (byte)HighByteStartzeit;
                         }
                         if (dateTime.Name.Contains("Stopzeit") == true)
                         {
@@ -265,8 +265,8 @@ namespace elnoro.Kommunikation
                             int StopzeitKumuliert = dtp.Value.Hour * 60 + dtp.Value.Minute;
                             int LowByteStopzeit = StopzeitKumuliert % 256;
                             int HighByteStopzeit = StopzeitKumuliert / 256;                            
-                            bParameterblock[2990 + ParameterSatz1 * 2] = (byte)LowByteStopzeit;
-                            bParameterblock[2991 + ParameterSatz1 * 2] = (byte)HighByteStopzeit;
+                            bParameterblock[2990 + ParameterSatz * 2] = (byte)LowByteStopzeit;
+                            bParameterblock[2991 + ParameterSatz * 2] = (byte)HighByteStopzeit;
                         }
                     }
                 }
