@@ -1259,14 +1259,13 @@ namespace zalneTo.callerenII
             int sourceWidth = imgToResize.Width;
             int sourceHeight = imgToResize.Height;
 
-            float nPercent = 0;
-            nPercent = ((float)height / (float)sourceHeight);
+            float nPercent = (float)height / sourceHeight;
 
             int destWidth = (int)(sourceWidth * nPercent);
             int destHeight = (int)(sourceHeight * nPercent);
 
             Bitmap b = new Bitmap(destWidth, destHeight);
-            Graphics g = Graphics.FromImage((Image)b);
+            Graphics g = Graphics.FromImage(b);
             // Bilinear high-quality interpolation keeps downscaled logos smooth.
             g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBilinear;
 
@@ -1274,7 +1273,7 @@ namespace zalneTo.callerenII
             g.Dispose();
             imgToResize.Dispose();
 
-            return (Image)b;
+            return b;
         }
 
         /// <summary>

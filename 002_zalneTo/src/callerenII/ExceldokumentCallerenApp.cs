@@ -399,7 +399,7 @@ namespace zalneTo.callerenII
                     // logo.
                     if (lPackageWorksheets.ElementAt(i).Name.Contains("(D)"))
                     {
-                        ExcelPicture excelPicture = (ExcelPicture)newSheet.Drawings.AddPicture("logoD", image);
+                        ExcelPicture excelPicture = newSheet.Drawings.AddPicture("logoD", image);
                         // SetPosition takes top and left in pixels. Subtracting the scaled width
                         // puts the logo's right edge at 1248 px, so a 125 px wide logo starts at
                         // 1123 px.
@@ -407,7 +407,7 @@ namespace zalneTo.callerenII
                     }
                     else if (lPackageWorksheets.ElementAt(i).Name.Contains("(T)"))
                     {
-                        ExcelPicture excelPicture = (ExcelPicture)newSheet.Drawings.AddPicture("logoT", image);
+                        ExcelPicture excelPicture = newSheet.Drawings.AddPicture("logoT", image);
                         excelPicture.SetPosition(10, 1008 - image.Width);
                     }
                     else if (lPackageWorksheets.ElementAt(i).Name == "taUe")
@@ -418,7 +418,7 @@ namespace zalneTo.callerenII
                         image = StringToImage(logo);
                         image = resizeImage(image, 100);
 
-                        ExcelPicture excelPicture = (ExcelPicture)newSheet.Drawings.AddPicture("logotaUe", image);
+                        ExcelPicture excelPicture = newSheet.Drawings.AddPicture("logotaUe", image);
                         excelPicture.SetPosition(10, 2933 - image.Width);
 
                     }
@@ -823,24 +823,22 @@ namespace zalneTo.callerenII
             int sourceWidth = imgToResize.Width;
             int sourceHeight = imgToResize.Height;
 
-            float heightFaktor = 0;
-
             // For example, a 200 x 80 image scaled to height 50 gives a factor of 0.625 and a size
             // of 125 x 50. The results are cut off to whole pixels, not rounded.
-            heightFaktor = ((float)height / (float)sourceHeight);
+            float heightFaktor = (float)height / sourceHeight;
 
             int destWidth = (int)(sourceWidth * heightFaktor);
             int destHeight = (int)(sourceHeight * heightFaktor);
 
             Bitmap b = new Bitmap(destWidth, destHeight);
-            Graphics g = Graphics.FromImage((Image)b);
+            Graphics g = Graphics.FromImage(b);
             g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBilinear;
 
             g.DrawImage(imgToResize, 0, 0, destWidth, destHeight);
             g.Dispose();
             imgToResize.Dispose();
 
-            return (Image)b;
+            return b;
         }
         [ThreadStatic]
         private static string selectedLanguage = "Deutsch";

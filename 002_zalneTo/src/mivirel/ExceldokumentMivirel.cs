@@ -483,13 +483,12 @@ namespace zalneTo.mivirel
         {
             int sourceWidth = imgToResize.Width;
             int sourceHeight = imgToResize.Height;
-            float nPercent = 0;
-            nPercent = ((float)height / (float)sourceHeight);
+            float nPercent = (float)height / sourceHeight;
             int destWidth = (int)(sourceWidth * nPercent);
             int destHeight = (int)(sourceHeight * nPercent);
 
             Bitmap b = new Bitmap(destWidth, destHeight);
-            Graphics g = Graphics.FromImage((Image)b);
+            Graphics g = Graphics.FromImage(b);
             g.InterpolationMode = InterpolationMode.HighQualityBilinear;
 
             g.DrawImage(imgToResize, 0, 0, destWidth, destHeight);
@@ -498,7 +497,7 @@ namespace zalneTo.mivirel
             g.Dispose();
             imgToResize.Dispose();
 
-            return (Image)b;
+            return b;
         }
         /// <summary>
         /// The date bounds are put into the filter through DateTime.ToString(), so they are written

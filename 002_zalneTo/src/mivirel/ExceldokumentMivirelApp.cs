@@ -597,23 +597,22 @@ namespace zalneTo.mivirel
             int sourceWidth = imgToResize.Width;
             //Get the image current height  
             int sourceHeight = imgToResize.Height;
-            float nPercent = 0;
             //Calculate  width with new desired size  
-            nPercent = ((float)height / (float)sourceHeight);
+            float nPercent = (float)height / sourceHeight;
             // The cast truncates, so the width may come out up to one pixel smaller than the exact
             // ratio.
             int destWidth = (int)(sourceWidth * nPercent);
             //Calculate height with new desired size  
             int destHeight = (int)(sourceHeight * nPercent);
             Bitmap b = new Bitmap(destWidth, destHeight);
-            Graphics g = Graphics.FromImage((System.Drawing.Image)b);
+            Graphics g = Graphics.FromImage(b);
             g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBilinear;
             // Draw image with new width and height  
             g.DrawImage(imgToResize, 0, 0, destWidth, destHeight);
             // Drawing is finished, so the Graphics object can be released. The bitmap itself goes
             // back to the caller, who owns it from here on.
             g.Dispose();
-            return (System.Drawing.Image)b;
+            return b;
         }
     }
 }
