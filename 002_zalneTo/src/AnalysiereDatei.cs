@@ -87,7 +87,7 @@ namespace zalneTo
             // rawData, and its first line, the header, is removed.
             if (Path.GetFileName(sDateiname).ToLower() == "neosens.csv")
             {
-                List<string> neorohdaten = File.ReadLines(sDateiname).ToList<string>();
+                List<string> neorohdaten = File.ReadLines(sDateiname).ToList();
                 neorohdaten.RemoveAt(0);
                 dt = createDataTableNeosense(neorohdaten.ToArray());
 
@@ -118,8 +118,7 @@ namespace zalneTo
                             // Produces "speed;0;time", the speed;gap;date order that
                             // createDataTableMivirel3003 expects, with the speed rounded to whole
                             // km/h.
-                            string tmp = Convert.ToInt32(Convert.ToDouble(spd, CultureInfo.InvariantCulture)).ToString() + ";0;" + dzeit;
-                            vcxrohdaten.Add(tmp);
+                            vcxrohdaten.Add(Convert.ToInt32(Convert.ToDouble(spd, CultureInfo.InvariantCulture)).ToString() + ";0;" + dzeit);
                         }
                     }
                 }
@@ -144,15 +143,15 @@ namespace zalneTo
                 // the second line decides where the records begin and how many bytes the stored
                 // parameter block has.
                 string[] headerTestArray = Encoding.ASCII.GetString(rawData).Replace("\r\n", "\n").Split('\n');
-                device = headerTestArray.ElementAt<string>(1);
+                device = headerTestArray.ElementAt(1);
 
-                if (!headerTestArray.ElementAt<string>(0).Contains("VIA_TRAFFIC_FILE"))
+                if (!headerTestArray.ElementAt(0).Contains("VIA_TRAFFIC_FILE"))
                     {
                         cjfile.analyseErgebnis = "Fehler Datenformat";
                         return JsonConvert.SerializeObject(cjfile);
                     }
 
-                if (headerTestArray.ElementAt<string>(1).Contains("SISMAZ"))
+                if (headerTestArray.ElementAt(1).Contains("SISMAZ"))
                 {
                     device = "SISMAZ";
                     dt = konvertiereMivirel3003datei(rawData, 12288);
@@ -200,7 +199,7 @@ namespace zalneTo
 
                 // There is no else here, so a SISMAZ file that falls through its own branch is
                 // also tested for SISVARIO and the later device names.
-                if (headerTestArray.ElementAt<string>(1).Contains("SISVARIO"))
+                if (headerTestArray.ElementAt(1).Contains("SISVARIO"))
                 {
                     device = "SISVARIO";
                     dt = konvertiereMivirel3003datei(rawData, 20480);
@@ -239,7 +238,7 @@ namespace zalneTo
                     }
                 }
 
-                if (headerTestArray.ElementAt<string>(1).Contains("MIVIREL_3003"))
+                if (headerTestArray.ElementAt(1).Contains("MIVIREL_3003"))
                 {
                     try
                     {
@@ -288,7 +287,7 @@ namespace zalneTo
                         analyseError = e.ToString();
                     }
                 }
-                else if (headerTestArray.ElementAt<string>(1).Contains("CALLEREN_2"))
+                else if (headerTestArray.ElementAt(1).Contains("CALLEREN_2"))
                 {
                     try
                     {
@@ -309,7 +308,7 @@ namespace zalneTo
                         analyseError = e.ToString();
                     }
                 }
-                else if (headerTestArray.ElementAt<string>(1).Contains("FMT_FALCONTRACK_M"))
+                else if (headerTestArray.ElementAt(1).Contains("FMT_FALCONTRACK_M"))
                 {
                     try
                     {
@@ -595,8 +594,8 @@ namespace zalneTo
                     rohdatenString.Append(";");
                     // There is no try here, so an invalid date throws all the way out of the
                     // method and doWork's catch treats the entire file as unreadable.
-                    var dt1 = new DateTime(2000 + jahr, monat, tag, stunde, minute, 0);
-                    rohdatenString.Append(dt1.ToString("s", culture));
+                    var zeitpunkt = new DateTime(2000 + jahr, monat, tag, stunde, minute, 0);
+                    rohdatenString.Append(zeitpunkt.ToString("s", culture));
                     rohdatenString.Append("\n");
                     hex8String.Clear();
                 }
@@ -615,7 +614,7 @@ namespace zalneTo
                 bool nullerblock = true;
                 for (int i = 0; i <= 1023; i++)
                 {
-                    if (rawData.ElementAt<byte>(i + 5120) != 0)
+                    if (rawData.ElementAt(i + 5120) != 0)
                     {
                         nullerblock = false;
                         break;
@@ -678,18 +677,18 @@ namespace zalneTo
                     // day 31 in a 30-day month, is thrown away by the catch.
                     if (intwert >= -250 && intwert <= 250 && intwert != 0 && monat <= 12 && tag <= 31 && stunde <= 23 && minute <= 59 && sekunde <= 59)
                     {
-                        var dt1 = new DateTime(jahr + 2000, monat, tag, stunde, minute, sekunde);
+                        var zeitpunkt = new DateTime(jahr + 2000, monat, tag, stunde, minute, sekunde);
 
                         // Records dated in the future are left out here, while the table builder
                         // stops at the first one it meets.
-                        if (dt1.CompareTo(DateTime.Now) <= 0)
+                        if (zeitpunkt.CompareTo(DateTime.Now) <= 0)
                         {
 
                             rdString = Convert.ToString(intwert, 10);
                             rdString += ";";
                             rdString += Convert.ToString(_abstand, 10);
                             rdString += ";";
-                            rdString += dt1.ToString("s", culture);
+                            rdString += zeitpunkt.ToString("s", culture);
                             dwdKlasse.Add(rdString);
                         }
                     }
@@ -703,7 +702,7 @@ namespace zalneTo
 
         private string[] callerenBinToAsc(byte[] rawData, int startNutzdaten)
         {
-            int x = 0;
+            int fehler = 0;
             var dwdKlasse = new List<string>();
 
             IFormatProvider culture = CultureInfo.InvariantCulture;
@@ -722,20 +721,20 @@ namespace zalneTo
                 tmpstr = rdString.Substring(0, 2);
                 int  _klasse = Convert.ToInt32(tmpstr, 16);
                 int _rk = Convert.ToInt32(rdString.Substring(2, 2), 16);
-                int _kl;
-                // The class value is the first byte minus the second; when that comes out
+                int _geschwindigkeit;
+                // The speed is the first byte minus the second; when that comes out
                 // negative, one more is taken off. Example: 3 - 5 gives -2, which becomes -3.
                 if (_klasse - _rk<0)
                 {
-                    _kl = _klasse - _rk - 1;
+                    _geschwindigkeit = _klasse - _rk - 1;
                 }
                 else
                 {
-                    _kl = _klasse - _rk;
+                    _geschwindigkeit = _klasse - _rk;
                 }
 
                 tmpstr = rdString.Substring(4, 2);
-                int _abstand =  Convert.ToInt32(rdString.Substring(6, 2) + tmpstr, 16);
+                int _länge =  Convert.ToInt32(rdString.Substring(6, 2) + tmpstr, 16);
                 tmpstr = rdString.Substring(8, 2);
                 double _halt =  Convert.ToInt32(rdString.Substring(10, 2) + tmpstr, 16);
                 // The hold value is stored in hundredths. Example: 0x04D2 = 1234 becomes 12.34.
@@ -752,29 +751,29 @@ namespace zalneTo
                 try
                 {
                     
-                    if (_kl != 0 && _kl <= 250 && monat <= 12 && tag <= 31 && stunde <= 23 && minute <= 59 && sekunde <= 59)
+                    if (_geschwindigkeit != 0 && _geschwindigkeit <= 250 && monat <= 12 && tag <= 31 && stunde <= 23 && minute <= 59 && sekunde <= 59)
                     {
-                        var dt1 = new DateTime(jahr + 2000, monat, tag, stunde, minute, sekunde);
+                        var zeitpunkt = new DateTime(jahr + 2000, monat, tag, stunde, minute, sekunde);
 
-                        rdString = Convert.ToString(_kl, 10);
+                        rdString = Convert.ToString(_geschwindigkeit, 10);
                         rdString += ";";
-                        rdString += Convert.ToString(_abstand, 10);
+                        rdString += Convert.ToString(_länge, 10);
                         rdString += ";";
                         rdString += _halt.ToString();
                         rdString += ";";
-                        rdString += dt1.ToString("s", culture);
+                        rdString += zeitpunkt.ToString("s", culture);
                         dwdKlasse.Add(rdString);
                         
                     }
                 }
                 catch
                 {
-                    x++;
+                    fehler++;
                 }
                 // After 20 records that throw, the method returns null in place of an array, and
                 // createDataTableCalleren then fails on sRohdaten.Length. doWork's catch records
                 // this as a format error.
-                if (x >= 20) { return null; }
+                if (fehler >= 20) { return null; }
             }
 
             return dwdKlasse.ToArray();
@@ -797,7 +796,7 @@ namespace zalneTo
             {
                 try
                 {
-                    string[] strTmp = sRohdaten.ElementAt<string>(i).Split(';');
+                    string[] strTmp = sRohdaten.ElementAt(i).Split(';');
 
                     if(strTmp.Length == 5)
                     { 
@@ -806,12 +805,12 @@ namespace zalneTo
                         // The time part uses '.' between its parts, so dots are turned into ':'
                         // before parsing. That also changes dots in the date part, and parsing
                         // depends on the current culture.
-                        DateTime datum = DateTime.Parse(strTmp.ElementAt<string>(0).Replace('.',':'));
+                        DateTime datum = DateTime.Parse(strTmp.ElementAt(0).Replace('.',':'));
 
-                        _newRow["Richtung"] = strTmp.ElementAt<string>(1);
-                        _newRow["Gesamt"] = strTmp.ElementAt<string>(2);
-                        _newRow["Neoklasse1"] = strTmp.ElementAt<string>(3);
-                        _newRow["Neoklasse2"] = strTmp.ElementAt<string>(4);
+                        _newRow["Richtung"] = strTmp.ElementAt(1);
+                        _newRow["Gesamt"] = strTmp.ElementAt(2);
+                        _newRow["Neoklasse1"] = strTmp.ElementAt(3);
+                        _newRow["Neoklasse2"] = strTmp.ElementAt(4);
                         _newRow["Datum"] = datum;
                         _newRow["Wochentag"] = datum.DayOfWeek;
                         _newRow["Tag"] = 0;
@@ -845,14 +844,14 @@ namespace zalneTo
             {
                 try
                 {
-                    string[] strTmp = sRohdaten.ElementAt<string>(i).Split(';');
+                    string[] strTmp = sRohdaten.ElementAt(i).Split(';');
                     if (strTmp.Length == 3)
                     {
                         DataRow _newRow = dt.NewRow();
 
                         // Sign means direction: a positive speed is direction 0, a negative one
                         // direction 1, and zero skips the record.
-                        int intTmp = Convert.ToInt32(strTmp.ElementAt<string>(0));
+                        int intTmp = Convert.ToInt32(strTmp.ElementAt(0));
                         if (intTmp > 0) {
                             _newRow["Geschwindigkeit"] = intTmp;
                             _newRow["Richtung"] = 0;
@@ -866,9 +865,9 @@ namespace zalneTo
                         else { continue; }
                         
                         
-                        _newRow["Abstand"] = Convert.ToDouble(strTmp.ElementAt<string>(1));
+                        _newRow["Abstand"] = Convert.ToDouble(strTmp.ElementAt(1));
 
-                        DateTime datum = DateTime.Parse(strTmp.ElementAt<string>(2));
+                        DateTime datum = DateTime.Parse(strTmp.ElementAt(2));
 
                         _newRow["Datum"] = datum;           //Datum_Uhrzeit neuer split in Datum & Uhrzeit
                         _newRow["Wochentag"] = datum.DayOfWeek;
@@ -963,13 +962,13 @@ namespace zalneTo
                         int stunde = Convert.ToInt32(wert.Substring(10, 2), 16);
                         int minute = Convert.ToInt32(wert.Substring(12, 2), 16);
                         // erstelle dwd Sätze
-                        DateTime dt1 = new DateTime();
+                        DateTime zeitpunkt = new DateTime();
                         try
                         {
-                            dt1 = new DateTime(2000 + jahr, monat, tag, stunde, minute, 0);
+                            zeitpunkt = new DateTime(2000 + jahr, monat, tag, stunde, minute, 0);
                             rohdatenString.Append(_lastMaxSeconds.ToString());
                             rohdatenString.Append(";");
-                            rohdatenString.Append(dt1.ToString("s", culture));
+                            rohdatenString.Append(zeitpunkt.ToString("s", culture));
                             rohdatenString.Append("\n");
                         }
                         catch
@@ -979,9 +978,8 @@ namespace zalneTo
                     hex8String.Clear();
                 }
             }
-            string[] tmp = rohdatenString.ToString().Split('\n');
+            return rohdatenString.ToString().Split('\n');
 
-            return tmp;
         }
 
         private DataTable createDataTableMivirel(string[] sRohdaten)
@@ -996,16 +994,16 @@ namespace zalneTo
             dt.Columns.Add("Tag", typeof(int));
 
             List<string> bereich = new List<string>();
-            List<string> spdList = new List<string>();
+            List<string> datumZeilen = new List<string>();
             List<int> spd = new List<int>();
 
 
             // Every line before the first empty one belongs to the speed block that the BinToAsc
             // readers write before the blank line; the date lines start one line after it.
             int boundary = 0;
-            for (int i1 = 0; i1 <= sRohdaten.Length - 1; i1++)
+            for (int i = 0; i <= sRohdaten.Length - 1; i++)
             {
-                if (sRohdaten[i1].Length == 0)
+                if (sRohdaten[i].Length == 0)
                 {
                     break;
                 }
@@ -1017,30 +1015,30 @@ namespace zalneTo
 
             for (int i = 0; i <= boundary - 1; i++)
             {
-                bereich.Add(sRohdaten.ElementAt<string>(i));
+                bereich.Add(sRohdaten.ElementAt(i));
             }
 
-            for (int i3 = 0; i3 <= bereich.Count - 1; i3++)
+            for (int i = 0; i <= bereich.Count - 1; i++)
             {
-                string[] strTmp1 = bereich.ElementAt<string>(i3).Split(';');
+                string[] strTmp = bereich.ElementAt(i).Split(';');
                 // Each speed line ends with ';', so the final piece after the split is always
                 // empty and is skipped by stopping at Length - 2.
-                for (int i4 = 0; i4 <= strTmp1.Length - 2; i4++)
+                for (int j = 0; j <= strTmp.Length - 2; j++)
                 {
-                    if (strTmp1.ElementAt<string>(i4).Length > 0)
+                    if (strTmp.ElementAt(j).Length > 0)
                     {
-                        spd.Add(Convert.ToInt32(strTmp1.ElementAt<string>(i4)));
+                        spd.Add(Convert.ToInt32(strTmp.ElementAt(j)));
                     }
                 }
             }
 
             //Datum wird in diese Liste eingelesen
-            for (int i3 = boundary + 1; i3 <= sRohdaten.Length - 1; i3++)
+            for (int i = boundary + 1; i <= sRohdaten.Length - 1; i++)
             {
 
-                if (sRohdaten.ElementAt<string>(i3).Length > 0)
+                if (sRohdaten.ElementAt(i).Length > 0)
                 {
-                    spdList.Add(sRohdaten.ElementAt<string>(i3));
+                    datumZeilen.Add(sRohdaten.ElementAt(i));
                 }
             }
             
@@ -1051,38 +1049,38 @@ namespace zalneTo
             // the speeds from pos up to that age minus one are written with that line's date and
             // pos then moves to the age. Example: ages 5 and 9 give slots 0 to 4 the first date
             // and slots 5 to 8 the second.
-            for (int i5 = 0; i5 <= spdList.Count - 1; i5++)
+            for (int i = 0; i <= datumZeilen.Count - 1; i++)
             {
                 try
                 {
-                    string[] strTmp2 = spdList.ElementAt<string>(i5).Split(';');
-                    int sekundenAlterTmp = Convert.ToInt32(strTmp2.ElementAt<string>(0));
+                    string[] strTmp = datumZeilen.ElementAt(i).Split(';');
+                    int sekundenAlterTmp = Convert.ToInt32(strTmp.ElementAt(0));
 
                     // A missing speed slot or a date that cannot be parsed throws and ends the
                     // whole loop through the catch, so every row after that point is lost along
                     // with it.
-                    for (int i6 = pos; i6 <= sekundenAlterTmp - 1; i6++)
+                    for (int j = pos; j <= sekundenAlterTmp - 1; j++)
                     {
-                        int y = spd.ElementAt<int>(i6);
-                        if (y != 0)
+                        int geschwindigkeit = spd.ElementAt(j);
+                        if (geschwindigkeit != 0)
                         {
                             DataRow _newRow = dt.NewRow();
-                            if (y > 0)
+                            if (geschwindigkeit > 0)
                             {
-                                _newRow["Geschwindigkeit"] = y;
+                                _newRow["Geschwindigkeit"] = geschwindigkeit;
                                 _newRow["Richtung"] = 0;
                             }
                             else
                             {
-                                if (y < 0)
+                                if (geschwindigkeit < 0)
                                 {
-                                    y *= -1;
-                                    _newRow["Geschwindigkeit"] = y;
+                                    geschwindigkeit *= -1;
+                                    _newRow["Geschwindigkeit"] = geschwindigkeit;
                                     _newRow["Richtung"] = 1;
                                 }
                                 else { continue; }
                             }
-                            DateTime datum = DateTime.Parse(spdList.ElementAt<string>(i5).Split(';')[1]);
+                            DateTime datum = DateTime.Parse(datumZeilen.ElementAt(i).Split(';')[1]);
                             datum = datum.AddSeconds(-1);
                             _newRow["Datum"] = datum;
                             _newRow["Wochentag"] = datum.DayOfWeek;
@@ -1122,12 +1120,12 @@ namespace zalneTo
             {
                 try
                 {
-                    string[] strTmp = sRohdaten.ElementAt<string>(i).Split(';');
+                    string[] strTmp = sRohdaten.ElementAt(i).Split(';');
                     if (strTmp.Length == 4)
                     {
                         DataRow _newRow = dt.NewRow();
 
-                        int intTmp = Convert.ToInt32(strTmp.ElementAt<string>(0));
+                        int intTmp = Convert.ToInt32(strTmp.ElementAt(0));
                         // A speed of zero still produces a row here, but Geschwindigkeit and
                         // Richtung stay DBNull.
                         if (intTmp > 0)
@@ -1142,13 +1140,13 @@ namespace zalneTo
                             _newRow["Richtung"] = 1;
                         }
 
-                        _newRow["Laenge"] = Convert.ToInt32(strTmp.ElementAt<string>(1));
+                        _newRow["Laenge"] = Convert.ToInt32(strTmp.ElementAt(1));
                         _newRow["Laenge_cm"] = 0;
                         _newRow["Fahrzeug"] = "Undefiniert";
                         _newRow["Schwerlast"] = false;
-                        _newRow["Abstand"] = Convert.ToDouble(strTmp.ElementAt<string>(2));
+                        _newRow["Abstand"] = Convert.ToDouble(strTmp.ElementAt(2));
 
-                        DateTime datum = DateTime.Parse(strTmp.ElementAt<string>(3));
+                        DateTime datum = DateTime.Parse(strTmp.ElementAt(3));
                         _newRow["Datum"] = datum;
                         _newRow["Wochentag"] = datum.DayOfWeek;
                         _newRow["Tag"] = 0;
@@ -1172,7 +1170,7 @@ namespace zalneTo
                 string rohdatenText = Encoding.ASCII.GetString(rawData);
                 // The serial number is the ASCII text at offset 1039, up to 17 characters long and
                 // cut off at the first NUL.
-                string serialNumberPara = rohdatenText.Substring(1039, 17).TrimEnd('\0').Split('\0').ToList().ElementAt<string>(0);
+                string serialNumberPara = rohdatenText.Substring(1039, 17).TrimEnd('\0').Split('\0').ToList().ElementAt(0);
                 BinaryWriter par = new BinaryWriter(new FileStream(parameterblockPfad(pathParameterblock, serialNumberPara), FileMode.Create, FileAccess.Write));
                 for (int i = 0; i <= rawData.Length - 1; i++)
                 {
@@ -1196,7 +1194,7 @@ namespace zalneTo
                 string rohdatenText = Encoding.ASCII.GetString(rawData);
                 // For VARIO the serial number sits at offset 1048 and can be up to 24 characters
                 // long.
-                string serialNumberPara = rohdatenText.Substring(1048, 24).TrimEnd('\0').Split('\0').ToList().ElementAt<string>(0);
+                string serialNumberPara = rohdatenText.Substring(1048, 24).TrimEnd('\0').Split('\0').ToList().ElementAt(0);
                 BinaryWriter par = new BinaryWriter(new FileStream(parameterblockPfad(pathParameterblock, serialNumberPara), FileMode.Create, FileAccess.Write));
                 for (int i = 0; i <= rawData.Length - 1; i++)
                 {
@@ -1217,7 +1215,7 @@ namespace zalneTo
             if (pathParameterblock != "")
             {
                 string rohdatenText = Encoding.ASCII.GetString(rawData);
-                string serialNumberPara = rohdatenText.Substring(1039, 17).TrimEnd('\0').Split('\0').ToList().ElementAt<string>(0);
+                string serialNumberPara = rohdatenText.Substring(1039, 17).TrimEnd('\0').Split('\0').ToList().ElementAt(0);
                 BinaryWriter par = new BinaryWriter(new FileStream(parameterblockPfad(pathParameterblock, serialNumberPara), FileMode.Create, FileAccess.Write));
                 for (int i = 0; i <= rawData.Length - 1; i++)
                 {
