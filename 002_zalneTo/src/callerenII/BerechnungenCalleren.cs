@@ -21,78 +21,77 @@ namespace zalneTo.callerenII
         /// </summary>
         public static double[] findMaxPing(DataTable dt)
         {
-            int iLengthmaxCount1 = 0;
-            int iLengthmaxCount2 = 0;
-            int iSpeedmaxCount1 = 0;
-            int iSpeedmaxCount2 = 0;
-            int iLengthmax = 0;
-            int iSpeedmax = 0;
-            int iLengthmaxdirect = 0;
-            int iSpeedmaxdirect = 0;
+            int iAnzahlAuswärts = 0;
+            int iLängeAuswärts = 0;
+            int iAnzahlEinwärts = 0;
+            int iLängeEinwärts = 0;
+            int iMaxAnzahlAuswärts = 0;
+            int iMaxAnzahlEinwärts = 0;
+            int iMaxLängeAuswärts = 0;
+            int iMaxLängeEinwärts = 0;
             // The lists come back sorted ascending, so the groups are visited in ascending key
             // order. Because the comparisons use >=, ties go to the larger length.
             List<List<int>> lLänge = sortList(dt);
             List<int> lLängeStadtauswärts = lLänge.ElementAt(0);
             List<int> lLängeStadteinwärts = lLänge.ElementAt(1);
 
-            IEnumerable<IGrouping<int, int>> gLenghtgrouped1 = lLängeStadtauswärts.GroupBy(i => i);
-            IEnumerable<IGrouping<int, int>> gLenghtgrouped2 = lLängeStadteinwärts.GroupBy(i => i);
+            IEnumerable<IGrouping<int, int>> gLängenAuswärts = lLängeStadtauswärts.GroupBy(i => i);
+            IEnumerable<IGrouping<int, int>> gLängenEinwärts = lLängeStadteinwärts.GroupBy(i => i);
 
-            foreach (var gLängegruouped1 in gLenghtgrouped1)
+            foreach (var gLänge in gLängenAuswärts)
             {
-                int iGruppenmenge1 = gLängegruouped1.Count();
-                if (iGruppenmenge1 >= iLengthmax)
+                int iGruppenmenge = gLänge.Count();
+                if (iGruppenmenge >= iMaxAnzahlAuswärts)
                 {
-                    iLengthmax = iGruppenmenge1;
-                    iLengthmaxdirect = gLängegruouped1.Key;
+                    iMaxAnzahlAuswärts = iGruppenmenge;
+                    iMaxLängeAuswärts = gLänge.Key;
                 }
 
                 // This only records groups of at least 200. Key 0 can never pass here, so a result
                 // of 0 below means no such group was found.
-                if (iGruppenmenge1 >= iLengthmaxCount1 && gLängegruouped1.Key >= 200)
+                if (iGruppenmenge >= iAnzahlAuswärts && gLänge.Key >= 200)
                 {
-                    iLengthmaxCount1 = iGruppenmenge1;
-                    iLengthmaxCount2 = gLängegruouped1.Key;
+                    iAnzahlAuswärts = iGruppenmenge;
+                    iLängeAuswärts = gLänge.Key;
                 }
             }
 
             // Fallback: no length of 200 or more occurred, so the plain mode is used. For example,
             // groups {120: 40, 180: 55} give 180.
-            if(iLengthmaxCount2 == 0)
+            if(iLängeAuswärts == 0)
             {
-                iLengthmaxCount1 = iLengthmax;
-                iLengthmaxCount2 = iLengthmaxdirect;
+                iAnzahlAuswärts = iMaxAnzahlAuswärts;
+                iLängeAuswärts = iMaxLängeAuswärts;
             }
 
-            foreach (var gLängegruouped2 in gLenghtgrouped2)
+            foreach (var gLänge in gLängenEinwärts)
             {
-                int iGruppenmenge2 = gLängegruouped2.Count();
-                if (iGruppenmenge2 >= iSpeedmax)
+                int iGruppenmenge = gLänge.Count();
+                if (iGruppenmenge >= iMaxAnzahlEinwärts)
                 {
-                    iSpeedmax = iGruppenmenge2;
-                    iSpeedmaxdirect = gLängegruouped2.Key;
+                    iMaxAnzahlEinwärts = iGruppenmenge;
+                    iMaxLängeEinwärts = gLänge.Key;
                 }
 
-                // This pass is identical to the one above but runs over direction 1. The "Speed"
-                // names here still hold lengths.
-                if (iGruppenmenge2 >= iSpeedmaxCount1 && gLängegruouped2.Key >= 200)
+                // This pass is identical to the one above but runs over direction 1.
+                if (iGruppenmenge >= iAnzahlEinwärts && gLänge.Key >= 200)
                 {
-                    iSpeedmaxCount1 = iGruppenmenge2;
-                    iSpeedmaxCount2 = gLängegruouped2.Key;
+                    iAnzahlEinwärts = iGruppenmenge;
+                    iLängeEinwärts = gLänge.Key;
                 }
             }
 
-            if (iSpeedmaxCount2 == 0)
+            if (iLängeEinwärts == 0)
             {
-                iSpeedmaxCount1 = iSpeedmax;
-                iSpeedmaxCount2 = iSpeedmaxdirect;
+                iAnzahlEinwärts = iMaxAnzahlEinwärts;
+                iLängeEinwärts = iMaxLängeEinwärts;
             }
 
-            double daLangste = iLengthmaxCount2;
-            double daSnellste = iSpeedmaxCount2;
-            double[] longSpeedCommon = { daLangste, daSnellste };
+            double dLängeAuswärts = iLängeAuswärts;
+            double dLängeEinwärts = iLängeEinwärts;
+            double[] häufigsteLängen = { dLängeAuswärts, dLängeEinwärts };
 
-            return longSpeedCommon;
+            return häufigsteLängen;
         }
 
         /// <summary>
@@ -214,7 +213,7 @@ namespace zalneTo.callerenII
         public static List<int> filterFahrzeugklassenGraph(StringCollection fahrzeugklassenName, string filterFahrzeugklasse)
         {
             List<string> lFahrzeugklassenName = new List<string>();
-            List<int> lKennzeichnungFiltartrKlassenName = new List<int>();
+            List<int> lGültigeFahrzeugklassen = new List<int>();
             bool bFahrzeugklassenName;
 
             lFahrzeugklassenName = filterFahrzeugklasse.Split(',').ToList();
@@ -240,11 +239,11 @@ namespace zalneTo.callerenII
 
                 if (bFahrzeugklassenName == false)
                 {
-                    lKennzeichnungFiltartrKlassenName.Add(y);
+                    lGültigeFahrzeugklassen.Add(y);
                 }
             }
 
-            return lKennzeichnungFiltartrKlassenName;
+            return lGültigeFahrzeugklassen;
         }
 
         /// <summary>
@@ -283,27 +282,26 @@ namespace zalneTo.callerenII
         {
             List<double> lFahrzeuglängenkorrigiert = createLängen(commonPings, lFahrzeuglängen, durchschnittlichelänge, schwerlastlänge);
 
-            // The variable names do not follow the index layout of createLängen. The index is what
-            // counts: 0..5 are the direction-0 classes, 8..13 the direction-1 classes, 6..7 and
-            // 14..15 the heavy-load bounds, and 16..17 the factors.
-            double dLängeFzKA = lFahrzeuglängenkorrigiert.ElementAt(0);
-            double dLängeFzKB = lFahrzeuglängenkorrigiert.ElementAt(1);
-            double dLängeFzMA = lFahrzeuglängenkorrigiert.ElementAt(2);
-            double dLängeFzLA = lFahrzeuglängenkorrigiert.ElementAt(3);
-            double dLängeFzLB = lFahrzeuglängenkorrigiert.ElementAt(4);
-            double dLängeFzLB2 = lFahrzeuglängenkorrigiert.ElementAt(5);
-            double dMinLängeSchwerlast = lFahrzeuglängenkorrigiert.ElementAt(6);
-            double dMaxLängeSchwerlast = lFahrzeuglängenkorrigiert.ElementAt(7);
-            double dLängeFzKB2 = lFahrzeuglängenkorrigiert.ElementAt(8);
-            double dLängeFzMB = lFahrzeuglängenkorrigiert.ElementAt(9);
-            double dLängeFzLB21 = lFahrzeuglängenkorrigiert.ElementAt(10);
-            double dLängeFzXLB = lFahrzeuglängenkorrigiert.ElementAt(11);
-            double dLängeFzLB3 = lFahrzeuglängenkorrigiert.ElementAt(12);
-            double dLängeFzXLB2 = lFahrzeuglängenkorrigiert.ElementAt(13);
-            double dLängeFzbgeLangeLBStadtauswaerts = lFahrzeuglängenkorrigiert.ElementAt(14);
-            double dLängeFzbgeLangeXLBStadteinwaerts = lFahrzeuglängenkorrigiert.ElementAt(15);
-            double dUberlngsterSpitzenwertLaenge = lFahrzeuglängenkorrigiert.ElementAt(16);
-            double dUberlangsterSpitzenwertLaenge = lFahrzeuglängenkorrigiert.ElementAt(17);
+            // The index layout of createLängen: 0..5 are the direction-0 classes, 8..13 the
+            // direction-1 classes, 6..7 and 14..15 the heavy-load bounds, and 16..17 the factors.
+            double dGrenzeKlasse1Auswärts = lFahrzeuglängenkorrigiert.ElementAt(0);
+            double dGrenzeKlasse2Auswärts = lFahrzeuglängenkorrigiert.ElementAt(1);
+            double dGrenzeKlasse3Auswärts = lFahrzeuglängenkorrigiert.ElementAt(2);
+            double dGrenzeKlasse4Auswärts = lFahrzeuglängenkorrigiert.ElementAt(3);
+            double dGrenzeKlasse5Auswärts = lFahrzeuglängenkorrigiert.ElementAt(4);
+            double dGrenzeKlasse6Auswärts = lFahrzeuglängenkorrigiert.ElementAt(5);
+            double dMinLängeSchwerlastAuswärts = lFahrzeuglängenkorrigiert.ElementAt(6);
+            double dMaxLängeSchwerlastAuswärts = lFahrzeuglängenkorrigiert.ElementAt(7);
+            double dGrenzeKlasse1Einwärts = lFahrzeuglängenkorrigiert.ElementAt(8);
+            double dGrenzeKlasse2Einwärts = lFahrzeuglängenkorrigiert.ElementAt(9);
+            double dGrenzeKlasse3Einwärts = lFahrzeuglängenkorrigiert.ElementAt(10);
+            double dGrenzeKlasse4Einwärts = lFahrzeuglängenkorrigiert.ElementAt(11);
+            double dGrenzeKlasse5Einwärts = lFahrzeuglängenkorrigiert.ElementAt(12);
+            double dGrenzeKlasse6Einwärts = lFahrzeuglängenkorrigiert.ElementAt(13);
+            double dMinLängeSchwerlastEinwärts = lFahrzeuglängenkorrigiert.ElementAt(14);
+            double dMaxLängeSchwerlastEinwärts = lFahrzeuglängenkorrigiert.ElementAt(15);
+            double dFaktorAuswärts = lFahrzeuglängenkorrigiert.ElementAt(16);
+            double dFaktorEinwärts = lFahrzeuglängenkorrigiert.ElementAt(17);
 
             string sFahrzeugklasse1 = "Fahrzeugklasse1";
             string sFahrzeugklasse2 = "Fahrzeugklasse2";
@@ -320,36 +318,36 @@ namespace zalneTo.callerenII
                     // The raw length is divided by the direction's factor and multiplied by 100,
                     // then rounded up. With factor 90 and raw 450: 450 / 90 * 100 = 500. The int
                     // is promoted to double, so the division is not truncated.
-                    dr["Laenge_cm"] = Math.Ceiling(((iLaenge) / dUberlngsterSpitzenwertLaenge) * 100);
+                    dr["Laenge_cm"] = Math.Ceiling(((iLaenge) / dFaktorAuswärts) * 100);
 
-                    if (iLaenge > 0 && iLaenge <= dLängeFzKA)
+                    if (iLaenge > 0 && iLaenge <= dGrenzeKlasse1Auswärts)
                     {
                         dr["Fahrzeug"] = sFahrzeugklasse1;
                     }
-                    else if (iLaenge > dLängeFzKA && iLaenge <= dLängeFzKB)
+                    else if (iLaenge > dGrenzeKlasse1Auswärts && iLaenge <= dGrenzeKlasse2Auswärts)
                     {
                         dr["Fahrzeug"] = sFahrzeugklasse2;
                     }
-                    else if (iLaenge > dLängeFzKB && iLaenge <= dLängeFzMA)
+                    else if (iLaenge > dGrenzeKlasse2Auswärts && iLaenge <= dGrenzeKlasse3Auswärts)
                     {
                         dr["Fahrzeug"] = sFahrzeugklasse3;
                     }
-                    else if (iLaenge > dLängeFzMA && iLaenge <= dLängeFzLA)
+                    else if (iLaenge > dGrenzeKlasse3Auswärts && iLaenge <= dGrenzeKlasse4Auswärts)
                     {
                         dr["Fahrzeug"] = sFahrzeugklasse4;
                     }
-                    else if (iLaenge > dLängeFzLA && iLaenge <= dLängeFzLB)
+                    else if (iLaenge > dGrenzeKlasse4Auswärts && iLaenge <= dGrenzeKlasse5Auswärts)
                     {
                         dr["Fahrzeug"] = sFahrzeugklasse5;
                     }
-                    else if (iLaenge > dLängeFzLB && iLaenge <= dLängeFzLB2)
+                    else if (iLaenge > dGrenzeKlasse5Auswärts && iLaenge <= dGrenzeKlasse6Auswärts)
                     {
                         dr["Fahrzeug"] = sFahrzeugklasse6;
                     }
 
                     // The heavy-load flag is set independently of the class. A vehicle can carry
                     // both a class and the flag.
-                    if (iLaenge > dMinLängeSchwerlast && iLaenge <= dMaxLängeSchwerlast)
+                    if (iLaenge > dMinLängeSchwerlastAuswärts && iLaenge <= dMaxLängeSchwerlastAuswärts)
                     {
                         dr["Schwerlast"] = true;
                     }
@@ -360,36 +358,36 @@ namespace zalneTo.callerenII
                     int iLaenge = Convert.ToInt32(dr["Laenge"]);
                     // Direction 1 uses its own factor from index 17, so both directions are
                     // normalised separately.
-                    dr["Laenge_cm"] = Math.Ceiling(((iLaenge) / dUberlangsterSpitzenwertLaenge) * 100);
+                    dr["Laenge_cm"] = Math.Ceiling(((iLaenge) / dFaktorEinwärts) * 100);
 
-                    if (iLaenge > 0 && iLaenge <= dLängeFzKB2)
+                    if (iLaenge > 0 && iLaenge <= dGrenzeKlasse1Einwärts)
                     {
                         dr["Fahrzeug"] = sFahrzeugklasse1;
                     }
-                    else if (iLaenge > dLängeFzKB2 && iLaenge <= dLängeFzMB)
+                    else if (iLaenge > dGrenzeKlasse1Einwärts && iLaenge <= dGrenzeKlasse2Einwärts)
                     {
                         dr["Fahrzeug"] = sFahrzeugklasse2;
                     }
-                    else if (iLaenge > dLängeFzMB && iLaenge <= dLängeFzLB21)
+                    else if (iLaenge > dGrenzeKlasse2Einwärts && iLaenge <= dGrenzeKlasse3Einwärts)
                     {
                         dr["Fahrzeug"] = sFahrzeugklasse3;
                     }
-                    else if (iLaenge > dLängeFzLB21 && iLaenge <= dLängeFzXLB)
+                    else if (iLaenge > dGrenzeKlasse3Einwärts && iLaenge <= dGrenzeKlasse4Einwärts)
                     {
                         dr["Fahrzeug"] = sFahrzeugklasse4;
                     }
-                    else if (iLaenge > dLängeFzXLB && iLaenge <= dLängeFzLB3)
+                    else if (iLaenge > dGrenzeKlasse4Einwärts && iLaenge <= dGrenzeKlasse5Einwärts)
                     {
                         dr["Fahrzeug"] = sFahrzeugklasse5;
                     }
-                    else if (iLaenge > dLängeFzLB3 && iLaenge <= dLängeFzXLB2)
+                    else if (iLaenge > dGrenzeKlasse5Einwärts && iLaenge <= dGrenzeKlasse6Einwärts)
                     {
                         dr["Fahrzeug"] = sFahrzeugklasse6;
                     }
 
                     // The bounds come from index 14 and 15, the heavy-load min and max for
-                    // direction 1, despite the variable names.
-                    if (iLaenge > dLängeFzbgeLangeLBStadtauswaerts && iLaenge <= dLängeFzbgeLangeXLBStadteinwaerts)
+                    // direction 1.
+                    if (iLaenge > dMinLängeSchwerlastEinwärts && iLaenge <= dMaxLängeSchwerlastEinwärts)
                     {
                         dr["Schwerlast"] = true;
                     }
@@ -1437,13 +1435,13 @@ namespace zalneTo.callerenII
         /// </summary>
         public static List<double> createChartInfoList(DataTable dt, DateTime startdatum, DateTime stopdatum, int tempolimit, double kolonnenLücke, int richtung)
         {
-            double dCounter2 = 0;
-            double dCounter3 = 0;
+            double dAnzahlZuSchnell = 0;
+            double dAnzahlKolonne = 0;
             int iCounter = 0;
-            int iAnzahlh = 0;
-            int iAnzahly = 0;
+            int iAnzahlTag = 0;
+            int iAnzahlJahr = 0;
             double dAnzahlSchwerlast = 0;
-            double dCounter4 = 0;
+            double dSummeAbstand = 0;
             List<double> sRatingListe = new List<double>();
             sRatingListe.Add(tempolimit);
 
@@ -1476,15 +1474,15 @@ namespace zalneTo.callerenII
                     iCounter += 1;
                     if (iGeschwindigkeit > tempolimit)
                     {
-                        dCounter2 += 1;
+                        dAnzahlZuSchnell += 1;
                     }
                     // A gap of 0 is left out of the column share but still counted in the mean gap
                     // below.
                     if (tabstand > 0 && tabstand < kolonnenLücke)
                     {
-                        dCounter3 += 1;
+                        dAnzahlKolonne += 1;
                     }
-                    dCounter4 += tabstand;
+                    dSummeAbstand += tabstand;
 
                     if (bSchwerlast == true)
                     {
@@ -1494,9 +1492,9 @@ namespace zalneTo.callerenII
             }
 
             // With no counted vehicles, iCounter is 0 and these ratios become NaN.
-            sRatingListe.Add(dCounter2 / iCounter * 100);
-            sRatingListe.Add(dCounter4 / iCounter);
-            sRatingListe.Add(dCounter3 / iCounter * 100);
+            sRatingListe.Add(dAnzahlZuSchnell / iCounter * 100);
+            sRatingListe.Add(dSummeAbstand / iCounter);
+            sRatingListe.Add(dAnzahlKolonne / iCounter * 100);
 
             TimeSpan t = stopdatum - startdatum;
             // Seconds are ignored. 2 days 6 h 30 min gives 48 + 6 + 0.5 = 54.5 h.
@@ -1507,11 +1505,11 @@ namespace zalneTo.callerenII
             // Per-hour rate times 24. With 10900 vehicles over 54.5 h this gives 200 × 24 = 4800
             // per day, and 1752000 per year below. Convert.ToInt32 throws if the rate is NaN or
             // infinite, which happens with no vehicles or a zero-length span.
-            iAnzahlh = Convert.ToInt32((iCounter / dStundenanzahl) * 24);
-            iAnzahly = iAnzahlh * 365;
+            iAnzahlTag = Convert.ToInt32((iCounter / dStundenanzahl) * 24);
+            iAnzahlJahr = iAnzahlTag * 365;
 
-            sRatingListe.Add(iAnzahlh);
-            sRatingListe.Add(iAnzahly);
+            sRatingListe.Add(iAnzahlTag);
+            sRatingListe.Add(iAnzahlJahr);
             sRatingListe.Add(dAnzahlSchwerlast / iCounter * 100);
             sRatingListe.Add(richtung);
             return sRatingListe;
