@@ -162,12 +162,12 @@ namespace zalneTo.callerenII
             // p is only a holder for whichever sheet package the last builder returned. Its sheets
             // are collected in lWorksheet and later copied into package.
             ExcelPackage p = new ExcelPackage();
-            ExcelmappeVerlauf e1 = new ExcelmappeVerlauf();
-            ExcelmappeÜbersichtstabelle e2 = new ExcelmappeÜbersichtstabelle();
-            ExcelmappeHäufigkeit e3 = new ExcelmappeHäufigkeit();
-            ExcelmappeVerteilung_Linie e4 = new ExcelmappeVerteilung_Linie();
-            ExcelmappeRohdaten e5 = new ExcelmappeRohdaten();
-            ExcelmappeSpitzenwert e6 = new ExcelmappeSpitzenwert();
+            ExcelmappeVerlauf excelmappeVerlauf = new ExcelmappeVerlauf();
+            ExcelmappeÜbersichtstabelle excelmappeÜbersichtstabelle = new ExcelmappeÜbersichtstabelle();
+            ExcelmappeHäufigkeit excelmappeHäufigkeit = new ExcelmappeHäufigkeit();
+            ExcelmappeVerteilung_Linie excelmappeVerteilung_Linie = new ExcelmappeVerteilung_Linie();
+            ExcelmappeRohdaten excelmappeRohdaten = new ExcelmappeRohdaten();
+            ExcelmappeSpitzenwert excelmappeSpitzenwert = new ExcelmappeSpitzenwert();
             Navigationsleiste nav = new Navigationsleiste();
 
             // Infobox values for the whole selected period. When daily evaluation runs they are
@@ -313,7 +313,7 @@ namespace zalneTo.callerenII
                                     dtInfobox = dtTägigInfobox.ElementAt(j);
                                     liInfoboxLower = liTägigInfoboxLower.ElementAt(j);
 
-                                    p = e1.erstellePackage(dtSequence, dtInfobox, liInfoboxLower, dtWeekday, dtTime, "midTäglich", dtMessort, graphFahrzeugklassen, selectedLanguage, scFahrzeugklassenName, intervallAuswertung, percentil, km_mph);
+                                    p = excelmappeVerlauf.erstellePackage(dtSequence, dtInfobox, liInfoboxLower, dtWeekday, dtTime, "midTäglich", dtMessort, graphFahrzeugklassen, selectedLanguage, scFahrzeugklassenName, intervallAuswertung, percentil, km_mph);
                                     // A builder may return more than one worksheet, so every sheet
                                     // in the package is collected.
                                     for (int k = 0; k < p.Workbook.Worksheets.Count; k++)
@@ -327,7 +327,7 @@ namespace zalneTo.callerenII
                                 // Without daily evaluation the whole-period tables computed above
                                 // are used. The mode string passed here differs from the daily one
                                 // only by the suffix "Täglich".
-                                p = e1.erstellePackage(dtSequence, dtInfobox, liInfoboxLower, dtWeekday, dtTime, "mid", dtMessort, graphFahrzeugklassen, selectedLanguage, scFahrzeugklassenName, intervallAuswertung, percentil, km_mph);
+                                p = excelmappeVerlauf.erstellePackage(dtSequence, dtInfobox, liInfoboxLower, dtWeekday, dtTime, "mid", dtMessort, graphFahrzeugklassen, selectedLanguage, scFahrzeugklassenName, intervallAuswertung, percentil, km_mph);
                                 for (int k = 0; k < p.Workbook.Worksheets.Count; k++)
                                 {
                                     lWorksheet.Add(p.Workbook.Worksheets.ElementAt(k));
@@ -343,7 +343,7 @@ namespace zalneTo.callerenII
                                     dtInfobox = dtTägigInfobox.ElementAt(j);
                                     liInfoboxLower = liTägigInfoboxLower.ElementAt(j);
 
-                                    p = e1.erstellePackage(dtSequence, dtInfobox, liInfoboxLower, dtWeekday, dtTime, "maxTäglich", dtMessort, graphFahrzeugklassen, selectedLanguage, scFahrzeugklassenName, intervallAuswertung, percentil, km_mph);
+                                    p = excelmappeVerlauf.erstellePackage(dtSequence, dtInfobox, liInfoboxLower, dtWeekday, dtTime, "maxTäglich", dtMessort, graphFahrzeugklassen, selectedLanguage, scFahrzeugklassenName, intervallAuswertung, percentil, km_mph);
                                     for (int k = 0; k < p.Workbook.Worksheets.Count; k++)
                                     {
                                         lWorksheet.Add(p.Workbook.Worksheets.ElementAt(k));
@@ -352,7 +352,7 @@ namespace zalneTo.callerenII
                             }
                             else
                             {
-                                p = e1.erstellePackage(dtSequence, dtInfobox, liInfoboxLower, dtWeekday, dtTime, "max", dtMessort, graphFahrzeugklassen, selectedLanguage, scFahrzeugklassenName, intervallAuswertung, percentil, km_mph);
+                                p = excelmappeVerlauf.erstellePackage(dtSequence, dtInfobox, liInfoboxLower, dtWeekday, dtTime, "max", dtMessort, graphFahrzeugklassen, selectedLanguage, scFahrzeugklassenName, intervallAuswertung, percentil, km_mph);
                                 for (int k = 0; k < p.Workbook.Worksheets.Count; k++)
                                 {
                                     lWorksheet.Add(p.Workbook.Worksheets.ElementAt(k));
@@ -368,7 +368,7 @@ namespace zalneTo.callerenII
                                     dtInfobox = dtTägigInfobox.ElementAt(j);
                                     liInfoboxLower = liTägigInfoboxLower.ElementAt(j);
 
-                                    p = e1.erstellePackage(dtSequence, dtInfobox, liInfoboxLower, dtWeekday, dtTime, "perTäglich", dtMessort, graphFahrzeugklassen, selectedLanguage, scFahrzeugklassenName, intervallAuswertung, percentil, km_mph);
+                                    p = excelmappeVerlauf.erstellePackage(dtSequence, dtInfobox, liInfoboxLower, dtWeekday, dtTime, "perTäglich", dtMessort, graphFahrzeugklassen, selectedLanguage, scFahrzeugklassenName, intervallAuswertung, percentil, km_mph);
                                     for (int k = 0; k < p.Workbook.Worksheets.Count; k++)
                                     {
                                         lWorksheet.Add(p.Workbook.Worksheets.ElementAt(k));
@@ -377,7 +377,7 @@ namespace zalneTo.callerenII
                             }
                             else
                             {
-                                p = e1.erstellePackage(dtSequence, dtInfobox, liInfoboxLower, dtWeekday, dtTime, "per", dtMessort, graphFahrzeugklassen, selectedLanguage, scFahrzeugklassenName, intervallAuswertung, percentil, km_mph);
+                                p = excelmappeVerlauf.erstellePackage(dtSequence, dtInfobox, liInfoboxLower, dtWeekday, dtTime, "per", dtMessort, graphFahrzeugklassen, selectedLanguage, scFahrzeugklassenName, intervallAuswertung, percentil, km_mph);
                                 for (int k = 0; k < p.Workbook.Worksheets.Count; k++)
                                 {
                                     lWorksheet.Add(p.Workbook.Worksheets.ElementAt(k));
@@ -393,7 +393,7 @@ namespace zalneTo.callerenII
                                     dtInfobox = dtTägigInfobox.ElementAt(j);
                                     liInfoboxLower = liTägigInfoboxLower.ElementAt(j);
 
-                                    p = e1.erstellePackage(dtSequence, dtInfobox, liInfoboxLower, dtWeekday, dtTime, "anzTäglich", dtMessort, graphFahrzeugklassen, selectedLanguage, scFahrzeugklassenName, intervallAuswertung, percentil, km_mph);
+                                    p = excelmappeVerlauf.erstellePackage(dtSequence, dtInfobox, liInfoboxLower, dtWeekday, dtTime, "anzTäglich", dtMessort, graphFahrzeugklassen, selectedLanguage, scFahrzeugklassenName, intervallAuswertung, percentil, km_mph);
                                     for (int k = 0; k < p.Workbook.Worksheets.Count; k++)
                                     {
                                         lWorksheet.Add(p.Workbook.Worksheets.ElementAt(k));
@@ -402,7 +402,7 @@ namespace zalneTo.callerenII
                             }
                             else
                             {
-                                p = e1.erstellePackage(dtSequence, dtInfobox, liInfoboxLower, dtWeekday, dtTime, "anz", dtMessort, graphFahrzeugklassen, selectedLanguage, scFahrzeugklassenName, intervallAuswertung, percentil, km_mph);
+                                p = excelmappeVerlauf.erstellePackage(dtSequence, dtInfobox, liInfoboxLower, dtWeekday, dtTime, "anz", dtMessort, graphFahrzeugklassen, selectedLanguage, scFahrzeugklassenName, intervallAuswertung, percentil, km_mph);
                                 for (int k = 0; k < p.Workbook.Worksheets.Count; k++)
                                 {
                                     lWorksheet.Add(p.Workbook.Worksheets.ElementAt(k));
@@ -415,7 +415,7 @@ namespace zalneTo.callerenII
                             // lDiagramme[4] is true, the same flag that triggered its creation.
                             // The daily cases before it replace liInfoboxLower, so the whole
                             // period's list is taken from liInfoboxLowerGesamt.
-                            p = e2.erstellePackage(dtDatasheet, "taUe", datumAuswahlStart, datumAuswahlEnde, liInfoboxLowerGesamt, selectedLanguage, scFahrzeugklassenName, percentil);
+                            p = excelmappeÜbersichtstabelle.erstellePackage(dtDatasheet, "taUe", datumAuswahlStart, datumAuswahlEnde, liInfoboxLowerGesamt, selectedLanguage, scFahrzeugklassenName, percentil);
                                 for (int k = 0; k < p.Workbook.Worksheets.Count; k++)
                                 {
                                     lWorksheet.Add(p.Workbook.Worksheets.ElementAt(k));
@@ -434,7 +434,7 @@ namespace zalneTo.callerenII
                                     dtInfobox = dtTägigInfobox.ElementAt(j);
                                     liInfoboxLower = liTägigInfoboxLower.ElementAt(j);
 
-                                    p = e3.erstellePackage(dtFreq, dtSequence, dtInfobox, liInfoboxLower, dtWeekday, dtTime, "geBaTäglich", dtMessort, selectedLanguage, scFahrzeugklassenName, km_mph, intervallAuswertung);
+                                    p = excelmappeHäufigkeit.erstellePackage(dtFreq, dtSequence, dtInfobox, liInfoboxLower, dtWeekday, dtTime, "geBaTäglich", dtMessort, selectedLanguage, scFahrzeugklassenName, km_mph, intervallAuswertung);
                                     for (int k = 0; k < p.Workbook.Worksheets.Count; k++)
                                     {
                                         lWorksheet.Add(p.Workbook.Worksheets.ElementAt(k));
@@ -444,8 +444,9 @@ namespace zalneTo.callerenII
                             else
                             {
                                 // The speed band sheet and the speed curve and class sheets share
-                                // builder e3. Only the mode string decides which sheet is drawn.
-                                p = e3.erstellePackage(dtFrequency, dtSequence, dtInfobox, liInfoboxLower, dtWeekday, dtTime, "geBa", dtMessort, selectedLanguage, scFahrzeugklassenName, km_mph, intervallAuswertung);
+                                // builder excelmappeHäufigkeit. Only the mode string decides which
+                                // sheet is drawn.
+                                p = excelmappeHäufigkeit.erstellePackage(dtFrequency, dtSequence, dtInfobox, liInfoboxLower, dtWeekday, dtTime, "geBa", dtMessort, selectedLanguage, scFahrzeugklassenName, km_mph, intervallAuswertung);
                                 for (int k = 0; k < p.Workbook.Worksheets.Count; k++)
                                 {
                                     lWorksheet.Add(p.Workbook.Worksheets.ElementAt(k));
@@ -462,7 +463,7 @@ namespace zalneTo.callerenII
                                     dtInfobox = dtTägigInfobox.ElementAt(j);
                                     liInfoboxLower = liTägigInfoboxLower.ElementAt(j);
 
-                                    p = e3.erstellePackage(dtFreq, dtSequence, dtInfobox, liInfoboxLower, dtWeekday, dtTime, "geKrTäglich", dtMessort, selectedLanguage, scFahrzeugklassenName, km_mph, intervallAuswertung);
+                                    p = excelmappeHäufigkeit.erstellePackage(dtFreq, dtSequence, dtInfobox, liInfoboxLower, dtWeekday, dtTime, "geKrTäglich", dtMessort, selectedLanguage, scFahrzeugklassenName, km_mph, intervallAuswertung);
                                     for (int k = 0; k < p.Workbook.Worksheets.Count; k++)
                                     {
                                         lWorksheet.Add(p.Workbook.Worksheets.ElementAt(k));
@@ -471,7 +472,7 @@ namespace zalneTo.callerenII
                             }
                             else
                             {
-                                p = e3.erstellePackage(dtFrequency, dtSequence, dtInfobox, liInfoboxLower, dtWeekday, dtTime, "geKr", dtMessort, selectedLanguage, scFahrzeugklassenName, km_mph, intervallAuswertung);
+                                p = excelmappeHäufigkeit.erstellePackage(dtFrequency, dtSequence, dtInfobox, liInfoboxLower, dtWeekday, dtTime, "geKr", dtMessort, selectedLanguage, scFahrzeugklassenName, km_mph, intervallAuswertung);
                                 for (int k = 0; k < p.Workbook.Worksheets.Count; k++)
                                 {
                                     lWorksheet.Add(p.Workbook.Worksheets.ElementAt(k));
@@ -485,13 +486,13 @@ namespace zalneTo.callerenII
                                 {
                                     dtSequence = dtTägig.ElementAt(j);
                                     // The speed-line sheet takes the per-day speed table in the
-                                    // dtFreq slot. Builder e4 gets no weekday or time-of-day
-                                    // table.
+                                    // dtFreq slot. Builder excelmappeVerteilung_Linie gets no
+                                    // weekday or time-of-day table.
                                     DataTable dtFreq = dtTägigSpeed.ElementAt(j);
                                     dtInfobox = dtTägigInfobox.ElementAt(j);
                                     liInfoboxLower = liTägigInfoboxLower.ElementAt(j);
 
-                                    p = e4.erstellePackage(dtFreq, dtSequence, dtInfobox, liInfoboxLower, "geLiTäglich", dtMessort, selectedLanguage, scFahrzeugklassenName, km_mph, intervallAuswertung);
+                                    p = excelmappeVerteilung_Linie.erstellePackage(dtFreq, dtSequence, dtInfobox, liInfoboxLower, "geLiTäglich", dtMessort, selectedLanguage, scFahrzeugklassenName, km_mph, intervallAuswertung);
                                     for (int k = 0; k < p.Workbook.Worksheets.Count; k++)
                                     {
                                         lWorksheet.Add(p.Workbook.Worksheets.ElementAt(k));
@@ -500,7 +501,7 @@ namespace zalneTo.callerenII
                             }
                             else
                             {
-                                p = e4.erstellePackage(dtSpeed, dtSequence, dtInfobox, liInfoboxLower, "geLi", dtMessort, selectedLanguage, scFahrzeugklassenName, km_mph, intervallAuswertung);
+                                p = excelmappeVerteilung_Linie.erstellePackage(dtSpeed, dtSequence, dtInfobox, liInfoboxLower, "geLi", dtMessort, selectedLanguage, scFahrzeugklassenName, km_mph, intervallAuswertung);
                                 for (int k = 0; k < p.Workbook.Worksheets.Count; k++)
                                 {
                                     lWorksheet.Add(p.Workbook.Worksheets.ElementAt(k));
@@ -517,7 +518,7 @@ namespace zalneTo.callerenII
                                     dtInfobox = dtTägigInfobox.ElementAt(j);
                                     liInfoboxLower = liTägigInfoboxLower.ElementAt(j);
 
-                                    p = e3.erstellePackage(dtFreq, dtSequence, dtInfobox, liInfoboxLower, dtWeekday, dtTime, "faKrTäglich", dtMessort, selectedLanguage, scFahrzeugklassenName, km_mph, intervallAuswertung);
+                                    p = excelmappeHäufigkeit.erstellePackage(dtFreq, dtSequence, dtInfobox, liInfoboxLower, dtWeekday, dtTime, "faKrTäglich", dtMessort, selectedLanguage, scFahrzeugklassenName, km_mph, intervallAuswertung);
                                     for (int k = 0; k < p.Workbook.Worksheets.Count; k++)
                                     {
                                         lWorksheet.Add(p.Workbook.Worksheets.ElementAt(k));
@@ -526,7 +527,7 @@ namespace zalneTo.callerenII
                             }
                             else
                             {
-                                p = e3.erstellePackage(dtFrequency, dtSequence, dtInfobox, liInfoboxLower, dtWeekday, dtTime, "faKr", dtMessort, selectedLanguage, scFahrzeugklassenName, km_mph, intervallAuswertung);
+                                p = excelmappeHäufigkeit.erstellePackage(dtFrequency, dtSequence, dtInfobox, liInfoboxLower, dtWeekday, dtTime, "faKr", dtMessort, selectedLanguage, scFahrzeugklassenName, km_mph, intervallAuswertung);
                                 for (int k = 0; k < p.Workbook.Worksheets.Count; k++)
                                 {
                                     lWorksheet.Add(p.Workbook.Worksheets.ElementAt(k));
@@ -546,7 +547,7 @@ namespace zalneTo.callerenII
             {
                 // The peak value and raw data sheets are optional. Any exception during their
                 // creation is swallowed and the sheet is left out of the workbook.
-                p = e6.erstellePackage(dtRawUnsummarized, selectedLanguage, scFahrzeugklassenName, liPeakvalues);
+                p = excelmappeSpitzenwert.erstellePackage(dtRawUnsummarized, selectedLanguage, scFahrzeugklassenName, liPeakvalues);
                 for (int i = 0; i < p.Workbook.Worksheets.Count; i++)
                 {
                     lWorksheet.Add(p.Workbook.Worksheets.ElementAt(i));
@@ -557,7 +558,7 @@ namespace zalneTo.callerenII
             //Rohdaten Generierung
             try
             {
-                p = e5.erstellePackage(dtRawUnsummarized, selectedLanguage, scFahrzeugklassenName);
+                p = excelmappeRohdaten.erstellePackage(dtRawUnsummarized, selectedLanguage, scFahrzeugklassenName);
                 for (int i = 0; i < p.Workbook.Worksheets.Count; i++)
                 {
                     lWorksheet.Add(p.Workbook.Worksheets.ElementAt(i));
@@ -1009,13 +1010,13 @@ namespace zalneTo.callerenII
             int lowestDay = Convert.ToInt32(dt.Rows[0]["Tag"]);
             int highestDay = Convert.ToInt32(dt.Rows[dt.Rows.Count - 1]["Tag"]);
 
-            DateTime d1 = datumAuswahlStart;
-            TimeSpan t1 = datumAuswahlEnde - datumAuswahlStart;
+            DateTime tag = datumAuswahlStart;
+            TimeSpan zeitraum = datumAuswahlEnde - datumAuswahlStart;
 
             // The number of days is rounded up, and the loop below includes that value, so one
             // more day is processed. For example a range of 2.5 days gives AnzahlTage 3, and four
-            // days, d1 to d1+3, are evaluated.
-            int AnzahlTage = Convert.ToInt32(Math.Ceiling(t1.TotalDays));
+            // days, tag to tag+3, are evaluated.
+            int AnzahlTage = Convert.ToInt32(Math.Ceiling(zeitraum.TotalDays));
 
             double dAnzahlTage = AnzahlTage;
 
@@ -1032,20 +1033,20 @@ namespace zalneTo.callerenII
                 if (dAnzahlTage >= 1)
                     Progress.progress(Convert.ToInt32(Convert.ToInt64(i) / dAnzahlTage * 20) + 50, gui);
 
-                var filterdDateB1Start = new DateTime(d1.Year, d1.Month, d1.Day, Block1_1, 0, 0);
+                var filterdDateB1Start = new DateTime(tag.Year, tag.Month, tag.Day, Block1_1, 0, 0);
                 // Each block end is written as the last second of the hour before it, because hour
                 // 24 is not a valid DateTime value. A block end of 6 gives 05:59:59. Block starts
                 // must therefore be 0 to 23 and block ends 1 to 24, or the DateTime constructor
                 // throws.
-                var filterdDateB1Stop = new DateTime(d1.Year, d1.Month, d1.Day, Block1_2 - 1, 59, 59);
-                var filterdDateB2Start = new DateTime(d1.Year, d1.Month, d1.Day, Block2_1, 0, 0);
-                var filterdDateB2Stop = new DateTime(d1.Year, d1.Month, d1.Day, Block2_2 - 1, 59, 59);
-                var filterdDateB3Start = new DateTime(d1.Year, d1.Month, d1.Day, Block3_1, 0, 0);
-                var filterdDateB3Stop = new DateTime(d1.Year, d1.Month, d1.Day, Block3_2 - 1, 59, 59);
-                var filterdDateB4Start = new DateTime(d1.Year, d1.Month, d1.Day, Block4_1, 0, 0);
-                var filterdDateB4Stop = new DateTime(d1.Year, d1.Month, d1.Day, Block4_2 - 1, 59, 59);
-                var filterdDateB5Start = new DateTime(d1.Year, d1.Month, d1.Day, Block5_1, 0, 0);
-                var filterdDateB5Stop = new DateTime(d1.Year, d1.Month, d1.Day, Block5_2 - 1, 59, 59);
+                var filterdDateB1Stop = new DateTime(tag.Year, tag.Month, tag.Day, Block1_2 - 1, 59, 59);
+                var filterdDateB2Start = new DateTime(tag.Year, tag.Month, tag.Day, Block2_1, 0, 0);
+                var filterdDateB2Stop = new DateTime(tag.Year, tag.Month, tag.Day, Block2_2 - 1, 59, 59);
+                var filterdDateB3Start = new DateTime(tag.Year, tag.Month, tag.Day, Block3_1, 0, 0);
+                var filterdDateB3Stop = new DateTime(tag.Year, tag.Month, tag.Day, Block3_2 - 1, 59, 59);
+                var filterdDateB4Start = new DateTime(tag.Year, tag.Month, tag.Day, Block4_1, 0, 0);
+                var filterdDateB4Stop = new DateTime(tag.Year, tag.Month, tag.Day, Block4_2 - 1, 59, 59);
+                var filterdDateB5Start = new DateTime(tag.Year, tag.Month, tag.Day, Block5_1, 0, 0);
+                var filterdDateB5Stop = new DateTime(tag.Year, tag.Month, tag.Day, Block5_2 - 1, 59, 59);
 
                 if (direction == 0)
                 {
@@ -1082,7 +1083,7 @@ namespace zalneTo.callerenII
                 // that have no vehicles.
                 dtDatasheet.Rows.Add(BerechnungenCalleren.datasheetDT(selectedRowsB5, dtDatasheet, filterdDateB5Start, filterdDateB5Stop.AddSeconds(1), wählbaresPercentil));
 
-                d1 = d1.AddDays(1);
+                tag = tag.AddDays(1);
             }
 
             return dtDatasheet;

@@ -81,12 +81,12 @@ namespace zalneTo.mivirel
             // Workbook und Klassenerstellung
             List<ExcelWorksheet> excelsheets = new List<ExcelWorksheet>();
             ExcelPackage neu = new ExcelPackage();
-            ExcelmappeVerlauf ex4 = new ExcelmappeVerlauf();
-            ExcelmappeÜbersichtstabelle ex2 = new ExcelmappeÜbersichtstabelle();
-            ExcelmappeHäufigkeit ex5 = new ExcelmappeHäufigkeit();
-            ExcelmappeVerteilung_Linie ex7 = new ExcelmappeVerteilung_Linie();
-            ExcelmappeÜbersichtstabelleGeschwindigkeit ex8 = new ExcelmappeÜbersichtstabelleGeschwindigkeit();
-            ExcelmappeRohdaten ex9 = new ExcelmappeRohdaten();
+            ExcelmappeVerlauf excelmappeVerlauf = new ExcelmappeVerlauf();
+            ExcelmappeÜbersichtstabelle excelmappeÜbersichtstabelle = new ExcelmappeÜbersichtstabelle();
+            ExcelmappeHäufigkeit excelmappeHäufigkeit = new ExcelmappeHäufigkeit();
+            ExcelmappeVerteilung_Linie excelmappeVerteilung_Linie = new ExcelmappeVerteilung_Linie();
+            ExcelmappeÜbersichtstabelleGeschwindigkeit excelmappeÜbersichtstabelleGeschwindigkeit = new ExcelmappeÜbersichtstabelleGeschwindigkeit();
+            ExcelmappeRohdaten excelmappeRohdaten = new ExcelmappeRohdaten();
             Navigationsleiste navigationsleiste = new Navigationsleiste();
 
             Progress.progress(20, gui);
@@ -187,7 +187,7 @@ namespace zalneTo.mivirel
                                 {
                                     dtSequence = dtSequenceDaily.ElementAt(j);
                                     listInfobox = infoboxlistDaily.ElementAt(j);
-                                    neu = ex4.erstellePackage(dtSequence, listInfobox, dtWeekday, dtTime, "anzGeTäglich", dtMessort, selectedlanguage, percentil, intervallAuswertung, km_mph);
+                                    neu = excelmappeVerlauf.erstellePackage(dtSequence, listInfobox, dtWeekday, dtTime, "anzGeTäglich", dtMessort, selectedlanguage, percentil, intervallAuswertung, km_mph);
                                     for (int x = 0; x < neu.Workbook.Worksheets.Count; x++)
                                     {
                                         excelsheets.Add(neu.Workbook.Worksheets.ElementAt(x));
@@ -196,7 +196,7 @@ namespace zalneTo.mivirel
                             }
                             else
                             {
-                                neu = ex4.erstellePackage(dtSequence, listInfobox, dtWeekday, dtTime, "anzGe", dtMessort, selectedlanguage, percentil, intervallAuswertung, km_mph);
+                                neu = excelmappeVerlauf.erstellePackage(dtSequence, listInfobox, dtWeekday, dtTime, "anzGe", dtMessort, selectedlanguage, percentil, intervallAuswertung, km_mph);
                                 for (int x = 0; x < neu.Workbook.Worksheets.Count; x++)
                                 {
                                     excelsheets.Add(neu.Workbook.Worksheets.ElementAt(x));
@@ -210,7 +210,7 @@ namespace zalneTo.mivirel
                                 {
                                     dtSequence = dtSequenceDaily.ElementAt(j);
                                     listInfobox = infoboxlistDaily.ElementAt(j);
-                                    neu = ex4.erstellePackage(dtSequence, listInfobox, dtWeekday, dtTime, "midmaxTäglich", dtMessort, selectedlanguage, percentil, intervallAuswertung, km_mph);
+                                    neu = excelmappeVerlauf.erstellePackage(dtSequence, listInfobox, dtWeekday, dtTime, "midmaxTäglich", dtMessort, selectedlanguage, percentil, intervallAuswertung, km_mph);
                                     for (int x = 0; x < neu.Workbook.Worksheets.Count; x++)
                                     {
                                         excelsheets.Add(neu.Workbook.Worksheets.ElementAt(x));
@@ -219,7 +219,7 @@ namespace zalneTo.mivirel
                             }
                             else
                             {
-                                neu = ex4.erstellePackage(dtSequence, listInfobox, dtWeekday, dtTime, "midmax", dtMessort, selectedlanguage, percentil, intervallAuswertung, km_mph);
+                                neu = excelmappeVerlauf.erstellePackage(dtSequence, listInfobox, dtWeekday, dtTime, "midmax", dtMessort, selectedlanguage, percentil, intervallAuswertung, km_mph);
                                 for (int x = 0; x < neu.Workbook.Worksheets.Count; x++)
                                 {
                                     excelsheets.Add(neu.Workbook.Worksheets.ElementAt(x));
@@ -233,7 +233,7 @@ namespace zalneTo.mivirel
                                 {
                                     dtSequence = dtSequenceDaily.ElementAt(j);
                                     listInfobox = infoboxlistDaily.ElementAt(j);
-                                    neu = ex4.erstellePackage(dtSequence, listInfobox, dtWeekday, dtTime, "perTäglich", dtMessort, selectedlanguage, percentil, intervallAuswertung, km_mph);
+                                    neu = excelmappeVerlauf.erstellePackage(dtSequence, listInfobox, dtWeekday, dtTime, "perTäglich", dtMessort, selectedlanguage, percentil, intervallAuswertung, km_mph);
                                     for (int x = 0; x < neu.Workbook.Worksheets.Count; x++)
                                     {
                                         excelsheets.Add(neu.Workbook.Worksheets.ElementAt(x));
@@ -242,7 +242,7 @@ namespace zalneTo.mivirel
                             }
                             else
                             {
-                                neu = ex4.erstellePackage(dtSequence, listInfobox, dtWeekday, dtTime, "per", dtMessort, selectedlanguage, percentil, intervallAuswertung, km_mph);
+                                neu = excelmappeVerlauf.erstellePackage(dtSequence, listInfobox, dtWeekday, dtTime, "per", dtMessort, selectedlanguage, percentil, intervallAuswertung, km_mph);
                                 for (int x = 0; x < neu.Workbook.Worksheets.Count; x++)
                                 {
                                     excelsheets.Add(neu.Workbook.Worksheets.ElementAt(x));
@@ -256,7 +256,7 @@ namespace zalneTo.mivirel
                                 {
                                     dtSequence = dtSequenceDaily.ElementAt(j);
                                     listInfobox = infoboxlistDaily.ElementAt(j);
-                                    neu = ex4.erstellePackage(dtSequence, listInfobox, dtWeekday, dtTime, "anzFaTäglich", dtMessort, selectedlanguage, percentil, intervallAuswertung, km_mph);
+                                    neu = excelmappeVerlauf.erstellePackage(dtSequence, listInfobox, dtWeekday, dtTime, "anzFaTäglich", dtMessort, selectedlanguage, percentil, intervallAuswertung, km_mph);
                                     for (int x = 0; x < neu.Workbook.Worksheets.Count; x++)
                                     {
                                         excelsheets.Add(neu.Workbook.Worksheets.ElementAt(x));
@@ -265,7 +265,7 @@ namespace zalneTo.mivirel
                             }
                             else
                             {
-                                neu = ex4.erstellePackage(dtSequence, listInfobox, dtWeekday, dtTime, "anzFa", dtMessort, selectedlanguage, percentil, intervallAuswertung, km_mph);
+                                neu = excelmappeVerlauf.erstellePackage(dtSequence, listInfobox, dtWeekday, dtTime, "anzFa", dtMessort, selectedlanguage, percentil, intervallAuswertung, km_mph);
                                 for (int x = 0; x < neu.Workbook.Worksheets.Count; x++)
                                 {
                                     excelsheets.Add(neu.Workbook.Worksheets.ElementAt(x));
@@ -278,7 +278,7 @@ namespace zalneTo.mivirel
                                 for (int j = 0; j < dtSequenceDaily.Count(); j++)
                                 {
                                     dtSequence = dtSequenceDaily.ElementAt(j);
-                                    neu = ex2.erstellePackage(dtSequence, "taUeTäglich", selectedlanguage, intervallAuswertung);
+                                    neu = excelmappeÜbersichtstabelle.erstellePackage(dtSequence, "taUeTäglich", selectedlanguage, intervallAuswertung);
                                     for (int x = 0; x < neu.Workbook.Worksheets.Count; x++)
                                     {
                                         excelsheets.Add(neu.Workbook.Worksheets.ElementAt(x));
@@ -287,7 +287,7 @@ namespace zalneTo.mivirel
                             }
                             else
                             {
-                                neu = ex2.erstellePackage(dtSequence, "taUe", selectedlanguage, intervallAuswertung);
+                                neu = excelmappeÜbersichtstabelle.erstellePackage(dtSequence, "taUe", selectedlanguage, intervallAuswertung);
                                 for (int x = 0; x < neu.Workbook.Worksheets.Count; x++)
                                 {
                                     excelsheets.Add(neu.Workbook.Worksheets.ElementAt(x));
@@ -305,7 +305,7 @@ namespace zalneTo.mivirel
                                     dtSequence = dtSequenceDaily.ElementAt(j);
                                     dtFrequency = dtFrequencyDaily.ElementAt(j);
                                     listInfobox = infoboxlistDaily.ElementAt(j);
-                                    neu = ex5.erstellePackage(dtFrequency, dtSequence, listInfobox, dtWeekday, dtTime, "geBaTäglich", dtMessort, selectedlanguage, km_mph, intervallAuswertung);
+                                    neu = excelmappeHäufigkeit.erstellePackage(dtFrequency, dtSequence, listInfobox, dtWeekday, dtTime, "geBaTäglich", dtMessort, selectedlanguage, km_mph, intervallAuswertung);
                                     for (int x = 0; x < neu.Workbook.Worksheets.Count; x++)
                                     {
                                         excelsheets.Add(neu.Workbook.Worksheets.ElementAt(x));
@@ -314,7 +314,7 @@ namespace zalneTo.mivirel
                             }
                             else
                             {
-                                neu = ex5.erstellePackage(dtFrequency, dtSequence, listInfobox, dtWeekday, dtTime, "geBa", dtMessort, selectedlanguage, km_mph, intervallAuswertung);
+                                neu = excelmappeHäufigkeit.erstellePackage(dtFrequency, dtSequence, listInfobox, dtWeekday, dtTime, "geBa", dtMessort, selectedlanguage, km_mph, intervallAuswertung);
                                 for (int x = 0; x < neu.Workbook.Worksheets.Count; x++)
                                 {
                                     excelsheets.Add(neu.Workbook.Worksheets.ElementAt(x));
@@ -329,7 +329,7 @@ namespace zalneTo.mivirel
                                     dtSequence = dtSequenceDaily.ElementAt(j);
                                     dtFrequency = dtFrequencyDaily.ElementAt(j);
                                     listInfobox = infoboxlistDaily.ElementAt(j);
-                                    neu = ex5.erstellePackage(dtFrequency, dtSequence, listInfobox, dtWeekday, dtTime, "geKrTäglich", dtMessort, selectedlanguage, km_mph, intervallAuswertung);
+                                    neu = excelmappeHäufigkeit.erstellePackage(dtFrequency, dtSequence, listInfobox, dtWeekday, dtTime, "geKrTäglich", dtMessort, selectedlanguage, km_mph, intervallAuswertung);
                                     for (int x = 0; x < neu.Workbook.Worksheets.Count; x++)
                                     {
                                         excelsheets.Add(neu.Workbook.Worksheets.ElementAt(x));
@@ -338,7 +338,7 @@ namespace zalneTo.mivirel
                             }
                             else
                             {
-                                neu = ex5.erstellePackage(dtFrequency, dtSequence, listInfobox, dtWeekday, dtTime, "geKr", dtMessort, selectedlanguage, km_mph, intervallAuswertung);
+                                neu = excelmappeHäufigkeit.erstellePackage(dtFrequency, dtSequence, listInfobox, dtWeekday, dtTime, "geKr", dtMessort, selectedlanguage, km_mph, intervallAuswertung);
                                 for (int x = 0; x < neu.Workbook.Worksheets.Count; x++)
                                 {
                                     excelsheets.Add(neu.Workbook.Worksheets.ElementAt(x));
@@ -353,7 +353,7 @@ namespace zalneTo.mivirel
                                     dtSequence = dtSequenceDaily.ElementAt(j);
                                     dtVelocity = dtVelocityDaily.ElementAt(j);
                                     listInfobox = infoboxlistDaily.ElementAt(j);
-                                    neu = ex7.erstellePackage(dtVelocity, dtSequence, listInfobox, "geLiTäglich", dtMessort, selectedlanguage, km_mph, intervallAuswertung);
+                                    neu = excelmappeVerteilung_Linie.erstellePackage(dtVelocity, dtSequence, listInfobox, "geLiTäglich", dtMessort, selectedlanguage, km_mph, intervallAuswertung);
                                     for (int x = 0; x < neu.Workbook.Worksheets.Count; x++)
                                     {
                                         excelsheets.Add(neu.Workbook.Worksheets.ElementAt(x));
@@ -362,7 +362,7 @@ namespace zalneTo.mivirel
                             }
                             else
                             {
-                                neu = ex7.erstellePackage(dtVelocity, dtSequence, listInfobox, "geLi", dtMessort, selectedlanguage, km_mph, intervallAuswertung);
+                                neu = excelmappeVerteilung_Linie.erstellePackage(dtVelocity, dtSequence, listInfobox, "geLi", dtMessort, selectedlanguage, km_mph, intervallAuswertung);
                                 for (int x = 0; x < neu.Workbook.Worksheets.Count; x++)
                                 {
                                     excelsheets.Add(neu.Workbook.Worksheets.ElementAt(x));
@@ -373,7 +373,7 @@ namespace zalneTo.mivirel
                             // This sheet is built once, from the datasheet table and the infobox
                             // values for the whole selected range, which the daily cases do not
                             // change.
-                            neu = ex8.erstellePackage(dtDataSheet, "geTa", datumAuswahlStart, datumAuswahlEnde, datTab.listInfobox, selectedlanguage, percentil);
+                            neu = excelmappeÜbersichtstabelleGeschwindigkeit.erstellePackage(dtDataSheet, "geTa", datumAuswahlStart, datumAuswahlEnde, datTab.listInfobox, selectedlanguage, percentil);
                             for (int x = 0; x < neu.Workbook.Worksheets.Count; x++)
                             {
                                 excelsheets.Add(neu.Workbook.Worksheets.ElementAt(x));
@@ -388,7 +388,7 @@ namespace zalneTo.mivirel
             // produced without that sheet and without any error.
             try
             {
-                neu = ex9.erstellePackage(dtRaw, null, selectedlanguage);
+                neu = excelmappeRohdaten.erstellePackage(dtRaw, null, selectedlanguage);
                 for (int j = 0; j < neu.Workbook.Worksheets.Count; j++)
                 {
                     excelsheets.Add(neu.Workbook.Worksheets.ElementAt(j));
