@@ -134,10 +134,10 @@ namespace zalneTo.callerenII
             DataTable verteilungGeschwinigkeitsTable = null;
             DataTable velocityTable = null;
 
-            StringCollection messort = new StringCollection();
+            StringCollection fahrzeugklassenName = new StringCollection();
 
-            // The vehicle class names are passed to every package under the name messort.
-            messort.AddRange(callerenIIJSON.scFahrzeugklassenName.ToArray());
+            // The vehicle class names are passed to every package.
+            fahrzeugklassenName.AddRange(callerenIIJSON.scFahrzeugklassenName.ToArray());
 
             bool täglicheAuswertung = callerenIIJSON.täglicheAuswertung;
             decimal percentil = callerenIIJSON.percentil;
@@ -164,7 +164,7 @@ namespace zalneTo.callerenII
                                     verlaufsTable = lVerlaufsTable.ElementAt(tag);
                                     infoTable = lInfoTable.ElementAt(tag);
                                     velocityParameter = llInfoTable.ElementAt(tag);
-                                    datenPackage = excelmappeVerlauf.erstellePackage(verlaufsTable, infoTable, velocityParameter, velocityTable, verteilungGeschwinigkeitsTable, "midTäglich", emailTable, paketKoordinatenVerlauf, selectedLanguage, messort, intervall, percentil, km_mph);
+                                    datenPackage = excelmappeVerlauf.erstellePackage(verlaufsTable, infoTable, velocityParameter, velocityTable, verteilungGeschwinigkeitsTable, "midTäglich", emailTable, paketKoordinatenVerlauf, selectedLanguage, fahrzeugklassenName, intervall, percentil, km_mph);
                                     for (int k = 0; k < datenPackage.Workbook.Worksheets.Count; k++)
                                     {
                                         lPackageWorksheets.Add(datenPackage.Workbook.Worksheets.ElementAt(k));
@@ -173,7 +173,7 @@ namespace zalneTo.callerenII
                             }
                             else
                             {
-                                datenPackage = excelmappeVerlauf.erstellePackage(verlaufsTable, infoTable, velocityParameter, velocityTable, verteilungGeschwinigkeitsTable, "mid", emailTable, paketKoordinatenVerlauf, selectedLanguage, messort, intervall, percentil, km_mph);
+                                datenPackage = excelmappeVerlauf.erstellePackage(verlaufsTable, infoTable, velocityParameter, velocityTable, verteilungGeschwinigkeitsTable, "mid", emailTable, paketKoordinatenVerlauf, selectedLanguage, fahrzeugklassenName, intervall, percentil, km_mph);
                                 for (int k = 0; k < datenPackage.Workbook.Worksheets.Count; k++)
                                 {
                                     lPackageWorksheets.Add(datenPackage.Workbook.Worksheets.ElementAt(k));
@@ -188,7 +188,7 @@ namespace zalneTo.callerenII
                                     verlaufsTable = lVerlaufsTable.ElementAt(tag);
                                     infoTable = lInfoTable.ElementAt(tag);
                                     velocityParameter = llInfoTable.ElementAt(tag);
-                                    datenPackage = excelmappeVerlauf.erstellePackage(verlaufsTable, infoTable, velocityParameter, velocityTable, verteilungGeschwinigkeitsTable, "maxTäglich", emailTable, paketKoordinatenVerlauf, selectedLanguage, messort, intervall, percentil, km_mph);
+                                    datenPackage = excelmappeVerlauf.erstellePackage(verlaufsTable, infoTable, velocityParameter, velocityTable, verteilungGeschwinigkeitsTable, "maxTäglich", emailTable, paketKoordinatenVerlauf, selectedLanguage, fahrzeugklassenName, intervall, percentil, km_mph);
                                     for (int k = 0; k < datenPackage.Workbook.Worksheets.Count; k++)
                                     {
                                         lPackageWorksheets.Add(datenPackage.Workbook.Worksheets.ElementAt(k));
@@ -197,7 +197,7 @@ namespace zalneTo.callerenII
                             }
                             else
                             {
-                                datenPackage = excelmappeVerlauf.erstellePackage(verlaufsTable, infoTable, velocityParameter, velocityTable, verteilungGeschwinigkeitsTable, "max", emailTable, paketKoordinatenVerlauf, selectedLanguage, messort, intervall, percentil, km_mph);
+                                datenPackage = excelmappeVerlauf.erstellePackage(verlaufsTable, infoTable, velocityParameter, velocityTable, verteilungGeschwinigkeitsTable, "max", emailTable, paketKoordinatenVerlauf, selectedLanguage, fahrzeugklassenName, intervall, percentil, km_mph);
                                 for (int k = 0; k < datenPackage.Workbook.Worksheets.Count; k++)
                                 {
                                     lPackageWorksheets.Add(datenPackage.Workbook.Worksheets.ElementAt(k));
@@ -212,7 +212,7 @@ namespace zalneTo.callerenII
                                     verlaufsTable = lVerlaufsTable.ElementAt(tag);
                                     infoTable = lInfoTable.ElementAt(tag);
                                     velocityParameter = llInfoTable.ElementAt(tag);
-                                    datenPackage = excelmappeVerlauf.erstellePackage(verlaufsTable, infoTable, velocityParameter, velocityTable, verteilungGeschwinigkeitsTable, "perTäglich", emailTable, paketKoordinatenVerlauf, selectedLanguage, messort, intervall, percentil, km_mph);
+                                    datenPackage = excelmappeVerlauf.erstellePackage(verlaufsTable, infoTable, velocityParameter, velocityTable, verteilungGeschwinigkeitsTable, "perTäglich", emailTable, paketKoordinatenVerlauf, selectedLanguage, fahrzeugklassenName, intervall, percentil, km_mph);
                                     for (int k = 0; k < datenPackage.Workbook.Worksheets.Count; k++)
                                     {
                                         lPackageWorksheets.Add(datenPackage.Workbook.Worksheets.ElementAt(k));
@@ -221,7 +221,7 @@ namespace zalneTo.callerenII
                             }
                             else
                             {
-                                datenPackage = excelmappeVerlauf.erstellePackage(verlaufsTable, infoTable, velocityParameter, velocityTable, verteilungGeschwinigkeitsTable, "per", emailTable, paketKoordinatenVerlauf, selectedLanguage, messort, intervall, percentil, km_mph);
+                                datenPackage = excelmappeVerlauf.erstellePackage(verlaufsTable, infoTable, velocityParameter, velocityTable, verteilungGeschwinigkeitsTable, "per", emailTable, paketKoordinatenVerlauf, selectedLanguage, fahrzeugklassenName, intervall, percentil, km_mph);
                                 for (int k = 0; k < datenPackage.Workbook.Worksheets.Count; k++)
                                 {
                                     lPackageWorksheets.Add(datenPackage.Workbook.Worksheets.ElementAt(k));
@@ -236,7 +236,7 @@ namespace zalneTo.callerenII
                                     verlaufsTable = lVerlaufsTable.ElementAt(tag);
                                     infoTable = lInfoTable.ElementAt(tag);
                                     velocityParameter = llInfoTable.ElementAt(tag);
-                                    datenPackage = excelmappeVerlauf.erstellePackage(verlaufsTable, infoTable, velocityParameter, velocityTable, verteilungGeschwinigkeitsTable, "anzTäglich", emailTable, paketKoordinatenVerlauf, selectedLanguage, messort, intervall, percentil, km_mph);
+                                    datenPackage = excelmappeVerlauf.erstellePackage(verlaufsTable, infoTable, velocityParameter, velocityTable, verteilungGeschwinigkeitsTable, "anzTäglich", emailTable, paketKoordinatenVerlauf, selectedLanguage, fahrzeugklassenName, intervall, percentil, km_mph);
                                     for (int k = 0; k < datenPackage.Workbook.Worksheets.Count; k++)
                                     {
                                         lPackageWorksheets.Add(datenPackage.Workbook.Worksheets.ElementAt(k));
@@ -245,7 +245,7 @@ namespace zalneTo.callerenII
                             }
                             else
                             {
-                                datenPackage = excelmappeVerlauf.erstellePackage(verlaufsTable, infoTable, velocityParameter, velocityTable, verteilungGeschwinigkeitsTable, "anz", emailTable, paketKoordinatenVerlauf, selectedLanguage, messort, intervall, percentil, km_mph);
+                                datenPackage = excelmappeVerlauf.erstellePackage(verlaufsTable, infoTable, velocityParameter, velocityTable, verteilungGeschwinigkeitsTable, "anz", emailTable, paketKoordinatenVerlauf, selectedLanguage, fahrzeugklassenName, intervall, percentil, km_mph);
                                 for (int k = 0; k < datenPackage.Workbook.Worksheets.Count; k++)
                                 {
                                     lPackageWorksheets.Add(datenPackage.Workbook.Worksheets.ElementAt(k));
@@ -253,7 +253,7 @@ namespace zalneTo.callerenII
                             }
                             break;
                         case 4:
-                            datenPackage = excelmappeÜbersichtstabelle.erstellePackage(verteilungTable, "taUe", datumAnfang, datumEnde, velocityParameter, selectedLanguage, messort, percentil);
+                            datenPackage = excelmappeÜbersichtstabelle.erstellePackage(verteilungTable, "taUe", datumAnfang, datumEnde, velocityParameter, selectedLanguage, fahrzeugklassenName, percentil);
                             for (int k = 0; k < datenPackage.Workbook.Worksheets.Count; k++)
                             {
                                 lPackageWorksheets.Add(datenPackage.Workbook.Worksheets.ElementAt(k));
@@ -272,7 +272,7 @@ namespace zalneTo.callerenII
                                     frequenzTable = lFrequenzTable.ElementAt(tag);
                                     infoTable = lInfoTable.ElementAt(tag);
                                     velocityParameter = llInfoTable.ElementAt(tag);
-                                    datenPackage = excelmappeHäufigkeit.erstellePackage(frequenzTable, verlaufsTable, infoTable, velocityParameter, velocityTable, verteilungGeschwinigkeitsTable, "geBaTäglich", emailTable, selectedLanguage, messort, km_mph, intervall);
+                                    datenPackage = excelmappeHäufigkeit.erstellePackage(frequenzTable, verlaufsTable, infoTable, velocityParameter, velocityTable, verteilungGeschwinigkeitsTable, "geBaTäglich", emailTable, selectedLanguage, fahrzeugklassenName, km_mph, intervall);
                                     for (int k = 0; k < datenPackage.Workbook.Worksheets.Count; k++)
                                     {
                                         lPackageWorksheets.Add(datenPackage.Workbook.Worksheets.ElementAt(k));
@@ -281,7 +281,7 @@ namespace zalneTo.callerenII
                             }
                             else
                             {
-                                datenPackage = excelmappeHäufigkeit.erstellePackage(frequenzTable, verlaufsTable, infoTable, velocityParameter, velocityTable, verteilungGeschwinigkeitsTable, "geBa", emailTable, selectedLanguage, messort, km_mph, intervall);
+                                datenPackage = excelmappeHäufigkeit.erstellePackage(frequenzTable, verlaufsTable, infoTable, velocityParameter, velocityTable, verteilungGeschwinigkeitsTable, "geBa", emailTable, selectedLanguage, fahrzeugklassenName, km_mph, intervall);
                                 for (int k = 0; k < datenPackage.Workbook.Worksheets.Count; k++)
                                 {
                                     lPackageWorksheets.Add(datenPackage.Workbook.Worksheets.ElementAt(k));
@@ -297,7 +297,7 @@ namespace zalneTo.callerenII
                                     frequenzTable = lFrequenzTable.ElementAt(tag);
                                     infoTable = lInfoTable.ElementAt(tag);
                                     velocityParameter = llInfoTable.ElementAt(tag);
-                                    datenPackage = excelmappeHäufigkeit.erstellePackage(frequenzTable, verlaufsTable, infoTable, velocityParameter, velocityTable, verteilungGeschwinigkeitsTable, "geKrTäglich", emailTable, selectedLanguage, messort, km_mph, intervall);
+                                    datenPackage = excelmappeHäufigkeit.erstellePackage(frequenzTable, verlaufsTable, infoTable, velocityParameter, velocityTable, verteilungGeschwinigkeitsTable, "geKrTäglich", emailTable, selectedLanguage, fahrzeugklassenName, km_mph, intervall);
                                     for (int k = 0; k < datenPackage.Workbook.Worksheets.Count; k++)
                                     {
                                         lPackageWorksheets.Add(datenPackage.Workbook.Worksheets.ElementAt(k));
@@ -306,7 +306,7 @@ namespace zalneTo.callerenII
                             }
                             else
                             {
-                                datenPackage = excelmappeHäufigkeit.erstellePackage(frequenzTable, verlaufsTable, infoTable, velocityParameter, velocityTable, verteilungGeschwinigkeitsTable, "geKr", emailTable, selectedLanguage, messort, km_mph, intervall);
+                                datenPackage = excelmappeHäufigkeit.erstellePackage(frequenzTable, verlaufsTable, infoTable, velocityParameter, velocityTable, verteilungGeschwinigkeitsTable, "geKr", emailTable, selectedLanguage, fahrzeugklassenName, km_mph, intervall);
                                 for (int k = 0; k < datenPackage.Workbook.Worksheets.Count; k++)
                                 {
                                     lPackageWorksheets.Add(datenPackage.Workbook.Worksheets.ElementAt(k));
@@ -322,7 +322,7 @@ namespace zalneTo.callerenII
                                     geschwindigkeitsTable = lVelocityTable.ElementAt(tag);
                                     infoTable = lInfoTable.ElementAt(tag);
                                     velocityParameter = llInfoTable.ElementAt(tag);
-                                    datenPackage = excelmappeVerteilung_Linie.erstellePackage(geschwindigkeitsTable, verlaufsTable, infoTable, velocityParameter, "geLiTäglich", emailTable, selectedLanguage, messort, km_mph, intervall);
+                                    datenPackage = excelmappeVerteilung_Linie.erstellePackage(geschwindigkeitsTable, verlaufsTable, infoTable, velocityParameter, "geLiTäglich", emailTable, selectedLanguage, fahrzeugklassenName, km_mph, intervall);
                                     for (int k = 0; k < datenPackage.Workbook.Worksheets.Count; k++)
                                     {
                                         lPackageWorksheets.Add(datenPackage.Workbook.Worksheets.ElementAt(k));
@@ -331,7 +331,7 @@ namespace zalneTo.callerenII
                             }
                             else
                             {
-                                datenPackage = excelmappeVerteilung_Linie.erstellePackage(geschwindigkeitsTable, verlaufsTable, infoTable, velocityParameter, "geLi", emailTable, selectedLanguage, messort, km_mph, intervall);
+                                datenPackage = excelmappeVerteilung_Linie.erstellePackage(geschwindigkeitsTable, verlaufsTable, infoTable, velocityParameter, "geLi", emailTable, selectedLanguage, fahrzeugklassenName, km_mph, intervall);
                                 for (int k = 0; k < datenPackage.Workbook.Worksheets.Count; k++)
                                 {
                                     lPackageWorksheets.Add(datenPackage.Workbook.Worksheets.ElementAt(k));
@@ -347,7 +347,7 @@ namespace zalneTo.callerenII
                                     frequenzTable = lFrequenzTable.ElementAt(tag);
                                     infoTable = lInfoTable.ElementAt(tag);
                                     velocityParameter = llInfoTable.ElementAt(tag);
-                                    datenPackage = excelmappeHäufigkeit.erstellePackage(frequenzTable, verlaufsTable, infoTable, velocityParameter, velocityTable, verteilungGeschwinigkeitsTable, "faKrTäglich", emailTable, selectedLanguage, messort, km_mph, intervall);
+                                    datenPackage = excelmappeHäufigkeit.erstellePackage(frequenzTable, verlaufsTable, infoTable, velocityParameter, velocityTable, verteilungGeschwinigkeitsTable, "faKrTäglich", emailTable, selectedLanguage, fahrzeugklassenName, km_mph, intervall);
                                     for (int k = 0; k < datenPackage.Workbook.Worksheets.Count; k++)
                                     {
                                         lPackageWorksheets.Add(datenPackage.Workbook.Worksheets.ElementAt(k));
@@ -356,7 +356,7 @@ namespace zalneTo.callerenII
                             }
                             else
                             {
-                                datenPackage = excelmappeHäufigkeit.erstellePackage(frequenzTable, verlaufsTable, infoTable, velocityParameter, velocityTable, verteilungGeschwinigkeitsTable, "faKr", emailTable, selectedLanguage, messort, km_mph, intervall);
+                                datenPackage = excelmappeHäufigkeit.erstellePackage(frequenzTable, verlaufsTable, infoTable, velocityParameter, velocityTable, verteilungGeschwinigkeitsTable, "faKr", emailTable, selectedLanguage, fahrzeugklassenName, km_mph, intervall);
                                 for (int k = 0; k < datenPackage.Workbook.Worksheets.Count; k++)
                                 {
                                     lPackageWorksheets.Add(datenPackage.Workbook.Worksheets.ElementAt(k));
