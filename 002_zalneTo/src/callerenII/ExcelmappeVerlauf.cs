@@ -414,7 +414,7 @@ namespace zalneTo.callerenII
             {
                 for (int j = 0; j <= listGültigeFahrzeugklassenGraph.Count - 1; j++)
                 {
-                    if (i == listGültigeFahrzeugklassenGraph.ElementAt<int>(j))
+                    if (i == listGültigeFahrzeugklassenGraph.ElementAt(j))
                     {
                         // Data starts in row 3 below the header in row 2, so n rows span row 3 to
                         // n + 2. For example, 96 rows give C3:C98 with labels from B3:B98. The

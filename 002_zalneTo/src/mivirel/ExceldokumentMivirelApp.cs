@@ -80,7 +80,7 @@ namespace zalneTo.mivirel
 
             for (int i = 0; i <= lSequenceMivirel3003.Count - 1; i++)
             {
-                SequenceMivirel3003 sequenz = lSequenceMivirel3003.ElementAt<SequenceMivirel3003>(i);
+                SequenceMivirel3003 sequenz = lSequenceMivirel3003.ElementAt(i);
                 // Row index is the whole minutes since the start, divided by the interval. For
                 // example, with a start of 08:00, an interval of 15 and a sequence at 08:47, that
                 // is 47 / 15 = 3, so the value lands in the 08:45 row. A sequence before the start
@@ -119,7 +119,7 @@ namespace zalneTo.mivirel
 
             for (int i = 0; i <= lFrequencyMivirel3003.Count - 1; i++)
             {
-                FrequencyMivirel3003 frequency = lFrequencyMivirel3003.ElementAt<FrequencyMivirel3003>(i);
+                FrequencyMivirel3003 frequency = lFrequencyMivirel3003.ElementAt(i);
 
                 DataRow row = tabelleDaten.NewRow();
 
@@ -161,7 +161,7 @@ namespace zalneTo.mivirel
             tabelleDaten.Columns.Add("AbschnittStop", typeof(DateTime));
             for (int i = 0; i <= lFrequencyMivirel3003.Count - 1; i++)
             {
-                FrequencyMivirel3003 Frequency = lFrequencyMivirel3003.ElementAt<FrequencyMivirel3003>(i);
+                FrequencyMivirel3003 Frequency = lFrequencyMivirel3003.ElementAt(i);
                 // One untyped (string) column per frequency range, named by its bereich. Two
                 // ranges with the same bereich would make Columns.Add throw.
                 tabelleDaten.Columns.Add(Frequency.bereich);
@@ -192,7 +192,7 @@ namespace zalneTo.mivirel
                     row["V10"] = 0;
                     for (int k = 0; k <= lFrequencyMivirel3003.Count - 1; k++)
                     {
-                        FrequencyMivirel3003 Frequency = lFrequencyMivirel3003.ElementAt<FrequencyMivirel3003>(k);
+                        FrequencyMivirel3003 Frequency = lFrequencyMivirel3003.ElementAt(k);
                         row[Frequency.bereich] = 0;
                     }
                     tabelleDaten.Rows.Add(row);
@@ -202,14 +202,14 @@ namespace zalneTo.mivirel
 
             for (int i = 0; i <= lDatasheetMivirel3003.Count - 1; i++)
             {
-                DatasheetMivirel3003 datasheet = lDatasheetMivirel3003.ElementAt<DatasheetMivirel3003>(i);
+                DatasheetMivirel3003 datasheet = lDatasheetMivirel3003.ElementAt(i);
                 TimeSpan differenz = datasheet.day - datumAuswahlStart;
                 // Day offset of the datasheet from the start, rounded to whole days, so the day
                 // value is expected to fall on the same time of day as the start.
                 int anzTage1 = Convert.ToInt32(differenz.TotalDays);
                 for (int j = 0; j <= datasheet.lSections.Count - 1; j++)
                 {
-                    DatasheetMivirel3003OneSection section = datasheet.lSections.ElementAt<DatasheetMivirel3003OneSection>(j);
+                    DatasheetMivirel3003OneSection section = datasheet.lSections.ElementAt(j);
 
                     DataRow row = tabelleDaten.NewRow();
                     row["AbschnittStart"] = section.abschnittStart;
@@ -221,16 +221,16 @@ namespace zalneTo.mivirel
                             // Each section frequency is written into the column named after its
                             // bereich. Every bereich used here must also be in the global
                             // frequency list, or the column lookup throws.
-                            row[section.lFrequencyMivirel3003.ElementAt<FrequencyMivirel3003>(k).bereich] = section.lFrequencyMivirel3003.ElementAt<FrequencyMivirel3003>(k).speedvalues;
+                            row[section.lFrequencyMivirel3003.ElementAt(k).bereich] = section.lFrequencyMivirel3003.ElementAt(k).speedvalues;
                         }
                     }
                     // Fixed positions in the section's info list feed the summary columns, so that
                     // list needs at least 14 entries.
-                    row["Vd"] = section.infolistMivirel3003.ElementAt<double>(7);
-                    row["Vmax"] = section.infolistMivirel3003.ElementAt<double>(8);
-                    row["Vmin"] = section.infolistMivirel3003.ElementAt<double>(13);
-                    row["V85"] = section.infolistMivirel3003.ElementAt<double>(9);
-                    row["V10"] = section.infolistMivirel3003.ElementAt<double>(12);
+                    row["Vd"] = section.infolistMivirel3003.ElementAt(7);
+                    row["Vmax"] = section.infolistMivirel3003.ElementAt(8);
+                    row["Vmin"] = section.infolistMivirel3003.ElementAt(13);
+                    row["V85"] = section.infolistMivirel3003.ElementAt(9);
+                    row["V10"] = section.infolistMivirel3003.ElementAt(12);
 
                     // Each day owns a block of lIntervall.Count rows. A section's slot is its day
                     // offset times 5 plus its position j. So the sections of a datasheet must come
