@@ -156,7 +156,7 @@ namespace zalneTo.mivirel
                             seqrow["Max"] = speeded.Max(); // Max
 
                             // Hier wird nur die neue Zeile gefüllt
-                            int vPerformance1 = Convert.ToInt32(((decimal)speeded.Count() - 1) * (percentil / 100));
+                            int vPerformance1 = Convert.ToInt32((speeded.Count() - 1) * (percentil / 100));
                             // The index is never negative for a non-empty group and a percentile
                             // from 0 to 100, so in this method all four percentile columns are
                             // always filled.
@@ -165,19 +165,19 @@ namespace zalneTo.mivirel
                                 seqrow["V10"] = speeded.ElementAt(vPerformance1); // Wählbares Percentil
                             }
 
-                            vPerformance1 = Convert.ToInt32((double)(speeded.Count() - 1) * 0.3);
+                            vPerformance1 = Convert.ToInt32((speeded.Count() - 1) * 0.3);
                             if (vPerformance1 >= 0)
                             {
                                 seqrow["V30"] = speeded.ElementAt(vPerformance1);
                             }
 
-                            vPerformance1 = Convert.ToInt32((double)(speeded.Count() - 1) * 0.50);
+                            vPerformance1 = Convert.ToInt32((speeded.Count() - 1) * 0.50);
                             if (vPerformance1 >= 0)
                             {
                                 seqrow["V50"] = speeded.ElementAt(vPerformance1);
                             }
 
-                            vPerformance1 = Convert.ToInt32((double)(speeded.Count() - 1) * 0.85);
+                            vPerformance1 = Convert.ToInt32((speeded.Count() - 1) * 0.85);
                             if (vPerformance1 >= 0)
                             {
                                 seqrow["V85"] = speeded.ElementAt(vPerformance1);
@@ -232,25 +232,25 @@ namespace zalneTo.mivirel
                     seqrow["Max"] = speeded.Max(); // Max
 
                     // Hier wird nur die neue Zeile gefüllt
-                    int vPerformance1 = Convert.ToInt32(((decimal)speeded.Count() - 1) * (percentil / 100));
+                    int vPerformance1 = Convert.ToInt32((speeded.Count() - 1) * (percentil / 100));
                     if (vPerformance1 >= 0)
                     {
                         seqrow["V10"] = speeded.ElementAt(vPerformance1); // Wählbares Percentil
                     }
 
-                    vPerformance1 = Convert.ToInt32((double)(speeded.Count() - 1) * 0.30);
+                    vPerformance1 = Convert.ToInt32((speeded.Count() - 1) * 0.30);
                     if (vPerformance1 >= 0)
                     {
                         seqrow["V30"] = speeded.ElementAt(vPerformance1);
                     }
 
-                    vPerformance1 = Convert.ToInt32((double)(speeded.Count() - 1) * 0.50);
+                    vPerformance1 = Convert.ToInt32((speeded.Count() - 1) * 0.50);
                     if (vPerformance1 >= 0)
                     {
                         seqrow["V50"] = speeded.ElementAt(vPerformance1);
                     }
 
-                    vPerformance1 = Convert.ToInt32((double)(speeded.Count() - 1) * 0.85);
+                    vPerformance1 = Convert.ToInt32((speeded.Count() - 1) * 0.85);
                     if (vPerformance1 >= 0)
                     {
                         seqrow["V85"] = speeded.ElementAt(vPerformance1);
@@ -388,7 +388,7 @@ namespace zalneTo.mivirel
                             seqrow["Max"] = speeded.Max(); // Max
 
                             // Hier wird nur die neue Zeile gefüllt
-                            int vPerformance1 = Convert.ToInt32(((decimal)speeded.Count() - 1) * (percentil / 100));
+                            int vPerformance1 = Convert.ToInt32((speeded.Count() - 1) * (percentil / 100));
                             // As in createSequenceDT, a percentile index of 0 takes the lowest
                             // value. Example: 2 readings at 30 % gives (2 - 1) * 0.3 = 0.3, which
                             // becomes index 0, so V30 is the lower reading.
@@ -397,19 +397,19 @@ namespace zalneTo.mivirel
                                 seqrow["V10"] = speeded.ElementAt(vPerformance1); // Wählbares Percentil
                             }
 
-                            vPerformance1 = Convert.ToInt32((double)(speeded.Count() - 1) * 0.3);
+                            vPerformance1 = Convert.ToInt32((speeded.Count() - 1) * 0.3);
                             if (vPerformance1 >= 0)
                             {
                                 seqrow["V30"] = speeded.ElementAt(vPerformance1);
                             }
 
-                            vPerformance1 = Convert.ToInt32((double)(speeded.Count() - 1) * 0.50);
+                            vPerformance1 = Convert.ToInt32((speeded.Count() - 1) * 0.50);
                             if (vPerformance1 >= 0)
                             {
                                 seqrow["V50"] = speeded.ElementAt(vPerformance1);
                             }
 
-                            vPerformance1 = Convert.ToInt32((double)(speeded.Count() - 1) * 0.85);
+                            vPerformance1 = Convert.ToInt32((speeded.Count() - 1) * 0.85);
                             if (vPerformance1 >= 0)
                             {
                                 seqrow["V85"] = speeded.ElementAt(vPerformance1);
@@ -463,26 +463,26 @@ namespace zalneTo.mivirel
                     seqrow["Max"] = speeded.Max(); // Max
 
                     // Hier wird nur die neue Zeile gefüllt
-                    int vPerformance1 = Convert.ToInt32(((decimal)speeded.Count() - 1) * (percentil / 100));
+                    int vPerformance1 = Convert.ToInt32((speeded.Count() - 1) * (percentil / 100));
                     // Same index-0 rule as for the groups flushed inside the loop.
                     if (vPerformance1 >= 0)
                     {
                         seqrow["V10"] = speeded.ElementAt(vPerformance1); // Wählbares Percentil
                     }
 
-                    vPerformance1 = Convert.ToInt32((double)(speeded.Count() - 1) * 0.3);
+                    vPerformance1 = Convert.ToInt32((speeded.Count() - 1) * 0.3);
                     if (vPerformance1 >= 0)
                     {
                         seqrow["V30"] = speeded.ElementAt(vPerformance1);
                     }
 
-                    vPerformance1 = Convert.ToInt32((double)(speeded.Count() - 1) * 0.50);
+                    vPerformance1 = Convert.ToInt32((speeded.Count() - 1) * 0.50);
                     if (vPerformance1 >= 0)
                     {
                         seqrow["V50"] = speeded.ElementAt(vPerformance1);
                     }
 
-                    vPerformance1 = Convert.ToInt32((double)(speeded.Count() - 1) * 0.85);
+                    vPerformance1 = Convert.ToInt32((speeded.Count() - 1) * 0.85);
                     if (vPerformance1 >= 0)
                     {
                         seqrow["V85"] = speeded.ElementAt(vPerformance1);
@@ -623,7 +623,7 @@ namespace zalneTo.mivirel
                             seqrow["Max"] = speeded.Max(); // Max
 
                             // Hier wird nur die neue Zeile gefüllt
-                            int vPerformance1 = Convert.ToInt32(((decimal)speeded.Count() - 1) * (percentil / 100));
+                            int vPerformance1 = Convert.ToInt32((speeded.Count() - 1) * (percentil / 100));
                             // As in createSequenceTimeDT, a percentile index of 0 takes the
                             // lowest value.
                             if (vPerformance1 >= 0)
@@ -631,19 +631,19 @@ namespace zalneTo.mivirel
                                 seqrow["V10"] = speeded.ElementAt(vPerformance1); // Wählbares Percentil
                             }
 
-                            vPerformance1 = Convert.ToInt32((double)(speeded.Count() - 1) * 0.3);
+                            vPerformance1 = Convert.ToInt32((speeded.Count() - 1) * 0.3);
                             if (vPerformance1 >= 0)
                             {
                                 seqrow["V30"] = speeded.ElementAt(vPerformance1);
                             }
 
-                            vPerformance1 = Convert.ToInt32((double)(speeded.Count() - 1) * 0.50);
+                            vPerformance1 = Convert.ToInt32((speeded.Count() - 1) * 0.50);
                             if (vPerformance1 >= 0)
                             {
                                 seqrow["V50"] = speeded.ElementAt(vPerformance1);
                             }
 
-                            vPerformance1 = Convert.ToInt32((double)(speeded.Count() - 1) * 0.85);
+                            vPerformance1 = Convert.ToInt32((speeded.Count() - 1) * 0.85);
                             if (vPerformance1 >= 0)
                             {
                                 seqrow["V85"] = speeded.ElementAt(vPerformance1);
@@ -697,26 +697,26 @@ namespace zalneTo.mivirel
                     seqrow["Max"] = speeded.Max(); // Max
 
                     // Hier wird nur die neue Zeile gefüllt
-                    int vPerformance1 = Convert.ToInt32(((decimal)speeded.Count() - 1) * (percentil / 100));
+                    int vPerformance1 = Convert.ToInt32((speeded.Count() - 1) * (percentil / 100));
                     // Same index-0 rule for the last weekday group.
                     if (vPerformance1 >= 0)
                     {
                         seqrow["V10"] = speeded.ElementAt(vPerformance1); // Wählbares Percentil
                     }
 
-                    vPerformance1 = Convert.ToInt32((double)(speeded.Count() - 1) * 0.3);
+                    vPerformance1 = Convert.ToInt32((speeded.Count() - 1) * 0.3);
                     if (vPerformance1 >= 0)
                     {
                         seqrow["V30"] = speeded.ElementAt(vPerformance1);
                     }
 
-                    vPerformance1 = Convert.ToInt32((double)(speeded.Count() - 1) * 0.50);
+                    vPerformance1 = Convert.ToInt32((speeded.Count() - 1) * 0.50);
                     if (vPerformance1 >= 0)
                     {
                         seqrow["V50"] = speeded.ElementAt(vPerformance1);
                     }
 
-                    vPerformance1 = Convert.ToInt32((double)(speeded.Count() - 1) * 0.85);
+                    vPerformance1 = Convert.ToInt32((speeded.Count() - 1) * 0.85);
                     if (vPerformance1 >= 0)
                     {
                         seqrow["V85"] = speeded.ElementAt(vPerformance1);
@@ -951,9 +951,9 @@ namespace zalneTo.mivirel
                 dr["Vmin"] = lSpeed.Min(); // Min
                 // Nearest rank with half-to-even rounding. Example: 21 speeds give (21 - 1) * 0.85
                 // = 17, so V85 is the 18th smallest value.
-                dr["V85"] = lSpeed.ElementAt(Convert.ToInt32((double)(lSpeed.Count() - 1) * 0.85)); // 85. Percentil
+                dr["V85"] = lSpeed.ElementAt(Convert.ToInt32((lSpeed.Count() - 1) * 0.85)); // 85. Percentil
                 // The selectable percentile goes into the V10 column, as in the sequence tables.
-                dr["V10"] = lSpeed.ElementAt(Convert.ToInt32((((decimal)lSpeed.Count() - 1) * (wählbaresPercentil / 100)))); // Percentil
+                dr["V10"] = lSpeed.ElementAt(Convert.ToInt32((lSpeed.Count() - 1) * (wählbaresPercentil / 100))); // Percentil
             }
             else
             {
@@ -1170,10 +1170,10 @@ namespace zalneTo.mivirel
             chartinfoList.Add(speedlist.Average());
             chartinfoList.Add(speedlist.Max()); // Max
             // The same nearest-rank percentile as in the other methods, rounded half to even.
-            chartinfoList.Add(speedlist.ElementAt(Convert.ToInt32(((double)speedlist.Count() - 1) * 0.85))); // 85. Percentil
-            chartinfoList.Add(speedlist.ElementAt(Convert.ToInt32(((double)speedlist.Count() - 1) * 0.5)));
-            chartinfoList.Add(speedlist.ElementAt(Convert.ToInt32(((double)speedlist.Count() - 1) * 0.3)));
-            chartinfoList.Add(speedlist.ElementAt(Convert.ToInt32(((((decimal)speedlist.Count() - 1) * (percentil / 100))))));
+            chartinfoList.Add(speedlist.ElementAt(Convert.ToInt32((speedlist.Count() - 1) * 0.85))); // 85. Percentil
+            chartinfoList.Add(speedlist.ElementAt(Convert.ToInt32((speedlist.Count() - 1) * 0.5)));
+            chartinfoList.Add(speedlist.ElementAt(Convert.ToInt32((speedlist.Count() - 1) * 0.3)));
+            chartinfoList.Add(speedlist.ElementAt(Convert.ToInt32((speedlist.Count() - 1) * (percentil / 100))));
 
             return chartinfoList;
         }
