@@ -104,16 +104,16 @@ namespace zalneTo.callerenII
             auswertungen[7] = true;
             auswertungen[8] = true;
 
-            #region lPaketKoordinaten
+            #region graphFahrzeugklassen
 
-            // Column positions for the symbol, time course, distribution, line distribution and
-            // navigation parts, passed as one list to the time course package.
-            int startSymbolColumn = 0;
-            int startVerlaufColumn = 1;
-            int startVerteilungColumn = 2;
-            int startVerteilung_LiColumn = 3;
-            int startNavigationColumn = 4;
-            List<int> paketKoordinatenVerlauf = new List<int>() { startSymbolColumn, startVerlaufColumn, startVerteilungColumn, startVerteilung_LiColumn, startNavigationColumn };
+            // The indexes of the vehicle classes whose lines the time course charts draw: the first
+            // five. With fewer entries than classes, the charts draw no Total line.
+            int fahrzeugklasse1 = 0;
+            int fahrzeugklasse2 = 1;
+            int fahrzeugklasse3 = 2;
+            int fahrzeugklasse4 = 3;
+            int fahrzeugklasse5 = 4;
+            List<int> graphFahrzeugklassen = new List<int>() { fahrzeugklasse1, fahrzeugklasse2, fahrzeugklasse3, fahrzeugklasse4, fahrzeugklasse5 };
 
             #endregion
 
@@ -164,7 +164,7 @@ namespace zalneTo.callerenII
                                     verlaufsTable = lVerlaufsTable.ElementAt(tag);
                                     infoTable = lInfoTable.ElementAt(tag);
                                     velocityParameter = llInfoTable.ElementAt(tag);
-                                    datenPackage = excelmappeVerlauf.erstellePackage(verlaufsTable, infoTable, velocityParameter, velocityTable, verteilungGeschwinigkeitsTable, "midTäglich", emailTable, paketKoordinatenVerlauf, selectedLanguage, fahrzeugklassenName, intervall, percentil, km_mph);
+                                    datenPackage = excelmappeVerlauf.erstellePackage(verlaufsTable, infoTable, velocityParameter, velocityTable, verteilungGeschwinigkeitsTable, "midTäglich", emailTable, graphFahrzeugklassen, selectedLanguage, fahrzeugklassenName, intervall, percentil, km_mph);
                                     for (int k = 0; k < datenPackage.Workbook.Worksheets.Count; k++)
                                     {
                                         lPackageWorksheets.Add(datenPackage.Workbook.Worksheets.ElementAt(k));
@@ -173,7 +173,7 @@ namespace zalneTo.callerenII
                             }
                             else
                             {
-                                datenPackage = excelmappeVerlauf.erstellePackage(verlaufsTable, infoTable, velocityParameter, velocityTable, verteilungGeschwinigkeitsTable, "mid", emailTable, paketKoordinatenVerlauf, selectedLanguage, fahrzeugklassenName, intervall, percentil, km_mph);
+                                datenPackage = excelmappeVerlauf.erstellePackage(verlaufsTable, infoTable, velocityParameter, velocityTable, verteilungGeschwinigkeitsTable, "mid", emailTable, graphFahrzeugklassen, selectedLanguage, fahrzeugklassenName, intervall, percentil, km_mph);
                                 for (int k = 0; k < datenPackage.Workbook.Worksheets.Count; k++)
                                 {
                                     lPackageWorksheets.Add(datenPackage.Workbook.Worksheets.ElementAt(k));
@@ -188,7 +188,7 @@ namespace zalneTo.callerenII
                                     verlaufsTable = lVerlaufsTable.ElementAt(tag);
                                     infoTable = lInfoTable.ElementAt(tag);
                                     velocityParameter = llInfoTable.ElementAt(tag);
-                                    datenPackage = excelmappeVerlauf.erstellePackage(verlaufsTable, infoTable, velocityParameter, velocityTable, verteilungGeschwinigkeitsTable, "maxTäglich", emailTable, paketKoordinatenVerlauf, selectedLanguage, fahrzeugklassenName, intervall, percentil, km_mph);
+                                    datenPackage = excelmappeVerlauf.erstellePackage(verlaufsTable, infoTable, velocityParameter, velocityTable, verteilungGeschwinigkeitsTable, "maxTäglich", emailTable, graphFahrzeugklassen, selectedLanguage, fahrzeugklassenName, intervall, percentil, km_mph);
                                     for (int k = 0; k < datenPackage.Workbook.Worksheets.Count; k++)
                                     {
                                         lPackageWorksheets.Add(datenPackage.Workbook.Worksheets.ElementAt(k));
@@ -197,7 +197,7 @@ namespace zalneTo.callerenII
                             }
                             else
                             {
-                                datenPackage = excelmappeVerlauf.erstellePackage(verlaufsTable, infoTable, velocityParameter, velocityTable, verteilungGeschwinigkeitsTable, "max", emailTable, paketKoordinatenVerlauf, selectedLanguage, fahrzeugklassenName, intervall, percentil, km_mph);
+                                datenPackage = excelmappeVerlauf.erstellePackage(verlaufsTable, infoTable, velocityParameter, velocityTable, verteilungGeschwinigkeitsTable, "max", emailTable, graphFahrzeugklassen, selectedLanguage, fahrzeugklassenName, intervall, percentil, km_mph);
                                 for (int k = 0; k < datenPackage.Workbook.Worksheets.Count; k++)
                                 {
                                     lPackageWorksheets.Add(datenPackage.Workbook.Worksheets.ElementAt(k));
@@ -212,7 +212,7 @@ namespace zalneTo.callerenII
                                     verlaufsTable = lVerlaufsTable.ElementAt(tag);
                                     infoTable = lInfoTable.ElementAt(tag);
                                     velocityParameter = llInfoTable.ElementAt(tag);
-                                    datenPackage = excelmappeVerlauf.erstellePackage(verlaufsTable, infoTable, velocityParameter, velocityTable, verteilungGeschwinigkeitsTable, "perTäglich", emailTable, paketKoordinatenVerlauf, selectedLanguage, fahrzeugklassenName, intervall, percentil, km_mph);
+                                    datenPackage = excelmappeVerlauf.erstellePackage(verlaufsTable, infoTable, velocityParameter, velocityTable, verteilungGeschwinigkeitsTable, "perTäglich", emailTable, graphFahrzeugklassen, selectedLanguage, fahrzeugklassenName, intervall, percentil, km_mph);
                                     for (int k = 0; k < datenPackage.Workbook.Worksheets.Count; k++)
                                     {
                                         lPackageWorksheets.Add(datenPackage.Workbook.Worksheets.ElementAt(k));
@@ -221,7 +221,7 @@ namespace zalneTo.callerenII
                             }
                             else
                             {
-                                datenPackage = excelmappeVerlauf.erstellePackage(verlaufsTable, infoTable, velocityParameter, velocityTable, verteilungGeschwinigkeitsTable, "per", emailTable, paketKoordinatenVerlauf, selectedLanguage, fahrzeugklassenName, intervall, percentil, km_mph);
+                                datenPackage = excelmappeVerlauf.erstellePackage(verlaufsTable, infoTable, velocityParameter, velocityTable, verteilungGeschwinigkeitsTable, "per", emailTable, graphFahrzeugklassen, selectedLanguage, fahrzeugklassenName, intervall, percentil, km_mph);
                                 for (int k = 0; k < datenPackage.Workbook.Worksheets.Count; k++)
                                 {
                                     lPackageWorksheets.Add(datenPackage.Workbook.Worksheets.ElementAt(k));
@@ -236,7 +236,7 @@ namespace zalneTo.callerenII
                                     verlaufsTable = lVerlaufsTable.ElementAt(tag);
                                     infoTable = lInfoTable.ElementAt(tag);
                                     velocityParameter = llInfoTable.ElementAt(tag);
-                                    datenPackage = excelmappeVerlauf.erstellePackage(verlaufsTable, infoTable, velocityParameter, velocityTable, verteilungGeschwinigkeitsTable, "anzTäglich", emailTable, paketKoordinatenVerlauf, selectedLanguage, fahrzeugklassenName, intervall, percentil, km_mph);
+                                    datenPackage = excelmappeVerlauf.erstellePackage(verlaufsTable, infoTable, velocityParameter, velocityTable, verteilungGeschwinigkeitsTable, "anzTäglich", emailTable, graphFahrzeugklassen, selectedLanguage, fahrzeugklassenName, intervall, percentil, km_mph);
                                     for (int k = 0; k < datenPackage.Workbook.Worksheets.Count; k++)
                                     {
                                         lPackageWorksheets.Add(datenPackage.Workbook.Worksheets.ElementAt(k));
@@ -245,7 +245,7 @@ namespace zalneTo.callerenII
                             }
                             else
                             {
-                                datenPackage = excelmappeVerlauf.erstellePackage(verlaufsTable, infoTable, velocityParameter, velocityTable, verteilungGeschwinigkeitsTable, "anz", emailTable, paketKoordinatenVerlauf, selectedLanguage, fahrzeugklassenName, intervall, percentil, km_mph);
+                                datenPackage = excelmappeVerlauf.erstellePackage(verlaufsTable, infoTable, velocityParameter, velocityTable, verteilungGeschwinigkeitsTable, "anz", emailTable, graphFahrzeugklassen, selectedLanguage, fahrzeugklassenName, intervall, percentil, km_mph);
                                 for (int k = 0; k < datenPackage.Workbook.Worksheets.Count; k++)
                                 {
                                     lPackageWorksheets.Add(datenPackage.Workbook.Worksheets.ElementAt(k));
