@@ -334,12 +334,8 @@ namespace zalneTo.mivirel
         //Zeitraum und Direction-Filter von StartEnde
         static List<double> createInfoboxList(DataTable dt, DataTable dtSequence, DateTime datumAuswahlStart, DateTime datumAuswahlEnde, int tempolimit, int direction, decimal wählbaresPercentil)
         {
-            List<double> list = new List<double>();
-
             //Infobox Werte erstellen
-            list = BerechnungenMivirel.createChartInfoList(dt, dtSequence, datumAuswahlStart, datumAuswahlEnde, tempolimit, direction, wählbaresPercentil);
-
-            return list;
+            return BerechnungenMivirel.createChartInfoList(dt, dtSequence, datumAuswahlStart, datumAuswahlEnde, tempolimit, direction, wählbaresPercentil);
         }
 
 

@@ -21,8 +21,7 @@ namespace zalneTo.mivirel
         static Übersetzter translator = new Übersetzter();
         public static MemoryStream erstelleAuswertungen(string json)
         {
-            mivirel3003_JSON mivirelInput = new mivirel3003_JSON();
-            mivirelInput = JsonConvert.DeserializeObject<mivirel3003_JSON>(json);
+            mivirel3003_JSON mivirelInput = JsonConvert.DeserializeObject<mivirel3003_JSON>(json);
             MemoryStream mem = new MemoryStream();
             ExcelPackage epp = new ExcelPackage(mem);
             DataTable dt = mivirelInput.dtRAW;
@@ -59,8 +58,7 @@ namespace zalneTo.mivirel
             string sGeschwindigkeitsklassen = mivirelInput.sGeschwindigkeitsklassen;
             string viasislogo = mivirelInput.viasislogo;
             string firmenlogo = mivirelInput.firmenlogo;
-            List<bool> lDiagramme = new List<bool>();
-            lDiagramme = new List<bool>(mivirelInput.lDiagramme);
+            List<bool> lDiagramme = new List<bool>(mivirelInput.lDiagramme);
             int gui = mivirelInput.gui;
             dt = BerechnungenMivirel.filterSpeedDate(dt, mingeschwindigkeit, maxgeschwindigkeit, mindatum, maxdatum);
 
@@ -505,10 +503,8 @@ namespace zalneTo.mivirel
         /// </summary>
         private static DataTable createInOutDT(DataTable dt, DateTime datumAuswahlStart, DateTime datumAuswahlEnde)
         {
-            DataTable dtEintrittAustritt = new DataTable();
             DataRow[] finalRows = dt.Select("Datum >= '" + datumAuswahlStart.ToString() + "' and Datum <= '" + datumAuswahlEnde.ToString() + "'");
-            dtEintrittAustritt = BerechnungenMivirel.createEintrittAustrittDT(finalRows);
-            return dtEintrittAustritt;
+            return BerechnungenMivirel.createEintrittAustrittDT(finalRows);
         }
         /// <summary>
         /// This routine creates the DataTable for the sequence diagram. 
@@ -635,10 +631,7 @@ namespace zalneTo.mivirel
         /// <returns></returns>
         private static List<double> createInfoboxList(DataTable dt, DataTable dtSequence, DateTime datumAuswahlStart, DateTime datumAuswahlEnde, int tempolimit, int direction, decimal wählbaresPercentil)
         {
-            List<double> infoboxlist = new List<double>();
-
-            infoboxlist = BerechnungenMivirel.createChartInfoList(dt, dtSequence, datumAuswahlStart, datumAuswahlEnde, tempolimit, direction, wählbaresPercentil);
-            return infoboxlist;
+            return BerechnungenMivirel.createChartInfoList(dt, dtSequence, datumAuswahlStart, datumAuswahlEnde, tempolimit, direction, wählbaresPercentil);
         }
         private static List<List<double>> createInfoboxListEachDay(DataTable dt, DataTable dtSequence, DateTime datumAuswahlStart, DateTime datumAuswahlEnde, int tempolimit, int direction, decimal wählbaresPercentil)
         {
