@@ -87,11 +87,7 @@ namespace zalneTo.callerenII
                 iLängeEinwärts = iMaxLängeEinwärts;
             }
 
-            double dLängeAuswärts = iLängeAuswärts;
-            double dLängeEinwärts = iLängeEinwärts;
-            double[] häufigsteLängen = { dLängeAuswärts, dLängeEinwärts };
-
-            return häufigsteLängen;
+            return new double[] { iLängeAuswärts, iLängeEinwärts };
         }
 
         /// <summary>

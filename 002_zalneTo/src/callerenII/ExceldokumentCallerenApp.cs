@@ -809,9 +809,7 @@ namespace zalneTo.callerenII
             // GDI+ needs the source stream to stay open for the lifetime of an image loaded with
             // Image.FromStream, so this stream is not disposed here.
             MemoryStream stream = new MemoryStream(imageBytes);
-            Image image = Image.FromStream(stream);
-
-            return image;
+            return Image.FromStream(stream);
         }
 
         /// <summary>
