@@ -732,8 +732,8 @@ namespace zalneTo.mivirel
             categories.Add(1000);
             DataRow[] finalRowsTag = null;
             DataRow[] finalRowsAbendVordr = null;
-            DataRow[] finalRowsSpäAbendVordr = null;
-            DataRow[] finalRowsAbendPenDr = null;
+            DataRow[] finalRowsAbendPendr = null;
+            DataRow[] finalRowsSpätAbendVordr = null;
             DataRow[] finalRowsNacht = null;
 
             dtDataSheet = new DataTable();
@@ -794,33 +794,30 @@ namespace zalneTo.mivirel
                 {
                     finalRowsTag = dt.Select("Datum >= '" + startTimeTag.ToString() + "' and Datum <= '" + (endTimeTag).ToString() + "' and Richtung = 0", "Datum");
                     finalRowsAbendVordr = dt.Select("Datum >= '" + startTimeAbendVordr.ToString() + "' and Datum <= '" + (endTimeAbendVordr).ToString() + "' and Richtung = 0", "Datum");
-                    // The names do not match the sections: the SpäAbend array holds the third
-                    // section and the AbendPenDr array holds the fourth. The row order written
-                    // below still follows the section order in scAbschnitte.
-                    finalRowsSpäAbendVordr = dt.Select("Datum >= '" + startTimeAbendPendr.ToString() + "' and Datum <= '" + (endTimeAbendPendr).ToString() + "' and Richtung = 0", "Datum");
-                    finalRowsAbendPenDr = dt.Select("Datum >= '" + startTimeSpätAbendVordr.ToString() + "' and Datum <= '" + (endTimeSpätAbendVordr).ToString() + "' and Richtung = 0", "Datum");
+                    finalRowsAbendPendr = dt.Select("Datum >= '" + startTimeAbendPendr.ToString() + "' and Datum <= '" + (endTimeAbendPendr).ToString() + "' and Richtung = 0", "Datum");
+                    finalRowsSpätAbendVordr = dt.Select("Datum >= '" + startTimeSpätAbendVordr.ToString() + "' and Datum <= '" + (endTimeSpätAbendVordr).ToString() + "' and Richtung = 0", "Datum");
                     finalRowsNacht = dt.Select("Datum >= '" + startTimeNacht.ToString() + "' and Datum <= '" + (endTimeNacht).ToString() + "' and Richtung = 0", "Datum");
                 }
                 else if (direction == 1)
                 {
                     finalRowsTag = dt.Select("Datum >= '" + startTimeTag.ToString() + "' and Datum <= '" + (endTimeTag).ToString() + "' and Richtung = 1", "Datum");
                     finalRowsAbendVordr = dt.Select("Datum >= '" + startTimeAbendVordr.ToString() + "' and Datum <= '" + (endTimeAbendVordr).ToString() + "' and Richtung = 1", "Datum");
-                    finalRowsSpäAbendVordr = dt.Select("Datum >= '" + startTimeAbendPendr.ToString() + "' and Datum <= '" + (endTimeAbendPendr).ToString() + "' and Richtung = 1", "Datum");
-                    finalRowsAbendPenDr = dt.Select("Datum >= '" + startTimeSpätAbendVordr.ToString() + "' and Datum <= '" + (endTimeSpätAbendVordr).ToString() + "' and Richtung = 1", "Datum");
+                    finalRowsAbendPendr = dt.Select("Datum >= '" + startTimeAbendPendr.ToString() + "' and Datum <= '" + (endTimeAbendPendr).ToString() + "' and Richtung = 1", "Datum");
+                    finalRowsSpätAbendVordr = dt.Select("Datum >= '" + startTimeSpätAbendVordr.ToString() + "' and Datum <= '" + (endTimeSpätAbendVordr).ToString() + "' and Richtung = 1", "Datum");
                     finalRowsNacht = dt.Select("Datum >= '" + startTimeNacht.ToString() + "' and Datum <= '" + (endTimeNacht).ToString() + "' and Richtung = 1", "Datum");
                 }
                 else if (direction == 2)
                 {
                     finalRowsTag = dt.Select("Datum >= '" + startTimeTag.ToString() + "' and Datum <= '" + (endTimeTag).ToString() + "'", "Datum");
                     finalRowsAbendVordr = dt.Select("Datum >= '" + startTimeAbendVordr.ToString() + "' and Datum <= '" + (endTimeAbendVordr).ToString() + "'", "Datum");
-                    finalRowsSpäAbendVordr = dt.Select("Datum >= '" + startTimeAbendPendr.ToString() + "' and Datum <= '" + (endTimeAbendPendr).ToString() + "'", "Datum");
-                    finalRowsAbendPenDr = dt.Select("Datum >= '" + startTimeSpätAbendVordr.ToString() + "' and Datum <= '" + (endTimeSpätAbendVordr).ToString() + "'", "Datum");
+                    finalRowsAbendPendr = dt.Select("Datum >= '" + startTimeAbendPendr.ToString() + "' and Datum <= '" + (endTimeAbendPendr).ToString() + "'", "Datum");
+                    finalRowsSpätAbendVordr = dt.Select("Datum >= '" + startTimeSpätAbendVordr.ToString() + "' and Datum <= '" + (endTimeSpätAbendVordr).ToString() + "'", "Datum");
                     finalRowsNacht = dt.Select("Datum >= '" + startTimeNacht.ToString() + "' and Datum <= '" + (endTimeNacht).ToString() + "'", "Datum");
                 }
                     dtDataSheet.Rows.Add(BerechnungenMivirel.createDatasheetDT(finalRowsTag, dtDataSheet, startTimeTag, endTimeTag.AddSeconds(1), wählbaresPercentil, categories));
                     dtDataSheet.Rows.Add(BerechnungenMivirel.createDatasheetDT(finalRowsAbendVordr, dtDataSheet, startTimeAbendVordr, endTimeAbendVordr.AddSeconds(1), wählbaresPercentil, categories));
-                    dtDataSheet.Rows.Add(BerechnungenMivirel.createDatasheetDT(finalRowsSpäAbendVordr, dtDataSheet, startTimeAbendPendr, endTimeAbendPendr.AddSeconds(1), wählbaresPercentil, categories));
-                    dtDataSheet.Rows.Add(BerechnungenMivirel.createDatasheetDT(finalRowsAbendPenDr, dtDataSheet, startTimeSpätAbendVordr, endTimeSpätAbendVordr.AddSeconds(1), wählbaresPercentil, categories));
+                    dtDataSheet.Rows.Add(BerechnungenMivirel.createDatasheetDT(finalRowsAbendPendr, dtDataSheet, startTimeAbendPendr, endTimeAbendPendr.AddSeconds(1), wählbaresPercentil, categories));
+                    dtDataSheet.Rows.Add(BerechnungenMivirel.createDatasheetDT(finalRowsSpätAbendVordr, dtDataSheet, startTimeSpätAbendVordr, endTimeSpätAbendVordr.AddSeconds(1), wählbaresPercentil, categories));
                     dtDataSheet.Rows.Add(BerechnungenMivirel.createDatasheetDT(finalRowsNacht, dtDataSheet, startTimeNacht, endTimeNacht.AddSeconds(1), wählbaresPercentil, categories));
                 
                 anfangstag = anfangstag.AddDays(1);
