@@ -274,24 +274,24 @@ namespace zalneTo.mivirel
             DataTable VerteilungGeschwindigkeit = erstelleVerteilungGeschwindigkeitTabelle(appPackage.lDatasheetMivirel3003, appPackage.lFrequencyMivirel3003, appPackage.start, appPackage.ende);
             DataTable ZeitabstandFahrzeuge = erstelleVelocityTabelle(appPackage.lVelocityMivirel3003);
 
-            DataTable Dresspackage = new DataTable();
+            DataTable dtMessort = new DataTable();
 
-            Dresspackage.Columns.Add("Bearbeiter", typeof(string));
-            Dresspackage.Columns.Add("Kommentar", typeof(string));
-            Dresspackage.Columns.Add("Messort", typeof(string));
-            Dresspackage.Columns.Add("Ankommend", typeof(string));
-            Dresspackage.Columns.Add("Abfahrend", typeof(string));
+            dtMessort.Columns.Add("Bearbeiter", typeof(string));
+            dtMessort.Columns.Add("Kommentar", typeof(string));
+            dtMessort.Columns.Add("Messort", typeof(string));
+            dtMessort.Columns.Add("Ankommend", typeof(string));
+            dtMessort.Columns.Add("Abfahrend", typeof(string));
 
 
-            DataRow DatarowPackage = Dresspackage.NewRow();
+            DataRow messortZeile = dtMessort.NewRow();
 
-            DatarowPackage["Bearbeiter"] = gui_json.bearbeiter;
-            DatarowPackage["Kommentar"] = gui_json.kommentar;
-            DatarowPackage["Messort"] = gui_json.messort;
-            DatarowPackage["Ankommend"] = gui_json.ankommend;
-            DatarowPackage["Abfahrend"] = gui_json.abfahrend;
+            messortZeile["Bearbeiter"] = gui_json.bearbeiter;
+            messortZeile["Kommentar"] = gui_json.kommentar;
+            messortZeile["Messort"] = gui_json.messort;
+            messortZeile["Ankommend"] = gui_json.ankommend;
+            messortZeile["Abfahrend"] = gui_json.abfahrend;
 
-            Dresspackage.Rows.Add(DatarowPackage);
+            dtMessort.Rows.Add(messortZeile);
 
             // Nine flags, one per switch case below. All of them are set, so every sheet type is
             // always produced, in case order.
@@ -350,7 +350,7 @@ namespace zalneTo.mivirel
                                 {
                                     Verlaufstabelle = listTabellenNachProtokoll.ElementAt(j);
                                     infolistMivirel3003 = listInfolisten.ElementAt(j);
-                                    pkgDiagrTag = pkgVerlauf.erstellePackage(Verlaufstabelle, infolistMivirel3003, tabelleVerteilungTäglich, tabelleFrequenzTäglich, "anzGeTäglich", Dresspackage, selectedLanguage, percentil, appIntervall, appKmhMph);
+                                    pkgDiagrTag = pkgVerlauf.erstellePackage(Verlaufstabelle, infolistMivirel3003, tabelleVerteilungTäglich, tabelleFrequenzTäglich, "anzGeTäglich", dtMessort, selectedLanguage, percentil, appIntervall, appKmhMph);
 
                                     // Sheets are collected in generation order, and that order
                                     // becomes the sheet order of the final workbook.
@@ -362,7 +362,7 @@ namespace zalneTo.mivirel
                             }
                             else
                             {
-                                pkgDiagrTag = pkgVerlauf.erstellePackage(Verlaufstabelle, infolistMivirel3003, tabelleVerteilungTäglich, tabelleFrequenzTäglich, "anzGe", Dresspackage, selectedLanguage, percentil, appIntervall, appKmhMph);
+                                pkgDiagrTag = pkgVerlauf.erstellePackage(Verlaufstabelle, infolistMivirel3003, tabelleVerteilungTäglich, tabelleFrequenzTäglich, "anzGe", dtMessort, selectedLanguage, percentil, appIntervall, appKmhMph);
 
                                 for (int k = 0; k < pkgDiagrTag.Workbook.Worksheets.Count; k++)
                                 {
@@ -377,7 +377,7 @@ namespace zalneTo.mivirel
                                 {
                                     Verlaufstabelle = listTabellenNachProtokoll.ElementAt(j);
                                     infolistMivirel3003 = listInfolisten.ElementAt(j);
-                                    pkgDiagrTag = pkgVerlauf.erstellePackage(Verlaufstabelle, infolistMivirel3003, tabelleVerteilungTäglich, tabelleFrequenzTäglich, "midmaxTäglich", Dresspackage, selectedLanguage, percentil, appIntervall, appKmhMph);
+                                    pkgDiagrTag = pkgVerlauf.erstellePackage(Verlaufstabelle, infolistMivirel3003, tabelleVerteilungTäglich, tabelleFrequenzTäglich, "midmaxTäglich", dtMessort, selectedLanguage, percentil, appIntervall, appKmhMph);
                                     for (int k = 0; k < pkgDiagrTag.Workbook.Worksheets.Count; k++)
                                     {
                                         worksheetsPkg.Add(pkgDiagrTag.Workbook.Worksheets.ElementAt(k));
@@ -386,7 +386,7 @@ namespace zalneTo.mivirel
                             }
                             else
                             {
-                                pkgDiagrTag = pkgVerlauf.erstellePackage(Verlaufstabelle, infolistMivirel3003, tabelleVerteilungTäglich, tabelleFrequenzTäglich, "midmax", Dresspackage, selectedLanguage, percentil, appIntervall, appKmhMph);
+                                pkgDiagrTag = pkgVerlauf.erstellePackage(Verlaufstabelle, infolistMivirel3003, tabelleVerteilungTäglich, tabelleFrequenzTäglich, "midmax", dtMessort, selectedLanguage, percentil, appIntervall, appKmhMph);
                                 for (int k = 0; k < pkgDiagrTag.Workbook.Worksheets.Count; k++)
                                 {
                                     worksheetsPkg.Add(pkgDiagrTag.Workbook.Worksheets.ElementAt(k));
@@ -400,7 +400,7 @@ namespace zalneTo.mivirel
                                 {
                                     Verlaufstabelle = listTabellenNachProtokoll.ElementAt(j);
                                     infolistMivirel3003 = listInfolisten.ElementAt(j);
-                                    pkgDiagrTag = pkgVerlauf.erstellePackage(Verlaufstabelle, infolistMivirel3003, tabelleVerteilungTäglich, tabelleFrequenzTäglich, "perTäglich", Dresspackage, selectedLanguage, percentil, appIntervall, appKmhMph);
+                                    pkgDiagrTag = pkgVerlauf.erstellePackage(Verlaufstabelle, infolistMivirel3003, tabelleVerteilungTäglich, tabelleFrequenzTäglich, "perTäglich", dtMessort, selectedLanguage, percentil, appIntervall, appKmhMph);
                                     for (int k = 0; k < pkgDiagrTag.Workbook.Worksheets.Count; k++)
                                     {
                                         worksheetsPkg.Add(pkgDiagrTag.Workbook.Worksheets.ElementAt(k));
@@ -409,7 +409,7 @@ namespace zalneTo.mivirel
                             }
                             else
                             {
-                                pkgDiagrTag = pkgVerlauf.erstellePackage(Verlaufstabelle, infolistMivirel3003, tabelleVerteilungTäglich, tabelleFrequenzTäglich, "per", Dresspackage, selectedLanguage, percentil, appIntervall, appKmhMph);
+                                pkgDiagrTag = pkgVerlauf.erstellePackage(Verlaufstabelle, infolistMivirel3003, tabelleVerteilungTäglich, tabelleFrequenzTäglich, "per", dtMessort, selectedLanguage, percentil, appIntervall, appKmhMph);
                                 for (int k = 0; k < pkgDiagrTag.Workbook.Worksheets.Count; k++)
                                 {
                                     worksheetsPkg.Add(pkgDiagrTag.Workbook.Worksheets.ElementAt(k));
@@ -423,7 +423,7 @@ namespace zalneTo.mivirel
                                 {
                                     Verlaufstabelle = listTabellenNachProtokoll.ElementAt(j);
                                     infolistMivirel3003 = listInfolisten.ElementAt(j);
-                                    pkgDiagrTag = pkgVerlauf.erstellePackage(Verlaufstabelle, infolistMivirel3003, tabelleVerteilungTäglich, tabelleFrequenzTäglich, "anzFaTäglich", Dresspackage, selectedLanguage, percentil, appIntervall, appKmhMph);
+                                    pkgDiagrTag = pkgVerlauf.erstellePackage(Verlaufstabelle, infolistMivirel3003, tabelleVerteilungTäglich, tabelleFrequenzTäglich, "anzFaTäglich", dtMessort, selectedLanguage, percentil, appIntervall, appKmhMph);
                                     for (int k = 0; k < pkgDiagrTag.Workbook.Worksheets.Count; k++)
                                     {
                                         worksheetsPkg.Add(pkgDiagrTag.Workbook.Worksheets.ElementAt(k));
@@ -432,7 +432,7 @@ namespace zalneTo.mivirel
                             }
                             else
                             {
-                                pkgDiagrTag = pkgVerlauf.erstellePackage(Verlaufstabelle, infolistMivirel3003, tabelleVerteilungTäglich, tabelleFrequenzTäglich, "anzFa", Dresspackage, selectedLanguage, percentil, appIntervall, appKmhMph);
+                                pkgDiagrTag = pkgVerlauf.erstellePackage(Verlaufstabelle, infolistMivirel3003, tabelleVerteilungTäglich, tabelleFrequenzTäglich, "anzFa", dtMessort, selectedLanguage, percentil, appIntervall, appKmhMph);
                                 for (int k = 0; k < pkgDiagrTag.Workbook.Worksheets.Count; k++)
                                 {
                                     worksheetsPkg.Add(pkgDiagrTag.Workbook.Worksheets.ElementAt(k));
@@ -472,7 +472,7 @@ namespace zalneTo.mivirel
                                     Verlaufstabelle = listTabellenNachProtokoll.ElementAt(j);
                                     Frequenztabelle = listTabellenNachProtokollHaeufigkeit.ElementAt(j);
                                     infolistMivirel3003 = listInfolisten.ElementAt(j);
-                                    pkgDiagrTag = pkgHaeufigkeit.erstellePackage(Frequenztabelle, Verlaufstabelle, infolistMivirel3003, tabelleVerteilungTäglich, tabelleFrequenzTäglich, "geBaTäglich", Dresspackage, selectedLanguage, appKmhMph, appIntervall);
+                                    pkgDiagrTag = pkgHaeufigkeit.erstellePackage(Frequenztabelle, Verlaufstabelle, infolistMivirel3003, tabelleVerteilungTäglich, tabelleFrequenzTäglich, "geBaTäglich", dtMessort, selectedLanguage, appKmhMph, appIntervall);
                                     for (int k = 0; k < pkgDiagrTag.Workbook.Worksheets.Count; k++)
                                     {
                                         worksheetsPkg.Add(pkgDiagrTag.Workbook.Worksheets.ElementAt(k));
@@ -481,7 +481,7 @@ namespace zalneTo.mivirel
                             }
                             else
                             {
-                                pkgDiagrTag = pkgHaeufigkeit.erstellePackage(Frequenztabelle, Verlaufstabelle, infolistMivirel3003, tabelleVerteilungTäglich, tabelleFrequenzTäglich, "geBa", Dresspackage, selectedLanguage, appKmhMph, appIntervall);
+                                pkgDiagrTag = pkgHaeufigkeit.erstellePackage(Frequenztabelle, Verlaufstabelle, infolistMivirel3003, tabelleVerteilungTäglich, tabelleFrequenzTäglich, "geBa", dtMessort, selectedLanguage, appKmhMph, appIntervall);
                                 for (int k = 0; k < pkgDiagrTag.Workbook.Worksheets.Count; k++)
                                 {
                                     worksheetsPkg.Add(pkgDiagrTag.Workbook.Worksheets.ElementAt(k));
@@ -496,7 +496,7 @@ namespace zalneTo.mivirel
                                     Verlaufstabelle = listTabellenNachProtokoll.ElementAt(j);
                                     Frequenztabelle = listTabellenNachProtokollHaeufigkeit.ElementAt(j);
                                     infolistMivirel3003 = listInfolisten.ElementAt(j);
-                                    pkgDiagrTag = pkgHaeufigkeit.erstellePackage(Frequenztabelle, Verlaufstabelle, infolistMivirel3003, tabelleVerteilungTäglich, tabelleFrequenzTäglich, "geKrTäglich", Dresspackage, selectedLanguage, appKmhMph, appIntervall);
+                                    pkgDiagrTag = pkgHaeufigkeit.erstellePackage(Frequenztabelle, Verlaufstabelle, infolistMivirel3003, tabelleVerteilungTäglich, tabelleFrequenzTäglich, "geKrTäglich", dtMessort, selectedLanguage, appKmhMph, appIntervall);
                                     for (int k = 0; k < pkgDiagrTag.Workbook.Worksheets.Count; k++)
                                     {
                                         worksheetsPkg.Add(pkgDiagrTag.Workbook.Worksheets.ElementAt(k));
@@ -505,7 +505,7 @@ namespace zalneTo.mivirel
                             }
                             else
                             {
-                                pkgDiagrTag = pkgHaeufigkeit.erstellePackage(Frequenztabelle, Verlaufstabelle, infolistMivirel3003, tabelleVerteilungTäglich, tabelleFrequenzTäglich, "geKr", Dresspackage, selectedLanguage, appKmhMph, appIntervall);
+                                pkgDiagrTag = pkgHaeufigkeit.erstellePackage(Frequenztabelle, Verlaufstabelle, infolistMivirel3003, tabelleVerteilungTäglich, tabelleFrequenzTäglich, "geKr", dtMessort, selectedLanguage, appKmhMph, appIntervall);
                                 for (int k = 0; k < pkgDiagrTag.Workbook.Worksheets.Count; k++)
                                 {
                                     worksheetsPkg.Add(pkgDiagrTag.Workbook.Worksheets.ElementAt(k));
@@ -520,7 +520,7 @@ namespace zalneTo.mivirel
                                     Verlaufstabelle = listTabellenNachProtokoll.ElementAt(j);
                                     ZeitabstandFahrzeuge = listTabellenNachProtokollLinie.ElementAt(j);
                                     infolistMivirel3003 = listInfolisten.ElementAt(j);
-                                    pkgDiagrTag = pkgVerteilungLinie.erstellePackage(ZeitabstandFahrzeuge, Verlaufstabelle, infolistMivirel3003, "geLiTäglich", Dresspackage, selectedLanguage, appKmhMph, appIntervall);
+                                    pkgDiagrTag = pkgVerteilungLinie.erstellePackage(ZeitabstandFahrzeuge, Verlaufstabelle, infolistMivirel3003, "geLiTäglich", dtMessort, selectedLanguage, appKmhMph, appIntervall);
                                     for (int k = 0; k < pkgDiagrTag.Workbook.Worksheets.Count; k++)
                                     {
                                         worksheetsPkg.Add(pkgDiagrTag.Workbook.Worksheets.ElementAt(k));
@@ -529,7 +529,7 @@ namespace zalneTo.mivirel
                             }
                             else
                             {
-                                pkgDiagrTag = pkgVerteilungLinie.erstellePackage(ZeitabstandFahrzeuge, Verlaufstabelle, infolistMivirel3003, "geLi", Dresspackage, selectedLanguage, appKmhMph, appIntervall);
+                                pkgDiagrTag = pkgVerteilungLinie.erstellePackage(ZeitabstandFahrzeuge, Verlaufstabelle, infolistMivirel3003, "geLi", dtMessort, selectedLanguage, appKmhMph, appIntervall);
                                 for (int k = 0; k < pkgDiagrTag.Workbook.Worksheets.Count; k++)
                                 {
                                     worksheetsPkg.Add(pkgDiagrTag.Workbook.Worksheets.ElementAt(k));
