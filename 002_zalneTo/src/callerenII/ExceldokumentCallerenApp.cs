@@ -108,12 +108,7 @@ namespace zalneTo.callerenII
 
             // The indexes of the vehicle classes whose lines the time course charts draw: the first
             // five. With fewer entries than classes, the charts draw no Total line.
-            int fahrzeugklasse1 = 0;
-            int fahrzeugklasse2 = 1;
-            int fahrzeugklasse3 = 2;
-            int fahrzeugklasse4 = 3;
-            int fahrzeugklasse5 = 4;
-            List<int> graphFahrzeugklassen = new List<int>() { fahrzeugklasse1, fahrzeugklasse2, fahrzeugklasse3, fahrzeugklasse4, fahrzeugklasse5 };
+            List<int> graphFahrzeugklassen = new List<int>() { 0, 1, 2, 3, 4 };
 
             #endregion
 
